@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Like MoreDecorateItems, but each item receives an array of colliders.
+/// </summary>
+public class MoreDecorateItemsEx : MonoBehaviour
+{
+    public DecorateItemEx[] items;
+
+    public void Init(int index, CommonScrollBar.DecorateType type, PolygonCollider2D[] polygonCollider, PaintChecker checker)
+    {
+        int count = items.Length;
+        for (int i = 0; i < count; i++)
+        {
+            items[i].Init(index, type, polygonCollider, checker);
+        }
+    }
+
+    // Use this for initialization
+    private void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+
+    }
+}
