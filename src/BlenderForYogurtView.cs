@@ -127,7 +127,7 @@ public class BlenderForYogurtView : MonoBehaviour {
     /// </summary>
     void OntouchDown(UGUIDrag uguidrag,UnityEngine.EventSystems.PointerEventData pointer)
     {
-        int itemid = blender.gameObject.GetComponent<UnlockItem>().id;
+        string itemid = blender.gameObject.GetComponent<UnlockItem>().id;
         if (!UnlockManager.instance.GetToolUnlockItem(itemid))
         {
             blender.OnEndDrag(pointer);

@@ -38,7 +38,7 @@ public class ChoppingBoardDrop : MonoBehaviour
         _type = finfo._type;
         // OneLine spawns three copies of the fruit prefab at the three slot markers; other types
         // spawn a single instance with its prefab's own local position.
-        if (finfo._type == Fruit.FruitType.OneLine)
+        if (finfo._type == Fruit.FruitType.One)
         {
             GameObject aFruit = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
             GameObject bFruit = GameObject.Instantiate(aFruit);
@@ -80,7 +80,7 @@ public class ChoppingBoardDrop : MonoBehaviour
 
     public void DoDrop()
     {
-        if (_type == Fruit.FruitType.OneLine)
+        if (_type == Fruit.FruitType.One)
         {
             // Shrinks the fruit while the board moves so it fits inside the bowl.
             _fruitOne1.transform.DOScale(new Vector3(0.6f, 0.6f, 0.6f), 1f);
@@ -92,7 +92,7 @@ public class ChoppingBoardDrop : MonoBehaviour
             _fruitThree.transform.DOScale(new Vector3(0.6f, 0.6f, 0.6f), 1f);
         }
         transform.DOMove(MovePos.position, 1f).OnComplete(()=>{
-            if (_type == Fruit.FruitType.OneLine)
+            if (_type == Fruit.FruitType.One)
             {
                 // Fruit is handed to the bowl before tipping so it stays there when the board
                 // returns.

@@ -26,7 +26,7 @@ public class ChoppingBoardForFall : MonoBehaviour {
 
         // Blueberry spawns three pieces, which needs at least three entries in pos; every other
         // fruit spawns one piece at pos[0].
-        if (fruitType == CommonDef.FruitTypeForYogurt.blueberry)
+        if (prefabe == "blueberry1")
         {
             for (int i = 0; i < 3; i++)
             {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Plugins.Core.PathCore;
 
 public class CommonScrollBar : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine;
 using System;
-using Libs;
 
 /// <summary>
 /// Screen where the child decorates the frozen treat; Update spawns a decoration wherever a click

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using ObveTro;
 
 public class DecorateView : MonoBehaviour
 {
@@ -201,7 +200,7 @@ public class DecorateView : MonoBehaviour
         // one item per press.
         if (isDecorateChoose && Input.GetMouseButtonDown(0))
         {
-            if (_type == CommonScrollBar.DecorateType.SPRINKLE)
+            if (_type == CommonScrollBar.DecorateType.sprinkles)
             {
                 col.enabled = true;
             }
@@ -215,7 +214,7 @@ public class DecorateView : MonoBehaviour
                 // collider; sprinkles are placed on any hit, including the temporary box collider.
                 if (hit.collider == collider)
                 {
-                    if (_type != CommonScrollBar.DecorateType.SPRINKLE)
+                    if (_type != CommonScrollBar.DecorateType.sprinkles)
                     {
                         GameObject prefab = Resources.Load("Prefabs/DecorateItem", typeof(GameObject)) as GameObject;
    
@@ -255,7 +254,7 @@ public class DecorateView : MonoBehaviour
                         isFinished = true;
                     }
                 }
-                else if(_type == CommonScrollBar.DecorateType.SPRINKLE)//puting sprinkles outside
+                else if(_type == CommonScrollBar.DecorateType.sprinkles)//puting sprinkles outside
                 {
                     AudioManager.Instance.PlaySoundEffect("Sounds/Shake sprinkles", 1, 0);
                     GameObject prefab = Resources.Load("Prefabs/MoreDecorate", typeof(GameObject)) as GameObject;

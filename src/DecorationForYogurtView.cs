@@ -475,7 +475,7 @@ public class DecorationForYogurtView : MonoBehaviour
         {     
             if (Input.GetMouseButtonDown(0))   //说明当前装饰品是可以放到游戏中的
             {
-                if (_type == CommonScrollBar.DecorateType.sprinkle)
+                if (_type == CommonScrollBar.DecorateType.sprinkles)
                 {
                     // The background collider is switched on only for sprinkles. Sprinkles may
                     // land on the background, but other decorations only on a cream.
@@ -494,7 +494,7 @@ public class DecorationForYogurtView : MonoBehaviour
                             // Candy and fruit, plus any type not handled here. Spoons fall through
                             // all branches and place nothing, because they are shown via the asset
                             // preview instead.
-                            if (_type != CommonScrollBar.DecorateType.sprinkle && _type != CommonScrollBar.DecorateType.spoon)
+                            if (_type != CommonScrollBar.DecorateType.sprinkles && _type != CommonScrollBar.DecorateType.spoon)
                             {
 
                                 GameObject itempre = Resources.Load("Prefabs/DecorateItemEx", typeof(GameObject)) as GameObject;
@@ -525,7 +525,7 @@ public class DecorationForYogurtView : MonoBehaviour
                                 break;
 
                             }
-                            else if(_type == CommonScrollBar.DecorateType.sprinkle)
+                            else if(_type == CommonScrollBar.DecorateType.sprinkles)
                             {
                                 GameObject itempre = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
                                 GameObject item = Instantiate(itempre) as GameObject;
@@ -541,7 +541,7 @@ public class DecorationForYogurtView : MonoBehaviour
                     }
                     // A sprinkle click on the background is handled separately, because that hit
                     // never matches a cream collider.
-                    if (col == hit.collider && _type == CommonScrollBar.DecorateType.sprinkle)   //单击放到背景颜色上
+                    if (col == hit.collider && _type == CommonScrollBar.DecorateType.sprinkles)   //单击放到背景颜色上
                     {
                         GameObject itempre = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
                         GameObject item = Instantiate(itempre) as GameObject;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Libs;
 using UnityEngine.UI;
 using DG.Tweening;
 

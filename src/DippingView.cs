@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObveTro;
 using DG.Tweening;
 
 public class DippingView : MonoBehaviour

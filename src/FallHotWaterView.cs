@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using Libs;
 
 /// <summary>
 /// Pouring screen: drag the kettle over the bowl and the water fills until the bowl is full.

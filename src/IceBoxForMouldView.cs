@@ -1,4 +1,3 @@
-using DynamicResourceForUGUI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

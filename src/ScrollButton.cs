@@ -24,7 +24,7 @@ public class ScrollButton : MonoBehaviour {
     public void Onclick()
     {
         var unlockitem = gameObject.GetComponent<UnlockItem>();
-        var id = -1;
+        string id = null;
         if (unlockitem != null)
         {
             id = unlockitem.id;

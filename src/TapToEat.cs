@@ -1,0 +1,29 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// The "tap to eat" prompt: while playing it pulses.
+/// </summary>
+public class TapToEat : MonoBehaviour
+{
+    private bool _isPlaying;
+
+    public void Play()
+    {
+        if (_isPlaying)
+            return;
+        _isPlaying = true;
+        transform.DOScale(transform.localScale * 1.1f, 0.5f).SetLoops(-1, LoopType.Yoyo);
+    }
+
+    public void Stop()
+    {
+        _isPlaying = false;
+        transform.DOKill();
+    }
+
+    public bool isPlaying()
+    {
+        return _isPlaying;
+    }
+}
