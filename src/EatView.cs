@@ -59,11 +59,10 @@ public class EatView : MonoBehaviour {
 
         int i = 0;
         foreach(Transform obj in Model){
-            // Any model beyond the supplied paths is hidden. The loop stops at the first missing
-            // path, so only that one model is deactivated.
+            // Any model beyond the supplied paths is hidden.
             if(modelImagePath.Length <= i){
                 obj.gameObject.SetActive(false);
-                break;
+                continue;
             }
             obj.gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load(modelImagePath[i], typeof(Sprite)) as Sprite;
             i++;

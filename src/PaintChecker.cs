@@ -57,13 +57,13 @@ public class PaintChecker
         if (bNeedTranslation)
         {
             worldPos = camera.ScreenToWorldPoint(mousePos);
-            // Adds one world unit before scaling, so world x -1 maps to grid column 0.
-            worldPos.x += 1;
         }
         else
         {
             worldPos = mousePos;
         }
+        // Adds one world unit before scaling, so world x -1 maps to grid column 0, as for the bites.
+        worldPos.x += 1;
         // Only the upper bounds are checked here. The minimum clamps below deal with negative
         // positions.
         if (worldPos.x * 10 > m_x || worldPos.y * 10 > m_y)

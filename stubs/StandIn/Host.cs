@@ -54,6 +54,9 @@ namespace StandIn
             UnityEngine.Random.InitState(0);
             PlayerPrefs.Load();
             PluginManager.Reset();
+            var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            camera.transform.position = new Vector3(0, 0, -10);
+            KeepOnLoad(camera);
         }
 
         /// <summary>The first live component of this type, in hierarchy order.</summary>

@@ -9,25 +9,14 @@ using StandIn;
 namespace UnityEngine
 {
     /// <summary>An orthographic camera: ScreenToWorldPoint and WorldToScreenPoint map Screen pixels to
-    /// world units. Camera.main is made on first use when the scene has none.</summary>
+    /// world units. The host makes the main camera, which outlives scene loads.</summary>
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
         public RenderTexture targetTexture;
 
-        public static Camera main
-        {
-            get
-            {
-                var cam = Host.Objects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
-                    .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
-                if (cam != null) return cam;
-                var go = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
-                go.transform.position = new Vector3(0, 0, -10);
-                DontDestroyOnLoad(go);
-                return go.GetComponent<Camera>();
-            }
-        }
+        public static Camera main => Host.Objects.Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
         float UnitsPerPixel => 2 * orthographicSize / Screen.height;
 
