@@ -1,7 +1,7 @@
 // Stand-in for the ads, in-app purchase, rating and alert services (PluginManager). Plain: no ad is
-// shown and no reward ad is ever ready, purchases answer unpaid, a restore finds nothing, and rating
-// records nothing. Each request is reported to the host. Only a test's own call may raise a success or
-// a reward through the public handler fields.
+// shown and no reward ad is ready, purchases answer unpaid, a restore finds nothing, and rating
+// records nothing. Each request is reported to the host. Only a test's own call may make a reward ad
+// ready, or raise a success or a reward through the public handler fields.
 using System;
 using StandIn;
 
@@ -38,11 +38,13 @@ public class PluginManager
 
     public void RestoreAllPurchases() => Host.Report("restore: nothing found");
 
-    /// <summary>No reward ad is ready, so none is shown.</summary>
+    /// <summary>Host side: whether a reward ad is ready to show; none is, unless a test says so.</summary>
+    public bool RewardAdReady { get; set; }
+
     public bool ShowRewardAdOrShowCrossIfRewardNotReady()
     {
-        Host.Report("reward ad: none ready");
-        return false;
+        Host.Report(RewardAdReady ? "reward ad: shown" : "reward ad: none ready");
+        return RewardAdReady;
     }
 
     public class AdsPlugin
