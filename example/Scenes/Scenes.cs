@@ -17,6 +17,8 @@ namespace Example
         {
             Register<HomeScript>("HomeScene", Home);
             Register<ChooseScene>("ChooseScene", Choose);
+            Register<YogurtScene>("YogurtScene", Yogurt);
+            YogurtPrefabs();
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));
