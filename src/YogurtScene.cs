@@ -71,7 +71,7 @@ public class YogurtScene : MonoBehaviour
 
     public void Save()
     {
-        String path = CommonDef.GetInstance().getSteamingAssetsPath();
+        String path = Application.persistentDataPath;
         String filename = CommonDef.GetInstance().getLocalInfoFileName();
         string data = JsonUtility.ToJson(this.localinfo);
         CommonDef.GetInstance().CreateFile(path, filename, data);
@@ -83,7 +83,7 @@ public class YogurtScene : MonoBehaviour
     /// </summary>
     public void Load()
     {
-        String path = CommonDef.GetInstance().getSteamingAssetsPath();
+        String path = Application.persistentDataPath;
         String filename = CommonDef.GetInstance().getLocalInfoFileName();
 
 		ArrayList list = CommonDef.GetInstance().LoadFile(path, filename);
