@@ -457,6 +457,7 @@ public class YogurtView : MonoBehaviour
         }
 
         twoFruit.Reset();
+        threeFruit.Reset();
 
 
         isSugarFinished = false;
