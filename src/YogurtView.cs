@@ -347,9 +347,9 @@ public class YogurtView : MonoBehaviour
                     });
                 });
 
-                // The drop is measured from liquid, not from liquidForSugar, and the start
-                // position is restored afterwards.
-                liquidForSugar.DOMoveY(liquid.position.y - 2f, 2f).OnComplete(() => {
+                // The stream drops from its own height, and the start position is restored
+                // afterwards.
+                liquidForSugar.DOMoveY(liquidForSugar.position.y - 2f, 2f).OnComplete(() => {
                     liquidForSugar.position = pos;
                 });
             });
