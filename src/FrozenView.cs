@@ -12,8 +12,7 @@ public class FrozenView : MonoBehaviour
     public Animation anim;
     public UnityEngine.UI.Image imgButton;
     /// <summary>
-    /// 0 means not yet started. Nothing shown here changes it, so OnStartFrozen can run again after
-    /// Reset.
+    /// 0 means not yet started; OnStartFrozen sets 1, so it runs once until Reset.
     /// </summary>
     private int State;
     private float _time;
@@ -79,6 +78,7 @@ public class FrozenView : MonoBehaviour
     {
         if (State == 0)
         {
+            State = 1;
 			AudioManager.Instance.PlayMusic("Sounds/Freezer running");
             imgButton.overrideSprite = Resources.Load("mixforyogurt/box_btn_off", typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
             ps.Play();
