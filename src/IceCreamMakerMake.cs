@@ -195,9 +195,8 @@ public class IceCreamMakerMake : MonoBehaviour {
                     maker1_1.gameObject.SetActive(true);
                     AudioManager.Instance.PlaySoundEffect("Sounds/Magic effect");
 
-                    // Integer Random.Range excludes its upper bound, so index is 0 to 6 and the
-                    // index == 7 branch is never taken.
-                    int index = Random.Range(0, 7);
+                    // Integer Random.Range excludes its upper bound, so index is 0 to 7.
+                    int index = Random.Range(0, 8);
 
                     string voicePath = "";
                     if (index == 0) {
@@ -246,7 +245,7 @@ public class IceCreamMakerMake : MonoBehaviour {
 
                     AudioManager.Instance.PlaySoundEffect("Sounds/Magic effect");
 
-                    int index = Random.Range(0, 7);
+                    int index = Random.Range(0, 8);
 
                     string voicePath = "";
                     if (index == 0)
@@ -295,7 +294,7 @@ public class IceCreamMakerMake : MonoBehaviour {
 
                     AudioManager.Instance.PlaySoundEffect("Sounds/Magic effect");
 
-                    int index = Random.Range(0, 7);
+                    int index = Random.Range(0, 8);
 
                     string voicePath = "";
                     if (index == 0)
@@ -311,6 +310,7 @@ public class IceCreamMakerMake : MonoBehaviour {
                         voicePath = CommonDef.GetInstance().getChoiceVoicePath(index);
                     }
 
+                    AudioManager.Instance.PlaySoundEffect(voicePath);
                 });
 
             });
