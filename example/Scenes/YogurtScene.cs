@@ -89,7 +89,7 @@ namespace Example
                 if (i % 2 == 0 || i == 1) ice.locker[i] = null;
                 else ice.locker[i].id = "yogurt_flavor" + i;
             }
-            foreach (var layer in ice.IceCreamInCup) Pictures(layer);
+            Pictures(ice.IceCreamInCup);
             Pictures(ice.littleIceCream, ice.liquid, ice.iceInBox);
             ice.scroll.gameObject.AddComponent<ScrollRect>();
             Hide(ice.IceCreamInCup);
@@ -110,7 +110,7 @@ namespace Example
             v.dragForKnife.transform.position = new Vector3(8, 3);
             v.knifePos.position = new Vector3(5, 3);
             Images(v.liquid, v.liquidForCream, v.liquidForSugar, v.yogurInBowl, v.sugarInBowl, v.creamInBowl);
-            foreach (var body in v.model.bodies) Images(body);
+            Images(v.model.bodies);
             var knife = v.dragForKnife.transform;
             foreach (var fruit in v.oneFruit)
             {
@@ -148,9 +148,9 @@ namespace Example
 
             var dec = scene.decorateView;
             dec.btnNext.onClick.AddListener(scene.OnStartEat);
-            foreach (var cream in dec.iceCream) Pictures(cream);
+            Pictures(dec.iceCream);
             Images(dec.cup);
-            Pictures(dec.asset);
+            Images(dec.asset);
             ScrollBar(b, dec, dec.scrollSprinkles, CommonScrollBar.DecorateType.sprinkles);
             ScrollBar(b, dec, dec.scrollCandies, CommonScrollBar.DecorateType.candies);
             ScrollBar(b, dec, dec.scrollFruits, CommonScrollBar.DecorateType.fruits);
