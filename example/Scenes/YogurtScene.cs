@@ -148,6 +148,7 @@ namespace Example
 
             var dec = scene.decorateView;
             dec.btnNext.onClick.AddListener(scene.OnStartEat);
+            dec.col.size = new Vector2(18, 10);
             Pictures(dec.iceCream);
             Images(dec.cup);
             Images(dec.asset);
