@@ -111,16 +111,10 @@ namespace Example
             v.knifePos.position = new Vector3(5, 3);
             Images(v.liquid, v.liquidForCream, v.liquidForSugar, v.yogurInBowl, v.sugarInBowl, v.creamInBowl);
             Images(v.model.bodies);
-            var knife = v.dragForKnife.transform;
-            foreach (var fruit in v.oneFruit)
-            {
-                fruit.knife = knife;
-                fruit.knifeTriggerPos = v.dragForKnife.triggerPos;
-                fruit.knifePos = v.knifePos;
-            }
-            v.twoFruit.knife = v.threeFruit.knife = knife;
-            v.twoFruit.knifeTriggerPos = v.threeFruit.knifeTriggerPos = v.dragForKnife.triggerPos;
-            v.twoFruit.knifePos = v.threeFruit.knifePos = v.knifePos;
+            var (knife, tip) = (v.dragForKnife.transform, v.dragForKnife.triggerPos);
+            foreach (var fruit in v.oneFruit) (fruit.knife, fruit.knifeTriggerPos, fruit.knifePos) = (knife, tip, v.knifePos);
+            (v.twoFruit.knife, v.twoFruit.knifeTriggerPos, v.twoFruit.knifePos) = (knife, tip, v.knifePos);
+            (v.threeFruit.knife, v.threeFruit.knifeTriggerPos, v.threeFruit.knifePos) = (knife, tip, v.knifePos);
             for (int i = 0; i < 2; i++) v.twoFruit.lineCol[i].transform.localPosition = new Vector3(2 * i - 1, 0);
             for (int i = 0; i < 3; i++) v.threeFruit.lineCol[i].transform.localPosition = new Vector3(2 * i - 2, 0);
 
