@@ -26,6 +26,9 @@ namespace Example
 
         public GameObject Root { get; private set; }
 
+        /// <summary>Types the scene has no object of (another scene's root, say): their fields stay null.</summary>
+        public readonly HashSet<Type> Absent = new HashSet<Type>();
+
         public SceneBuilder(Dictionary<string, int> lengths = null)
         {
             _lengths = lengths ?? new Dictionary<string, int>();
@@ -73,6 +76,7 @@ namespace Example
                 foreach (var f in SerializedFields(c.GetType()))
                 {
                     var value = f.GetValue(c);
+                    if (value == null && Absent.Contains(f.FieldType)) continue;
                     if (value == null || (value is Array a && a.Length == 0 && _lengths.ContainsKey(Key(c, f))))
                     {
                         value = ValueFor(f.FieldType, f.Name, c, Key(c, f));
