@@ -17,9 +17,12 @@ namespace Example
         {
             Register<HomeScript>("HomeScene", Home);
             Register<ChooseScene>("ChooseScene", Choose);
+            Register<SunshineLollyScene>("SunshineLollyScene", SunshineLolly);
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));
+            Host.RegisterPrefab("Prefabs/DecorateItemEx", DecorateItemEx);
+            Host.RegisterPrefab("Prefabs/eatParticle", EatParticle);
         }
 
         static void Register<T>(string name, Action build)
