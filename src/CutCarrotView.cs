@@ -144,9 +144,9 @@ public class CutCarrotView : MonoBehaviour
                     _isPlaying = false;
                     if (_step != 4)
                     {
-                        // Remembers the lowered layer so the next cut restores it after lifting
-                        // the knife to 20 again.
-                        _sortingOrder = drag.gameObject.transform.GetComponent<SpriteRenderer>().sortingOrder ;
+                        // Remembers the layer plus 2 again, as Start does, so the next cut lowers
+                        // the knife to its own layer after lifting it to 20 again.
+                        _sortingOrder = drag.gameObject.transform.GetComponent<SpriteRenderer>().sortingOrder + 2;
                         drag.gameObject.transform.GetComponent<SpriteRenderer>().sortingOrder = 20;
                         drag.transform.DOMove(knifePos.position, 0.5f).OnComplete(() =>
                         {
