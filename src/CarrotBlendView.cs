@@ -87,7 +87,7 @@ public class CarrotBlendView : MonoBehaviour
 						mixingInBowl.overrideSprite = Resources.Load ("mixForCarrot/mix2", typeof(Sprite)) as Sprite;
 					} else if (pb.getProccess () >= 0.8 && pb.getProccess () < 1f ) {
 						mixingInBowl.overrideSprite = Resources.Load ("mixForCarrot/mix3", typeof(Sprite)) as Sprite;
-					} else if (pb.getProccess () == 1f) {
+					} else if (pb.getProccess () == 1f && drag.enabled) {
 						mixingInBowl.overrideSprite = Resources.Load ("mixForCarrot/mix4", typeof(Sprite)) as Sprite;
 						drag.OnEndDrag (null);
 						drag.enabled = false;
