@@ -84,7 +84,7 @@ public class FallHotWaterView : MonoBehaviour {
 		{
 			if (!_isStartFall)
 			{
-				if (Input.GetMouseButton(0) && col.OverlapPoint(drag.triggerPos.position))
+				if (Input.GetMouseButton(0) && drag.isDragging && col.OverlapPoint(drag.triggerPos.position))
 				{
 					drag.enabled = false;
 					doFall();
