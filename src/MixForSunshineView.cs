@@ -247,7 +247,7 @@ public class MixForSunshineView : MonoBehaviour
                     // over the bowl collider wins and the loop stops.
                     for (int i = 0; i < 3; i++)
                     {
-                        if (col.OverlapPoint(drags[i].triggerPos.position))
+                        if (drags[i].isDragging && col.OverlapPoint(drags[i].triggerPos.position))
                         {
                             // Ending the drag and disabling all drags stops a second ingredient
                             // starting while this one animates.
