@@ -8,9 +8,10 @@ namespace Example
     {
         /// <summary>
         /// The Sunshine lolly: the intro, then the step views, each hidden until shown, each next
-        /// button calling the root's handler for the following step. Each view has its own drag,
-        /// progress bar and painter, the first view using one taking the scene's. Tools rest away
-        /// from the spot they are dragged onto, which stays at the origin.
+        /// button calling the root's handler for the following step. The parts the builder would
+        /// share scene-wide (drags, progress bars, the eat view's second painter and checker) are
+        /// each view's own, the first user keeping the scene's one. Tools rest away from the spot
+        /// they are dragged onto, which stays at the origin.
         /// </summary>
         static void SunshineLolly()
         {
@@ -22,6 +23,7 @@ namespace Example
                 ["ChooseMouldForSunshineView.locker"] = 3, ["DecorateForSunshineView.collider"] = 3,
                 ["DecorateForSunshineView.iceCream"] = 2, ["DecorateForSunshineView.cup"] = 1, ["EatView.Model"] = 1,
             });
+            // The decorate view's reference to the rainbow scene's root stays empty here.
             b.Absent.Add(typeof(RainbowPopsicleScene));
             var r = b.Add<SunshineLollyScene>("SunshineLollyScene", null);
             var menu = b.Add<Ingredients>("menu", r.transform);
@@ -111,7 +113,6 @@ namespace Example
             into.bowl = into.drag.transform;
             foreach (var part in new[] { into.up, into.down, into.liquid }) part.gameObject.AddComponent<Image>();
             into.liquid.gameObject.AddComponent<DynamicAsset>();
-            into.juiceInMould.fillAmount = 0;
             into.btnNext.onClick.AddListener(r.OnCap);
 
             var cap = r.capView;
@@ -128,11 +129,11 @@ namespace Example
 
             var choc = r.chocolateView;
             choc.scroll.gameObject.AddComponent<ScrollRect>();
-            choc.bowl.transform.SetParent(choc.transform, false);
             choc.bowl.gameObject.SetActive(false);
             choc.bowl.chocolate.gameObject.AddComponent<DynamicAsset>();
             choc.bowl.chocolate.gameObject.AddComponent<SpriteRenderer>();
             choc.bowl.chocolates.gameObject.AddComponent<SpriteRenderer>();
+            // The spoon and its pot stay at the origin once stirred, so they leave with the view.
             var spoon = choc.spoon;
             spoon.transform.SetParent(choc.transform, false);
             spoon.gameObject.SetActive(false);
@@ -142,10 +143,10 @@ namespace Example
             spoon.TriggerPos = spoon.goSpoonCollider.transform;
             spoon.pb = Own<ProccessBar>(b, spoon);
             spoon.mixTime = 3;
-            var dark = b.Add<ChocolateButton>("chocolate2", choc.scroll);
-            dark.chocolateIndex = 2;
-            dark.chocolateView = choc;
-            dark.gameObject.AddComponent<Button>().onClick.AddListener(dark.OnClick);
+            var free = b.Add<ChocolateButton>("chocolate2", choc.scroll);
+            free.chocolateIndex = 2;
+            free.chocolateView = choc;
+            free.gameObject.AddComponent<Button>().onClick.AddListener(free.OnClick);
             choc.btnNext.gameObject.SetActive(false);
             choc.btnNext.localScale = Vector3.zero;
             choc.btnNext.gameObject.AddComponent<Button>().onClick.AddListener(r.OnDipping);
@@ -164,6 +165,7 @@ namespace Example
             deco.iceCream[1].gameObject.AddComponent<Image>();
             deco.iceCream[1].gameObject.AddComponent<DynamicAsset>();
             deco.cup[0].gameObject.AddComponent<Image>();
+            // The candy bar by hand: filling a scroll bar would build the other scenes' decorate views.
             deco.scrollCandies.gameObject.AddComponent<ScrollRect>();
             var bar = deco.scrollCandies.gameObject.AddComponent<CommonScrollBar>();
             bar.typeEx = CommonScrollBar.DecorateType.candies;
