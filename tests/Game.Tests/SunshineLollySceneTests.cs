@@ -292,6 +292,7 @@ namespace Game.Tests
             // A quick drag lands the kettle on the bowl's far side; it crosses the bowl going back.
             DragTo(fall.drag, new Vector3(0.4f, 0, 0), false, 2);
             Run(0.5f);
+            // Each pour that starts sends the kettle back to its place with a tween of its own.
             Assert.Equal(1, DOTween.Kill(fall.kettle));
         }
 
