@@ -19,9 +19,12 @@ namespace Example
             Register<ChooseScene>("ChooseScene", Choose);
             Register<YogurtScene>("YogurtScene", Yogurt);
             YogurtPrefabs();
+            Register<SunshineLollyScene>("SunshineLollyScene", SunshineLolly);
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));
+            Host.RegisterPrefab("Prefabs/DecorateItemEx", DecorateItemEx);
+            Host.RegisterPrefab("Prefabs/eatParticle", EatParticle);
         }
 
         static void Register<T>(string name, Action build)
