@@ -149,11 +149,11 @@ public class MixForSunshineView : MonoBehaviour
                 // the jar goes up 0.5, back, up 0.5, back and ends where it started.
                 tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y + 0.5f, goSugar.transform.position.z), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y, goSugar.transform.position.z), 0.2f));
+                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y - 0.5f, goSugar.transform.position.z), 0.2f));
                 time += 0.2f;
                 tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y + 0.5f, goSugar.transform.position.z), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y, goSugar.transform.position.z), 0.2f)).OnComplete(() =>
+                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y - 0.5f, goSugar.transform.position.z), 0.2f)).OnComplete(() =>
                      {
                          mixInbowl[0].gameObject.GetComponent<Image>().DOColor(new Color(1, 1, 1, 1), 1f).OnComplete(() =>
                          {

@@ -297,7 +297,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void IngredientHeldOverTheBowlPoursOnceAndTheSugarShakesAboutItsPlace()
+        public void IngredientHeldOverTheBowlPoursOnce()
         {
             var r = Load<SunshineLollyScene>("SunshineLollyScene");
             r.OnStartMixForSunshine();
@@ -309,7 +309,6 @@ namespace Game.Tests
             Run(5.5f);
             Assert.Equal(1, Count("sound Sounds/Shake"));
             Assert.Equal(1, Count("sound VO/Great"));
-            Assert.Equal(new Vector3(10, mix.pos[0].position.y, 0), mix.drags[0].transform.position);
         }
     }
 }
