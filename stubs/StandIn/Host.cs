@@ -266,7 +266,11 @@ namespace StandIn
                 return;
             }
             if (o is MonoBehaviour behaviour) Retire(behaviour);
-            var comp = (Component)o;
+            if (!(o is Component comp))
+            {
+                o._destroyed = true;
+                return;
+            }
             comp.gameObject.components.Remove(comp);
             comp._destroyed = true;
         }
