@@ -30,6 +30,8 @@ public class DropFlowerView : MonoBehaviour
 
 	public bool isFinished;
 
+	private bool _isMovingOut;
+
 	public Button btnNext;
 
 	public Transform UI;
@@ -95,10 +97,10 @@ public class DropFlowerView : MonoBehaviour
 
 	private void Update()
 	{
-		// This can run on several frames while the move-out tween plays, starting extra tweens
-		// until isFinished is set.
-		if (!isFinished && flower != null && flower.isFinished)
+		// The flag starts the move-out tween only once; isFinished is set when it ends.
+		if (!isFinished && !_isMovingOut && flower != null && flower.isFinished)
 		{
+			_isMovingOut = true;
 			flower.transform.DOMoveX(10f, 1f).OnComplete(delegate
 			{
 				isFinished = true;

@@ -363,7 +363,7 @@ public class RainbowPopsicleScene : MonoBehaviour
 	{
 		if (!isStart && showfood.isfinished) {
 			OnStart ();
-		}else if (!isChooseMouldFinished && chooseMouldView.isFinished) {
+		}else if (isStart && !isChooseMouldFinished && chooseMouldView.isFinished) {
 			chooseMouldView.ShowNextButton ();
 		}else if (!isChooseFruitFinished && chooseFruitView.isFinished) {
 			chooseFruitView.ShowNextButton ();
