@@ -1,0 +1,234 @@
+using System.Collections.Generic;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        /// <summary>The rainbow popsicle: every step view waits hidden until the scene shows it, and
+        /// each next button calls the handler of the step after it. The juice step runs three times on
+        /// three views; the cut view's fruits share its knife, whose tip is their trigger point.</summary>
+        static void Rainbow()
+        {
+            var b = new SceneBuilder(new Dictionary<string, int>
+            {
+                ["RainbowPopsicleScene.bg"] = 2, ["ShowFood.audio"] = 2, ["Ingredients.Items"] = 5,
+                ["ChooseMouldView.okBtns"] = 3, ["ChooseMouldView.moulds"] = 3, ["ChooseMouldView.locker"] = 3,
+                ["ChooseFruitView.locker"] = 12, ["ThreeCutLineFruit.lineCol"] = 3, ["TwoCutLineFruit.lineCol"] = 2,
+                ["mouldwithFruit.fruits"] = 6, ["FruitModelForUI.fruits"] = 6, ["JuiceController.juice"] = 2,
+                ["ChooseStickForRainBowView.locker"] = 4, ["IceBoxForRainbow.imgJuice"] = 3,
+                ["IceBoxForRainbow.imgJuiceUp"] = 3, ["ChooseFlowerView.locker"] = 4, ["ChooseGummyView.locker"] = 4,
+                ["ChooseGummyView.imgJuice"] = 2, ["ChooseGummyView.imgJuiceUp"] = 2, ["GummyModel.gummies"] = 1,
+                ["ChocolateBowl.pos"] = 3, ["DippingForRainbowView.chocolate"] = 3, ["DippingForRainbowView.ices"] = 3,
+                ["DippingForRainbowView.iceMasks"] = 2, ["DecorateForSunshineView.collider"] = 3,
+                ["DecorateForSunshineView.chocolate"] = 1, ["DecorateForSunshineView.ices"] = 3, ["EatView.Model"] = 2,
+            });
+            var root = b.Add<RainbowPopsicleScene>("RainbowPopsicleScene", null);
+            b.Add<Transform>("panel", (root.menu = b.Add<Ingredients>("menu", root.transform)).transform);
+            root.juiceView = JuiceView(b, root, "juiceView");
+            root.juiceTwoView = JuiceView(b, root, "juiceTwoView");
+            root.juiceThreeView = JuiceView(b, root, "juiceThreeView");
+            var cut = root.cutFruitView = b.Add<CutFruitForRainbowView>("cutFruitView", root.transform);
+            cut.knife = b.Add<SpriteDrag>("knife", cut.transform).transform;
+            cut.knife.gameObject.AddComponent<SpriteRenderer>();
+            cut.knife.position = new Vector3(8, 2, 0);
+            (cut.knifePos = b.Add<Transform>("knifePos", cut.transform)).position = new Vector3(3, 2, 0);
+            var tip = b.Add<Transform>("knifeTriggerPos", cut.knife);
+            tip.localPosition = new Vector3(0, -1, 0);
+            cut.oneFruit = new[] { Fruit<OneCutLineFruit>(b, cut, tip, 2), Fruit<OneCutLineFruit>(b, cut, tip, 2), Fruit<OneCutLineFruit>(b, cut, tip, 2) };
+            cut.twoFruit = Fruit<TwoCutLineFruit>(b, cut, tip, 3);
+            cut.threeFruit = Fruit<ThreeCutLineFruit>(b, cut, tip, 4);
+            cut.mould = b.Add<mouldwithFruit>("mould", cut.transform);
+            var drop = root.dropFlowerView = b.Add<DropFlowerView>("dropFlowerView", root.transform);
+            drop.fuitModel = b.Add<mouldwithFruit>("fuitModel", drop.transform);
+            var dip = root.dippingView = b.Add<DippingForRainbowView>("dippingView", root.transform);
+            ((RectTransform)(dip.drag = b.Add<UGUIDrag>("drag", dip.transform)).transform).sizeDelta = new Vector2(2, 2);
+            var eat = root.eatView = b.Add<EatView>("eatView", root.transform);
+            eat.painter = b.Add<RenderTexturePainter>("painter", eat.transform);
+            eat.checker = b.Add<PaintCompleteChecker>("checker", eat.transform);
+            eat.painterWithOutDecorate = b.Add<RenderTexturePainter>("painterWithOutDecorate", eat.transform);
+            eat.checkerWithOutDecorate = b.Add<PaintCompleteChecker>("checkerWithOutDecorate", eat.transform);
+            ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(1, 1);
+            b.Fill(root);
+
+            // The flower comes from its prefab when the drop step starts.
+            Object.Destroy(drop.flower.gameObject);
+            drop.flower = null;
+            root.UI.tag = "UITag";
+            root.showfood.UI = root.UI.transform;
+            root.showfood.btnPlay.onClick.AddListener(root.showfood.OnPlayClick);
+            foreach (var item in root.menu.Items) b.Add<Transform>("tick", item);
+            Lock(root.chooseMouldView.locker, 2, "mould");
+            Lock(root.chooseFruitView.locker, 6, "fruit");
+            Lock(root.chooseStickView.locker, 2, "stick");
+            Lock(root.chooseFlowerView.locker, 2, "flower");
+            Lock(root.chooseGummyView.locker, 2, "gummy");
+            var ice = root.iceBoxVew;
+            ice.pb.successProccess = 0.5f;
+            Give<Button>(ice.button, root.chocolateView.btnNext);
+            Give<DynamicAsset>(ice.button, root.chooseFlowerView.flower, root.chocolateView.bowl.chocolate);
+            ice.button.GetComponent<Button>().onClick.AddListener(ice.turnOnOrOff);
+            Give<Image>(ice.button, ice.doo2, ice.goJuicemask, ice.goJuiceUpmask, root.chooseStickView.goMask,
+                root.chooseStickView.stick, root.chooseFlowerView.flower, drop.goMouldDown, drop.gojuiceInCup, drop.goMask,
+                root.chooseGummyView.mould, root.chooseGummyView.mouldShadow, root.chooseGummyView.mouldUpShadow,
+                dip.mouldDown, dip.mouldShadow, dip.mouldMaskShadow, dip.chocolateShadow, dip.chocolate[0], dip.chocolate[1],
+                dip.chocolate[2], root.decorateView.mouldDown, root.decorateView.chocolate[0]);
+            Give<Image>(ice.gummyModel.gummies);
+            Give<ScrollRect>(root.chooseFruitView.scroll, root.chocolateView.scroll, root.decorateView.scrollCandies);
+            Give<SpriteRenderer>(drop.goStick, root.chocolateView.bowl.chocolate, root.chocolateView.bowl.chocolates,
+                eat.Model[0], eat.Model[1]);
+            Give<CommonScrollBar>(root.decorateView.scrollCandies);
+            Give<TapToEat>(eat.btnEatAgain);
+            Give<BoxCollider2D>(eat);
+            root.chooseGummyView.parent.position = new Vector3(-4, 0, 0);
+            root.chooseGummyView.col.transform.position = new Vector3(2, 0, 0);
+            dip.foodPos.position = new Vector3(0, 2, 0);
+            dip.col.transform.position = new Vector3(0, -2, 0);
+            root.decorateView.col.transform.position = new Vector3(0, -4, 0);
+            foreach (var c in root.decorateView.collider) c.gameObject.SetActive(false);
+            foreach (var ok in root.chooseMouldView.okBtns) ok.gameObject.SetActive(false);
+
+            var choc = root.chocolateView;
+            choc.bowl.chocolateCount = 3;
+            var spoon = choc.spoon;
+            spoon.drag = spoon.goSpoonCollider.AddComponent<SpriteDrag>();
+            Give<SpriteRenderer>(spoon.goSpoonCollider);
+            Give<BoxCollider2D>(spoon.goPotCollider);
+            spoon.TriggerPos.SetParent(spoon.goSpoonCollider.transform, false);
+            spoon.goSpoonCollider.transform.position = new Vector3(5, 2, 0);
+            spoon.goPotCollider.transform.position = new Vector3(0, -2, 0);
+            spoon.mixTime = 4;
+            spoon.stepTwoTime = 1;
+            spoon.stepThreeTime = 2;
+            spoon.stepFourTime = 3;
+            for (int i = 0; i < 2; i++)
+            {
+                var button = b.Add<ChocolateButton>("chocolate" + i, choc.chocolateScroll);
+                button.chocolateIndex = i;
+                button.chocolateView = choc;
+                if (i > 0) button.gameObject.AddComponent<UnlockItem>().id = "chocolate" + i;
+            }
+
+            Next(root.chooseMouldView.btnNext, root.OnChooseFruit);
+            Next(root.chooseFruitView.btnNext, root.OnCutFruit);
+            Next(cut.btnNext, root.OnChooseJuice);
+            Next(root.juiceView.btnNext, root.OnChooseStick);
+            Next(root.chooseStickView.btnNext, root.OnIceBox);
+            Next(ice.btnNext, root.OnIceOver);
+            Next(root.chooseFlowerView.btnNext, root.OnDropFlower);
+            Next(drop.btnNext, root.OnChooseJuiceTwo);
+            Next(root.juiceTwoView.btnNext, root.OnIceBoxTwo);
+            Next(root.chooseGummyView.btnNext, root.OnChooseJuiceThree);
+            Next(root.juiceThreeView.btnNext, root.OnIceBoxThree);
+            Next(choc.btnNext.GetComponent<Button>(), root.OnDipping);
+            Next(dip.btnNext, root.OnDecorate);
+            Next(root.decorateView.btnNext, root.OnStartEat);
+            Next(eat.btnNext, root.BackToChooseScene);
+            foreach (var hidden in new Component[] { root.UI.transform, root.showfood.btnPlay, root.menu, eat.btnEatAgain,
+                root.chooseMouldView, root.chooseFruitView, cut, root.juiceView, root.juiceTwoView, root.juiceThreeView,
+                root.chooseStickView, ice, root.chooseFlowerView, drop, root.chooseGummyView, choc,
+                choc.bowl, spoon, spoon.goPotCollider.transform, dip, root.decorateView, eat })
+                hidden.gameObject.SetActive(false);
+            root.showfood.btnPlay.transform.localScale = eat.btnEatAgain.transform.localScale = Vector3.zero;
+        }
+
+        /// <summary>A juice view with three juices to pour; the last one is locked.</summary>
+        static JuiceController JuiceView(SceneBuilder b, RainbowPopsicleScene root, string name)
+        {
+            var view = b.Add<JuiceController>(name, root.transform);
+            for (int i = 0; i < 3; i++)
+            {
+                var juice = b.Add<Juice>("juice" + i, view.transform);
+                juice.Index = i;
+                juice.Controller = view;
+                if (i == 2) juice.gameObject.AddComponent<UnlockItem>().id = "juice" + i;
+                b.Fill(juice);
+            }
+            b.Fill(view);
+            Give<Image>(view.goMask, view.goMask2, view.goMask3, view.stick, view.juice[0], view.juice[1]);
+            return view;
+        }
+
+        /// <summary>A fruit to cut, hidden until the cut view starts it: its first children are its
+        /// pieces, and it cuts with the view's knife.</summary>
+        static T Fruit<T>(SceneBuilder b, CutFruitForRainbowView cut, Transform tip, int pieces) where T : Component
+        {
+            var fruit = b.Add<T>(typeof(T).Name, cut.transform);
+            for (int i = 0; i < pieces; i++) b.Add<SpriteRenderer>("piece" + i, fruit.transform);
+            typeof(T).GetField("knife").SetValue(fruit, cut.knife);
+            typeof(T).GetField("knifePos").SetValue(fruit, cut.knifePos);
+            typeof(T).GetField("knifeTriggerPos").SetValue(fruit, tip);
+            fruit.gameObject.SetActive(false);
+            return fruit;
+        }
+
+        /// <summary>The first choices are free; the rest are locked under ids named after the kind.</summary>
+        static void Lock(UnlockItem[] locker, int free, string kind)
+        {
+            for (int i = 0; i < locker.Length; i++)
+            {
+                if (i >= free) locker[i].id = kind + i;
+                else
+                {
+                    Object.Destroy(locker[i].gameObject);
+                    locker[i] = null;
+                }
+            }
+        }
+
+        static void Give<T>(params Object[] parts) where T : Component
+        {
+            foreach (var part in parts) (part as GameObject ?? ((Component)part).gameObject).AddComponent<T>();
+        }
+
+        static void Next(Button button, UnityEngine.Events.UnityAction handler)
+        {
+            button.onClick.AddListener(handler);
+            button.gameObject.SetActive(false);
+            button.transform.localScale = Vector3.zero;
+        }
+
+        static void RegisterRainbowPrefabs()
+        {
+            for (int i = 1; i <= 4; i++)
+            {
+                Host.RegisterPrefab("Prefabs/flower" + i, RainbowFlower);
+                Host.RegisterPrefab("Prefabs/gummy" + i, RainbowGummy);
+            }
+            Host.RegisterPrefab("Prefabs/OneChocolate", () => new GameObject("OneChocolate", typeof(SpriteRenderer), typeof(DynamicAsset)));
+            Host.RegisterPrefab("Prefabs/DecorateItemEx", RainbowDecorateItem);
+            Host.RegisterPrefab("Prefabs/eatParticle", () => new GameObject("eatParticle", typeof(ParticleSystem)));
+        }
+
+        /// <summary>A flower of three chunks, each with its collider; the last chunk drops first.</summary>
+        static GameObject RainbowFlower()
+        {
+            var builder = new SceneBuilder(new Dictionary<string, int> { ["Flower.flowerChunk"] = 3 });
+            var flower = builder.Build<Flower>();
+            Give<PolygonCollider2D>(flower.flowerChunk);
+            flower.flowerChunkLeft = 2;
+            return builder.Root;
+        }
+
+        /// <summary>A gummy the size of one world unit, to drag.</summary>
+        static GameObject RainbowGummy()
+        {
+            var builder = new SceneBuilder();
+            ((RectTransform)builder.Build<gummy>().transform).sizeDelta = new Vector2(1, 1);
+            return builder.Root;
+        }
+
+        /// <summary>A decoration that shows its picture on the Image of its own object.</summary>
+        static GameObject RainbowDecorateItem()
+        {
+            var builder = new SceneBuilder();
+            var item = builder.Add<DecorateItemEx>("DecorateItemEx", null);
+            item.img = item.gameObject.AddComponent<Image>();
+            builder.Fill(item);
+            return builder.Root;
+        }
+    }
+}
