@@ -28,19 +28,17 @@ namespace Example
             });
             var root = b.Add<RainbowPopsicleScene>("RainbowPopsicleScene", null);
             b.Add<Transform>("panel", (root.menu = b.Add<Ingredients>("menu", root.transform)).transform);
-            root.juiceView = JuiceView(b, root, "juiceView");
-            root.juiceTwoView = JuiceView(b, root, "juiceTwoView");
-            root.juiceThreeView = JuiceView(b, root, "juiceThreeView");
+            root.juiceView = JuiceView("juiceView");
+            root.juiceTwoView = JuiceView("juiceTwoView");
+            root.juiceThreeView = JuiceView("juiceThreeView");
             var cut = root.cutFruitView = b.Add<CutFruitForRainbowView>("cutFruitView", root.transform);
             cut.knife = b.Add<SpriteDrag>("knife", cut.transform).transform;
             cut.knife.gameObject.AddComponent<SpriteRenderer>();
-            cut.knife.position = new Vector3(8, 2, 0);
             (cut.knifePos = b.Add<Transform>("knifePos", cut.transform)).position = new Vector3(3, 2, 0);
             var tip = b.Add<Transform>("knifeTriggerPos", cut.knife);
-            tip.localPosition = new Vector3(0, -1, 0);
-            cut.oneFruit = new[] { Fruit<OneCutLineFruit>(b, cut, tip, 2), Fruit<OneCutLineFruit>(b, cut, tip, 2), Fruit<OneCutLineFruit>(b, cut, tip, 2) };
-            cut.twoFruit = Fruit<TwoCutLineFruit>(b, cut, tip, 3);
-            cut.threeFruit = Fruit<ThreeCutLineFruit>(b, cut, tip, 4);
+            cut.oneFruit = new[] { Fruit<OneCutLineFruit>(tip, 2), Fruit<OneCutLineFruit>(tip, 2), Fruit<OneCutLineFruit>(tip, 2) };
+            cut.twoFruit = Fruit<TwoCutLineFruit>(tip, 3);
+            cut.threeFruit = Fruit<ThreeCutLineFruit>(tip, 4);
             cut.mould = b.Add<mouldwithFruit>("mould", cut.transform);
             var drop = root.dropFlowerView = b.Add<DropFlowerView>("dropFlowerView", root.transform);
             drop.fuitModel = b.Add<mouldwithFruit>("fuitModel", drop.transform);
@@ -67,6 +65,7 @@ namespace Example
             Lock(root.chooseFlowerView.locker, 2, "flower");
             Lock(root.chooseGummyView.locker, 2, "gummy");
             var ice = root.iceBoxVew;
+            // The freeze is done from half the bar until it is full.
             ice.pb.successProccess = 0.5f;
             Give<Button>(ice.button, root.chocolateView.btnNext);
             Give<DynamicAsset>(ice.button, root.chooseFlowerView.flower, root.chocolateView.bowl.chocolate);
@@ -83,9 +82,9 @@ namespace Example
             Give<CommonScrollBar>(root.decorateView.scrollCandies);
             Give<TapToEat>(eat.btnEatAgain);
             Give<BoxCollider2D>(eat);
-            root.chooseGummyView.parent.position = new Vector3(-4, 0, 0);
+            // Drop targets lie away from where their piece is taken, and the sprinkle floor and the
+            // spoon away from the treat, which sits at the origin.
             root.chooseGummyView.col.transform.position = new Vector3(2, 0, 0);
-            dip.foodPos.position = new Vector3(0, 2, 0);
             dip.col.transform.position = new Vector3(0, -2, 0);
             root.decorateView.col.transform.position = new Vector3(0, -4, 0);
             foreach (var c in root.decorateView.collider) c.gameObject.SetActive(false);
@@ -101,9 +100,6 @@ namespace Example
             spoon.goSpoonCollider.transform.position = new Vector3(5, 2, 0);
             spoon.goPotCollider.transform.position = new Vector3(0, -2, 0);
             spoon.mixTime = 4;
-            spoon.stepTwoTime = 1;
-            spoon.stepThreeTime = 2;
-            spoon.stepFourTime = 3;
             for (int i = 0; i < 2; i++)
             {
                 var button = b.Add<ChocolateButton>("chocolate" + i, choc.chocolateScroll);
@@ -133,62 +129,61 @@ namespace Example
                 choc.bowl, spoon, spoon.goPotCollider.transform, dip, root.decorateView, eat })
                 hidden.gameObject.SetActive(false);
             root.showfood.btnPlay.transform.localScale = eat.btnEatAgain.transform.localScale = Vector3.zero;
-        }
 
-        /// <summary>A juice view with three juices to pour; the last one is locked.</summary>
-        static JuiceController JuiceView(SceneBuilder b, RainbowPopsicleScene root, string name)
-        {
-            var view = b.Add<JuiceController>(name, root.transform);
-            for (int i = 0; i < 3; i++)
+            // A juice view with three juices to pour; the last one is locked.
+            JuiceController JuiceView(string name)
             {
-                var juice = b.Add<Juice>("juice" + i, view.transform);
-                juice.Index = i;
-                juice.Controller = view;
-                if (i == 2) juice.gameObject.AddComponent<UnlockItem>().id = "juice" + i;
-                b.Fill(juice);
-            }
-            b.Fill(view);
-            Give<Image>(view.goMask, view.goMask2, view.goMask3, view.stick, view.juice[0], view.juice[1]);
-            return view;
-        }
-
-        /// <summary>A fruit to cut, hidden until the cut view starts it: its first children are its
-        /// pieces, and it cuts with the view's knife.</summary>
-        static T Fruit<T>(SceneBuilder b, CutFruitForRainbowView cut, Transform tip, int pieces) where T : Component
-        {
-            var fruit = b.Add<T>(typeof(T).Name, cut.transform);
-            for (int i = 0; i < pieces; i++) b.Add<SpriteRenderer>("piece" + i, fruit.transform);
-            typeof(T).GetField("knife").SetValue(fruit, cut.knife);
-            typeof(T).GetField("knifePos").SetValue(fruit, cut.knifePos);
-            typeof(T).GetField("knifeTriggerPos").SetValue(fruit, tip);
-            fruit.gameObject.SetActive(false);
-            return fruit;
-        }
-
-        /// <summary>The first choices are free; the rest are locked under ids named after the kind.</summary>
-        static void Lock(UnlockItem[] locker, int free, string kind)
-        {
-            for (int i = 0; i < locker.Length; i++)
-            {
-                if (i >= free) locker[i].id = kind + i;
-                else
+                var view = b.Add<JuiceController>(name, root.transform);
+                for (int i = 0; i < 3; i++)
                 {
-                    Object.Destroy(locker[i].gameObject);
-                    locker[i] = null;
+                    var juice = b.Add<Juice>("juice" + i, view.transform);
+                    juice.Index = i;
+                    juice.Controller = view;
+                    if (i == 2) juice.gameObject.AddComponent<UnlockItem>().id = "juice" + i;
+                    b.Fill(juice);
+                }
+                Give<Image>(view.goMask, view.goMask2, view.goMask3, view.stick, view.juice[0], view.juice[1]);
+                return view;
+            }
+
+            // A fruit to cut, hidden until the cut view starts it: its first children are its pieces,
+            // and it cuts with the view's knife.
+            T Fruit<T>(Transform tip, int pieces) where T : Component
+            {
+                var fruit = b.Add<T>(typeof(T).Name, cut.transform);
+                for (int i = 0; i < pieces; i++) b.Add<SpriteRenderer>("piece" + i, fruit.transform);
+                typeof(T).GetField("knife").SetValue(fruit, cut.knife);
+                typeof(T).GetField("knifePos").SetValue(fruit, cut.knifePos);
+                typeof(T).GetField("knifeTriggerPos").SetValue(fruit, tip);
+                fruit.gameObject.SetActive(false);
+                return fruit;
+            }
+
+            // The first choices are free; the rest are locked under ids named after the kind.
+            static void Lock(UnlockItem[] locker, int free, string kind)
+            {
+                for (int i = 0; i < locker.Length; i++)
+                {
+                    if (i >= free) locker[i].id = kind + i;
+                    else
+                    {
+                        Object.Destroy(locker[i].gameObject);
+                        locker[i] = null;
+                    }
                 }
             }
-        }
 
-        static void Give<T>(params Object[] parts) where T : Component
-        {
-            foreach (var part in parts) (part as GameObject ?? ((Component)part).gameObject).AddComponent<T>();
-        }
+            static void Give<T>(params Object[] parts) where T : Component
+            {
+                foreach (var part in parts) (part as GameObject ?? ((Component)part).gameObject).AddComponent<T>();
+            }
 
-        static void Next(Button button, UnityEngine.Events.UnityAction handler)
-        {
-            button.onClick.AddListener(handler);
-            button.gameObject.SetActive(false);
-            button.transform.localScale = Vector3.zero;
+            static void Next(Button button, UnityEngine.Events.UnityAction handler)
+            {
+                button.onClick.AddListener(handler);
+                button.gameObject.SetActive(false);
+                button.transform.localScale = Vector3.zero;
+            }
         }
 
         static void RegisterRainbowPrefabs()
@@ -208,7 +203,7 @@ namespace Example
         {
             var builder = new SceneBuilder(new Dictionary<string, int> { ["Flower.flowerChunk"] = 3 });
             var flower = builder.Build<Flower>();
-            Give<PolygonCollider2D>(flower.flowerChunk);
+            foreach (var chunk in flower.flowerChunk) chunk.AddComponent<PolygonCollider2D>();
             flower.flowerChunkLeft = 2;
             return builder.Root;
         }

@@ -44,7 +44,7 @@ namespace Game.Tests
             Run(1.1f);
             for (int i = 0; i < cuts; i++)
             {
-                Drag(cut.knifePos.position, new Vector3(0, 1, 0));
+                Drag(cut.knifePos.position, Vector3.zero);
                 Run(3.2f);
             }
         }
