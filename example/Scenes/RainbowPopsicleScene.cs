@@ -58,7 +58,7 @@ namespace Example
             root.UI.tag = "UITag";
             root.showfood.UI = root.UI.transform;
             root.showfood.btnPlay.onClick.AddListener(root.showfood.OnPlayClick);
-            foreach (var item in root.menu.Items) b.Add<Transform>("tick", item);
+            foreach (var item in root.menu.Items) b.Add<Transform>("tick", item).gameObject.SetActive(false);
             Lock(root.chooseMouldView.locker, 2, "mould");
             Lock(root.chooseFruitView.locker, 6, "fruit");
             Lock(root.chooseStickView.locker, 2, "stick");

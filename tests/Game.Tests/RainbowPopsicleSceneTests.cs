@@ -30,6 +30,9 @@ namespace Game.Tests
         static RainbowPopsicleScene ToCut(int fruit)
         {
             var scene = Intro();
+            scene.OnShowMenu();
+            Run(0.6f);
+            scene.menu.OnClose();
             scene.chooseMouldView.OnClick(1);
             Next(scene.chooseMouldView.btnNext);
             Run(4.7f);
@@ -169,6 +172,7 @@ namespace Game.Tests
             Next(dip.btnNext);
 
             scene.OnShowMenu();
+            Assert.True(scene.menu.gameObject.activeSelf);
             Assert.All(scene.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
             var decorate = scene.decorateView;
             decorate.OnShowCandyScroll();
