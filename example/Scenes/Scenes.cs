@@ -20,6 +20,8 @@ namespace Example
             Register<YogurtScene>("YogurtScene", Yogurt);
             YogurtPrefabs();
             Register<SunshineLollyScene>("SunshineLollyScene", SunshineLolly);
+            Register<RainbowPopsicleScene>("RainbowPopsicleScene", Rainbow);
+            RegisterRainbowPrefabs();
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));
