@@ -24,6 +24,10 @@ namespace Example
         readonly HashSet<Component> _filled = new HashSet<Component>();
         readonly Dictionary<string, int> _lengths;
 
+        /// <summary>"Type.field" references the scene leaves empty, e.g. a shared part's link to
+        /// another scene's view.</summary>
+        public readonly HashSet<string> Empty = new HashSet<string>();
+
         public GameObject Root { get; private set; }
 
         public SceneBuilder(Dictionary<string, int> lengths = null)
@@ -73,7 +77,7 @@ namespace Example
                 foreach (var f in SerializedFields(c.GetType()))
                 {
                     var value = f.GetValue(c);
-                    if (value == null || (value is Array a && a.Length == 0 && _lengths.ContainsKey(Key(c, f))))
+                    if ((value == null && !Empty.Contains(Key(c, f))) || (value is Array a && a.Length == 0 && _lengths.ContainsKey(Key(c, f))))
                     {
                         value = ValueFor(f.FieldType, f.Name, c, Key(c, f));
                         if (value != null) f.SetValue(c, value);
