@@ -266,7 +266,8 @@ namespace StandIn
                 return;
             }
             if (o is MonoBehaviour behaviour) Retire(behaviour);
-            var comp = (Component)o;
+            // An asset (a render texture, say) is only marked destroyed.
+            if (!(o is Component comp)) { o._destroyed = true; return; }
             comp.gameObject.components.Remove(comp);
             comp._destroyed = true;
         }
