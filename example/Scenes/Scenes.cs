@@ -17,6 +17,8 @@ namespace Example
         {
             Register<HomeScript>("HomeScene", Home);
             Register<ChooseScene>("ChooseScene", Choose);
+            Register<FruityIceLollyPenScene>("FruityIceLollyPenScene", FruityIceLollyPen);
+            PenPrefabs();
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));

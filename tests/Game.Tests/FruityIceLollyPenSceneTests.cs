@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FruityIceLollyPenSceneTests : GameTest
+    {
+        const string Scene = "FruityIceLollyPenScene";
+
+        /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+        static void Until(Func<bool> done, float seconds = 15)
+        {
+            for (float t = 0; t < seconds && !done(); t += Frame) Host.Step(Frame);
+            Assert.True(done());
+        }
+
+        static bool Shown(Component c) => c.gameObject.activeInHierarchy;
+
+        [Fact]
+        public void WholeRecipePlaysFromTheIntroToEatingAndBackToTheChooser()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            Until(() => Shown(root.showFood.btnPlay));
+            Click(root.showFood.btnPlay);
+            Until(() => Shown(root.JuiceView));
+
+            root.transJuice.GetChild(1).GetComponent<Juice>().OnClick();
+            Until(() => Shown(root.btnNext));
+            Click(root.btnNext);
+            var cut = root.CutView;
+            Until(() => Shown(cut));
+
+            Run(1.6f);
+            cut.fruitScroll.GetChild(0).GetComponent<FruitButton>().ShowFruit();
+            Run(0.6f);
+            Click(cut.btnNext);
+            Run(1.1f);
+            var knife = cut.cutController;
+            foreach (var line in new[] { knife._line1, knife._line2, knife._line3 })
+            {
+                Until(() => knife._drag.enabled && Shown(line));
+                Drag(knife.transform.position, line.position);
+            }
+            Until(() => Shown(root.btnNextStep2));
+            Assert.Equal(Fruit.FruitIndex.strawberry, cut.Index);
+            Click(root.btnNextStep2);
+
+            var mix = root.mixView;
+            Run(1.1f);
+            Drag(new Vector3(0, -2, 0), new Vector3(0, 2, 0));
+            Until(() => Shown(mix.cap) && mix.srdrag.enabled);
+            Drag(mix.cap.position, mix.cap.position + new Vector3(0, -1, 0));
+            Until(() => Shown(root.btnNextStep3));
+            Click(root.btnNextStep3);
+
+            var ice = root.iceBoxView;
+            var power = ice.button.GetComponent<UnityEngine.UI.Button>();
+            Drag(new Vector3(-2, 0, 0), new Vector3(2, 0, 0));
+            Until(() => power.enabled);
+            Click(power);
+            Until(() => power.enabled);
+            Click(power);
+            Until(() => Shown(ice.btnNext));
+            Click(ice.btnNext);
+
+            var chocolate = root.chocolateView;
+            Run(1.1f);
+            chocolate.scroll.GetChild(0).GetComponent<ChocolateButton>().OnClick();
+            Until(() => chocolate.bowl.canTouch);
+            for (int i = 0; i < 4; i++)
+            {
+                Tap(chocolate.bowl.transform.position);
+                Run(0.8f);
+            }
+            Until(() => chocolate.spoon.drag.enabled);
+            Drag(chocolate.spoon.drag.transform.position, chocolate.spoon.drag.transform.position + new Vector3(0.1f, 0, 0), 3, false);
+            Until(() => Shown(root.btnNextOnChocolate));
+            Release();
+            Click(root.btnNextOnChocolate);
+
+            var dipping = root.dippingView;
+            Run(1.1f);
+            Drag(new Vector3(0, 2, 0), new Vector3(0, -2, 0));
+            Until(() => dipping.food.GetComponent<SpriteDrag>().enabled);
+            Drag(dipping.food.transform.position, dipping.col.transform.position);
+            Until(() => Shown(root.btnNextOnDipping));
+            Click(root.btnNextOnDipping);
+
+            var decorate = root.decorateView;
+            Run(0.6f);
+            decorate.OnShowCandyScroll();
+            Run(1.1f);
+            decorate.scrollCandies.GetComponent<CommonScrollBar>().scrollbuttons[0].Onclick();
+            Tap(new Vector3(0, 0.3f, 0));
+            Until(() => Shown(root.btnNextOnDecorate));
+            Click(root.btnNextOnDecorate);
+
+            var doodle = root.doodleView;
+            Run(1.1f);
+            Drag(doodle.pen.position, doodle.pen.position + new Vector3(0, 1, 0));
+            Click(root.btnNextOnDoodle);
+
+            var eat = root.eatView;
+            Run(1.1f);
+            for (int round = 0; round < 3 && !eat.isFinished; round++)
+                for (float x = -0.75f; x < 1; x += 0.5f)
+                    for (float y = -1.25f; y < 1.5f; y += 0.5f)
+                        if (!eat.isFinished) Tap(new Vector3(x, y, 0));
+            Until(() => Shown(root.btnNextOnEat));
+            Click(root.btnNextOnEat);
+            Run(0.1f);
+            Assert.Equal("ChooseScene", Host.ActiveScene);
+            Assert.Equal(Scene, CommonDef.GetInstance().getPreSceneName());
+            Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        }
+    }
+}
