@@ -36,7 +36,7 @@ public class ChoppingBoardDrop : MonoBehaviour
         fruitOne2.gameObject.SetActive(false);
         fruitOne3.gameObject.SetActive(false);
         _type = finfo._type;
-        // OneLine spawns three copies of the fruit prefab at the three slot markers; other types
+        // One spawns three copies of the fruit prefab at the three slot markers; other types
         // spawn a single instance with its prefab's own local position.
         if (finfo._type == Fruit.FruitType.One)
         {

@@ -69,30 +69,32 @@ public class CutController : MonoBehaviour {
 	}
 	/// <summary>
 	/// Waits 1.5 s so the fruit changes after the knife has come down. The Three type always
-	/// advances the same fruit; the One type advances the piece whose number matches the cut count.
+	/// advances the same fruit; the One type advances the piece whose number matches the count at
+	/// the cut.
 	/// </summary>
 	IEnumerator  OnCutFinish()
 	{
+		int cutCount = _fruitCutCount;
 		yield return new WaitForSeconds(1.5f);
 		if(fType == Fruit.FruitType.Three)
 		{
 			_fruitThree.stepIncrease();
 		}
-		else if(_fruitCutCount == 1)
+		else if(cutCount == 1)
 		{
 			_fruit1.stepIncrease();
 		}
-		else if(_fruitCutCount == 2)
+		else if(cutCount == 2)
 		{
 			_fruit2.stepIncrease();
 		}
-		else if(_fruitCutCount == 3)
+		else if(cutCount == 3)
 		{
 			_fruit3.stepIncrease();
 		}
 		// Finishing is tied to exactly three cuts; a count that skips past 3 never calls
 		// OnFinishCut.
-		if(_fruitCutCount == 3)
+		if(cutCount == 3)
 		{
 			_cutView.OnFinishCut();
 		}
@@ -147,7 +149,7 @@ public class CutController : MonoBehaviour {
 				transform.DOMove(new Vector3(_line1.position.x-1, _line1.position.y, _line1.position.z), 0.5f)
 				.OnComplete(()=>{
 					transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = _knifeSortingOrder;
-					transform.DOLocalMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
+					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
 						// Stores the current order before lifting to 20, so the next cut starts
 						// from this value.
 						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
@@ -164,7 +166,7 @@ public class CutController : MonoBehaviour {
 				transform.DOMove(new Vector3(_line2.position.x-1, _line2.position.y, _line2.position.z), 0.5f)
 				.OnComplete(()=>{
 					transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = _knifeSortingOrder;
-					transform.DOLocalMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
+					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
 						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						transform.DOMove(_pos.position, 1.0f).OnComplete(()=>{
@@ -179,7 +181,7 @@ public class CutController : MonoBehaviour {
 				transform.DOMove(new Vector3(_line3.position.x-1, _line3.position.y, _line3.position.z), 0.5f)
 				.OnComplete(()=>{
 					transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = _knifeSortingOrder;
-					transform.DOLocalMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
+					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
 						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						// After the third cut the knife slides off screen to x = 10 instead of
@@ -205,7 +207,7 @@ public class CutController : MonoBehaviour {
 					// Lowers the order by 2 below the saved value, undoing the +2 added in Reset
 					// for this type. Example: saved 7 gives 5 during the cut.
 					renderer.sortingOrder = renderer.sortingOrder-2;
-					transform.DOLocalMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
+					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
 						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						transform.DOMove(_pos.position, 1.0f).OnComplete(()=>{
@@ -221,7 +223,7 @@ public class CutController : MonoBehaviour {
 					transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = _knifeSortingOrder;
 					SpriteRenderer renderer = transform.gameObject.GetComponent<SpriteRenderer>();
 					renderer.sortingOrder = renderer.sortingOrder-2;
-					transform.DOLocalMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
+					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
 						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						transform.DOMove(_pos.position, 1.0f).OnComplete(()=>{
@@ -237,7 +239,7 @@ public class CutController : MonoBehaviour {
 					transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = _knifeSortingOrder;
 					SpriteRenderer renderer = transform.gameObject.GetComponent<SpriteRenderer>();
 					renderer.sortingOrder = renderer.sortingOrder-2;
-					transform.DOLocalMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
+					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
 						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						transform.DOMoveX(10f, 1.0f).OnComplete(() =>{

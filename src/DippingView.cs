@@ -158,7 +158,7 @@ public class DippingView : MonoBehaviour
             // used; isFinished turns true on the first frame it stops playing.
             if (!animPlayer.isPlaying)
             {
-                _isAnimationPlayed = false;
+                _isAnimationPlayed = true;
                 isFinished = true;
 
             }

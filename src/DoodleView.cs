@@ -46,7 +46,8 @@ public class DoodleView : MonoBehaviour {
     private int _paperIndex;
     private bool _isShowBackButton;
     /// <summary>
-    /// Mode to return to when a pen or eraser stroke ends, captured at the start of each drag.
+    /// Mode to return to when a pen or eraser stroke ends, captured at the start of each drag;
+    /// pen until the first drag.
     /// </summary>
     private DoodleView.DoingType _tempType;
     
@@ -138,10 +139,12 @@ public class DoodleView : MonoBehaviour {
 
 
     public void OnStikerClick() {
-        // Leaving eraser mode by this button must also restore the normal eraser icon, since the
-        // mode change below won't do it.
+        // Leaving eraser mode by this button must also restore the normal eraser icon, the pen
+        // colour and the pen drag, since the mode change below won't do it.
         if (_type == DoodleView.DoingType.eraser) {
             btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser", typeof(Sprite)) as Sprite;
+            painter.isErase = false;
+            drag.enabled = true;
         }
         AudioManager.Instance.PlaySoundEffect("Sounds/Click button");
         // When the paper list is showing, it slides out first and the sticker list comes in only
@@ -171,6 +174,8 @@ public class DoodleView : MonoBehaviour {
     public void OnPaperClick() {
         if (_type == DoodleView.DoingType.eraser) {
             btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser", typeof(Sprite)) as Sprite;
+            painter.isErase = false;
+            drag.enabled = true;
         }
         AudioManager.Instance.PlaySoundEffect("Sounds/Click button");
         // Same hand-off as in OnStikerClick but the other way round: the sticker list leaves and
@@ -268,6 +273,7 @@ public class DoodleView : MonoBehaviour {
         _stikerIndex = -1;
         _paperIndex = -1;
         _type = DoodleView.DoingType.pen;
+        _tempType = DoodleView.DoingType.pen;
 	}
     
     // Update is called once per frame

@@ -25,6 +25,8 @@ public class Juice : MonoBehaviour
 
     public void OnClick()
     {
+        // A poured juice ignores further taps, so its pouring sound cannot start again.
+        if(isFinished) return;
         UnlockItem unlockItem = gameObject.GetComponent<UnlockItem>();
         // A locked item opens the mini store instead of pouring, and nothing about the
         // controller's choice changes.

@@ -116,5 +116,133 @@ namespace Game.Tests
             Assert.Equal(Scene, CommonDef.GetInstance().getPreSceneName());
             Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
         }
+            [Fact]
+        public void LockedChoicesOpenTheMiniStoreInsteadOfBeingChosen()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            var bottle = root.transJuice.GetChild(2).GetComponent<Juice>();
+            bottle.OnClick();
+            root.CutView.fruitScroll.GetChild(2).GetComponent<FruitButton>().ShowFruit();
+            root.decorateView.scrollCandies.GetComponent<CommonScrollBar>().scrollbuttons[2].Onclick();
+            root.doodleView.scrollStiker.scrollbuttons[2].Onclick();
+            Host.Step(Frame);
+            Assert.Equal(4, root.UI.transform.Cast<Transform>().Count(t => t.GetComponent<MiniStore>() != null));
+            Assert.Equal(0, root.juice.chooseIndex);
+            Assert.False(root.CutView.fruitThree.gameObject.activeSelf || root.CutView.fruitOne1.gameObject.activeSelf);
+            Assert.False(root.decorateView.isDecorateChoose);
+            Assert.DoesNotContain(Host.Events, e => e.StartsWith("purchase"));
+        }
+
+        [Fact]
+        public void APouredJuiceTappedAgainDoesNotPourAgain()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            root.startMake();
+            var bottle = root.transJuice.GetChild(1).GetComponent<Juice>();
+            bottle.OnClick();
+            Until(() => bottle.isFinished);
+            Assert.Equal(1, root.juice.chooseIndex);
+            bottle.OnClick();
+            Run(7);
+            Assert.Equal(1, Count("music Sounds/Pouring juice"));
+            Assert.False(bottle.imgFallingJuice.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void EachCutDropsTheKnifeOneAndAHalfUnitsAndAdvancesItsOwnPiece()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            var cut = root.CutView;
+            cut.transform.position = new Vector3(0, 1, 0);
+            root.startCutfruit();
+            Run(2.7f);
+            cut.fruitScroll.GetChild(0).GetComponent<FruitButton>().ShowFruit();
+            Run(0.6f);
+            Click(cut.btnNext);
+            Run(1.1f);
+            var knife = cut.cutController;
+            // The second piece's line lies over the first, so one move cuts both.
+            knife._line2.position = knife._line1.position;
+            knife._line2.gameObject.SetActive(true);
+            float lineY = knife._line1.position.y;
+            Drag(knife.transform.position, knife._line1.position);
+            float lowest = lineY;
+            for (int i = 0; i < 60; i++, Host.Step(Frame)) lowest = Math.Min(lowest, knife.transform.position.y);
+            Assert.Equal(lineY - 1.5f, lowest, 2);
+            Assert.True(cut.fruitOne1.isCutFinished());
+            Assert.True(cut.fruitOne2.isCutFinished());
+            Assert.False(cut.fruitOne3.isCutFinished());
+        }
+
+        [Fact]
+        public void AnOverFrozenLollyRepeatsTheIceBoxStep()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            root.startFrozen();
+            var ice = root.iceBoxView;
+            var power = ice.button.GetComponent<UnityEngine.UI.Button>();
+            Host.Step(Frame);
+            Drag(new Vector3(-2, 0, 0), new Vector3(2, 0, 0));
+            Until(() => power.enabled);
+            Click(power);
+            Run(3);
+            Click(power);
+            Assert.Equal(0, Count("sound Sounds/Ding"));
+            Run(8);
+            Click(power);
+            Run(6.1f);
+            Assert.True(Heard("Sounds/Ice craking"));
+            Assert.False(ice.btnNext.gameObject.activeSelf);
+            Assert.False(power.enabled);
+
+            Drag(new Vector3(-2, 0, 0), new Vector3(2, 0, 0));
+            Until(() => power.enabled);
+            Click(power);
+            Until(() => power.enabled);
+            Click(power);
+            Until(() => ice.btnNext.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DippingFinishesOnceWhenTheDipAnimationEnds()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            var dipping = root.dippingView;
+            root.startDipping();
+            Run(1.1f);
+            var food = dipping.food.GetComponent<SpriteDrag>();
+            Drag(food.transform.position, dipping.col.transform.position);
+            Assert.True(dipping.food.activeSelf);
+            Drag(new Vector3(0, 2, 0), new Vector3(0, -2, 0));
+            Until(() => food.enabled);
+            Drag(food.transform.position, dipping.col.transform.position);
+            Assert.True(dipping.animPlayer.isPlaying);
+            Assert.False(dipping.isFinished);
+            Until(() => dipping.isFinished);
+            Assert.True((bool)typeof(DippingView).GetField("_isAnimationPlayed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dipping));
+        }
+
+        [Fact]
+        public void APenTapKeepsThePenAndLeavingTheEraserForStickersFreesIt()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            var doodle = root.doodleView;
+            root.setChocolateIndex(1);
+            root.startDraw();
+            Host.Step(Frame);
+            Tap(new Vector3(-3, 2, 0));
+            Run(1.1f);
+            Tap(new Vector3(-3, 2, 0));
+            var dab = Camera.main.WorldToScreenPoint(doodle.pen.position);
+            var painter = doodle.painter;
+            Assert.Equal(painter.penColor, painter.canvas.GetPixel((int)(dab.x * painter.canvasWidth / Screen.width), (int)(dab.y * painter.canvasHeight / Screen.height)));
+
+            doodle.OnEraserClick();
+            doodle.OnStikerClick();
+            Assert.False(painter.isErase);
+            var from = doodle.drag.transform.position;
+            Drag(from, from + new Vector3(1, 0, 0));
+            Assert.NotEqual(from, doodle.drag.transform.position);
+        }
     }
 }
