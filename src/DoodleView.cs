@@ -103,7 +103,8 @@ public class DoodleView : MonoBehaviour {
     private void OntouchDownForEraser(UGUIDrag uguidrag, UnityEngine.EventSystems.PointerEventData pointer)
     {
         AudioManager.Instance.PlaySoundEffect("Sounds/Pouring sauce");
-        _tempType = _type;
+        // The release ends erasing, so a stroke begun in eraser mode goes back to the pen.
+        _tempType = _type == DoodleView.DoingType.eraser ? DoodleView.DoingType.pen : _type;
         setCurrentType(DoodleView.DoingType.eraser);
         btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser_h", typeof(Sprite)) as Sprite;
         painter.isErase = true;

@@ -19,6 +19,21 @@ namespace Game.Tests
 
         static bool Shown(Component c) => c.gameObject.activeInHierarchy;
 
+        /// <summary>The painter's canvas where the given world point shows.</summary>
+        static Color PixelAt(RenderTexturePainter painter, Vector3 world)
+        {
+            var screen = Camera.main.WorldToScreenPoint(world);
+            return painter.canvas.GetPixel((int)(screen.x * painter.canvasWidth / Screen.width), (int)(screen.y * painter.canvasHeight / Screen.height));
+        }
+
+        /// <summary>Bites over the lolly, row by row, until the eat step is done.</summary>
+        static void Eat(EatView eat)
+        {
+            for (int round = 0; round < 3 && !eat.isFinished; round++)
+                for (float x = -0.75f; x < 1; x += 0.5f)
+                    for (float y = -1.25f; y < 1.5f && !eat.isFinished; y += 0.5f) Tap(new Vector3(x, y, 0));
+        }
+
         [Fact]
         public void WholeRecipePlaysFromTheIntroToEatingAndBackToTheChooser()
         {
@@ -50,14 +65,17 @@ namespace Game.Tests
 
             var mix = root.mixView;
             Run(1.1f);
+            Assert.Equal("juiceincup/1.0.png", mix.srJuice.sprite.name);
             Drag(new Vector3(0, -2, 0), new Vector3(0, 2, 0));
             Until(() => Shown(mix.cap) && mix.srdrag.enabled);
+            Assert.Equal(3, mix.inCupParent.childCount);
             Drag(mix.cap.position, mix.cap.position + new Vector3(0, -1, 0));
             Until(() => Shown(root.btnNextStep3));
             Click(root.btnNextStep3);
 
             var ice = root.iceBoxView;
             var power = ice.button.GetComponent<UnityEngine.UI.Button>();
+            Assert.Equal("fruit/strawberry1", ice.fruitModel.fruit1.GetComponent<UnityEngine.UI.Image>().overrideSprite.name);
             Drag(new Vector3(-2, 0, 0), new Vector3(2, 0, 0));
             Until(() => power.enabled);
             Click(power);
@@ -83,6 +101,7 @@ namespace Game.Tests
 
             var dipping = root.dippingView;
             Run(1.1f);
+            Assert.Equal("chocolate/icecream/p1", dipping.chocolate.GetComponent<SpriteRenderer>().sprite.name);
             Drag(new Vector3(0, 2, 0), new Vector3(0, -2, 0));
             Until(() => dipping.food.GetComponent<SpriteDrag>().enabled);
             Drag(dipping.food.transform.position, dipping.col.transform.position);
@@ -100,23 +119,29 @@ namespace Game.Tests
 
             var doodle = root.doodleView;
             Run(1.1f);
+            Assert.Equal(CommonDef.GetInstance().getColorByChocolateIndex(0), doodle.painter.penColor);
             Drag(doodle.pen.position, doodle.pen.position + new Vector3(0, 1, 0));
             Click(root.btnNextOnDoodle);
 
             var eat = root.eatView;
             Run(1.1f);
-            for (int round = 0; round < 3 && !eat.isFinished; round++)
-                for (float x = -0.75f; x < 1; x += 0.5f)
-                    for (float y = -1.25f; y < 1.5f; y += 0.5f)
-                        if (!eat.isFinished) Tap(new Vector3(x, y, 0));
+            Eat(eat);
+            Until(() => Shown(root.btnEatAgain) && Shown(root.btnNextOnEat));
+            Click(root.btnEatAgain);
+            Assert.False(eat.isFinished || Shown(root.btnNextOnEat));
+            Eat(eat);
             Until(() => Shown(root.btnNextOnEat));
+            root.OnShowMenu();
+            Run(0.6f);
+            Assert.All(root.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
             Click(root.btnNextOnEat);
             Run(0.1f);
             Assert.Equal("ChooseScene", Host.ActiveScene);
             Assert.Equal(Scene, CommonDef.GetInstance().getPreSceneName());
             Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
         }
-            [Fact]
+
+        [Fact]
         public void LockedChoicesOpenTheMiniStoreInsteadOfBeingChosen()
         {
             var root = Load<FruityIceLollyPenScene>(Scene);
@@ -153,6 +178,7 @@ namespace Game.Tests
         {
             var root = Load<FruityIceLollyPenScene>(Scene);
             var cut = root.CutView;
+            // The knife's parent sits off the origin, so a local move would miss the mark.
             cut.transform.position = new Vector3(0, 1, 0);
             root.startCutfruit();
             Run(2.7f);
@@ -185,6 +211,7 @@ namespace Game.Tests
             Drag(new Vector3(-2, 0, 0), new Vector3(2, 0, 0));
             Until(() => power.enabled);
             Click(power);
+            // The switch answers only once the lolly is frozen enough; left on, it over-freezes.
             Run(3);
             Click(power);
             Assert.Equal(0, Count("sound Sounds/Ding"));
@@ -211,6 +238,7 @@ namespace Game.Tests
             root.startDipping();
             Run(1.1f);
             var food = dipping.food.GetComponent<SpriteDrag>();
+            // The lolly stays put until the mould is swiped away.
             Drag(food.transform.position, dipping.col.transform.position);
             Assert.True(dipping.food.activeSelf);
             Drag(new Vector3(0, 2, 0), new Vector3(0, -2, 0));
@@ -219,30 +247,40 @@ namespace Game.Tests
             Assert.True(dipping.animPlayer.isPlaying);
             Assert.False(dipping.isFinished);
             Until(() => dipping.isFinished);
+            // The finish check closes its once-guard.
             Assert.True((bool)typeof(DippingView).GetField("_isAnimationPlayed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dipping));
         }
 
         [Fact]
-        public void APenTapKeepsThePenAndLeavingTheEraserForStickersFreesIt()
+        public void DoodleToolsKeepTheirModesThroughTapsStrokesAndSwitches()
         {
             var root = Load<FruityIceLollyPenScene>(Scene);
             var doodle = root.doodleView;
             root.setChocolateIndex(1);
             root.startDraw();
             Host.Step(Frame);
+            // A tap while the pen slides in keeps the pen, so the next tap paints where it lands.
             Tap(new Vector3(-3, 2, 0));
             Run(1.1f);
             Tap(new Vector3(-3, 2, 0));
-            var dab = Camera.main.WorldToScreenPoint(doodle.pen.position);
             var painter = doodle.painter;
-            Assert.Equal(painter.penColor, painter.canvas.GetPixel((int)(dab.x * painter.canvasWidth / Screen.width), (int)(dab.y * painter.canvasHeight / Screen.height)));
+            Assert.Equal(painter.penColor, PixelAt(painter, doodle.pen.position));
 
+            // Leaving the eraser for stickers frees the pen to be dragged again.
             doodle.OnEraserClick();
             doodle.OnStikerClick();
             Assert.False(painter.isErase);
             var from = doodle.drag.transform.position;
             Drag(from, from + new Vector3(1, 0, 0));
             Assert.NotEqual(from, doodle.drag.transform.position);
+
+            // A stroke of the eraser begun in eraser mode leaves no sauce at its tip.
+            doodle.OnBackClick();
+            doodle.OnEraserClick();
+            var eraser = doodle.dragForEraser.transform.position;
+            Drag(eraser, eraser + new Vector3(1, 0, 0));
+            Tap(new Vector3(-3, 2, 0));
+            Assert.NotEqual(painter.penColor, PixelAt(painter, doodle.dragForEraser.triggerPos.position));
         }
     }
 }
