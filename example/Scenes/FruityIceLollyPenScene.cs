@@ -67,7 +67,7 @@ namespace Example
                 var bottle = Choice<Juice>(b, root.transJuice, "juice", i);
                 bottle.Index = i;
                 var fruit = Choice<FruitButton>(b, cut.fruitScroll, "fruit", i);
-                fruit._index = (Fruit.FruitIndex)(i + 1);
+                fruit._index = (Fruit.FruitIndex)i;
                 Choice<ChocolateButton>(b, chocolate.scroll, "chocolate", i).chocolateIndex = i + 1;
             }
             cut.fruitScroll.gameObject.AddComponent<ScrollRect>();
@@ -207,6 +207,7 @@ namespace Example
         /// <summary>A decoration: its picture, body and collider on itself.</summary>
         static DecorateItem DecorateItemPrefab(SceneBuilder builder, Transform parent, float x = 0)
         {
+            builder.Empty.Add("DecorateItem.iceCreamCollider");
             var item = builder.Add<DecorateItem>("DecorateItem", parent);
             item.transform.localPosition = new Vector3(x, 0, 0);
             item.img = item.gameObject.AddComponent<Image>();

@@ -49,7 +49,7 @@ namespace Game.Tests
             Until(() => Shown(cut));
 
             Run(1.6f);
-            cut.fruitScroll.GetChild(0).GetComponent<FruitButton>().ShowFruit();
+            cut.fruitScroll.GetChild(1).GetComponent<FruitButton>().ShowFruit();
             Run(0.6f);
             Click(cut.btnNext);
             Run(1.1f);
@@ -182,7 +182,7 @@ namespace Game.Tests
             cut.transform.position = new Vector3(0, 1, 0);
             root.startCutfruit();
             Run(2.7f);
-            cut.fruitScroll.GetChild(0).GetComponent<FruitButton>().ShowFruit();
+            cut.fruitScroll.GetChild(1).GetComponent<FruitButton>().ShowFruit();
             Run(0.6f);
             Click(cut.btnNext);
             Run(1.1f);
