@@ -13,8 +13,9 @@ namespace Example
     /// serialized reference fields are filled with new objects carrying that component, the same way
     /// down. A field of the game's own types reuses the one object of that type the scene already
     /// has (made under the root); engine components and array elements are new children of their
-    /// owner, at the origin. Arrays get the lengths listed for "Type.field", else none; lists and
-    /// serializable classes are new. A next button starts hidden, a
+    /// owner, at the origin. Arrays get the lengths listed for "Type.field", else none; a reference
+    /// listed in Empty stays empty, as a scene leaves a field it does not use; lists and serializable
+    /// classes are new. A next button starts hidden, a
     /// loading screen too, and the main camera stands for every camera field.
     /// </summary>
     public class SceneBuilder
@@ -24,10 +25,11 @@ namespace Example
         readonly HashSet<Component> _filled = new HashSet<Component>();
         readonly Dictionary<string, int> _lengths;
 
-        public GameObject Root { get; private set; }
+        /// <summary>"Type.field" references the scene leaves empty, e.g. a shared part's link to
+        /// another scene's view.</summary>
+        public readonly HashSet<string> Empty = new HashSet<string>();
 
-        /// <summary>Types the scene has no object of (another scene's root, say): their fields stay null.</summary>
-        public readonly HashSet<Type> Absent = new HashSet<Type>();
+        public GameObject Root { get; private set; }
 
         public SceneBuilder(Dictionary<string, int> lengths = null)
         {
@@ -76,8 +78,7 @@ namespace Example
                 foreach (var f in SerializedFields(c.GetType()))
                 {
                     var value = f.GetValue(c);
-                    if (value == null && Absent.Contains(f.FieldType)) continue;
-                    if (value == null || (value is Array a && a.Length == 0 && _lengths.ContainsKey(Key(c, f))))
+                    if ((value == null && !Empty.Contains(Key(c, f))) || (value is Array a && a.Length == 0 && _lengths.ContainsKey(Key(c, f))))
                     {
                         value = ValueFor(f.FieldType, f.Name, c, Key(c, f));
                         if (value != null) f.SetValue(c, value);

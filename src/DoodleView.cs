@@ -46,7 +46,8 @@ public class DoodleView : MonoBehaviour {
     private int _paperIndex;
     private bool _isShowBackButton;
     /// <summary>
-    /// Mode to return to when a pen or eraser stroke ends, captured at the start of each drag.
+    /// Mode to return to when a pen or eraser stroke ends, captured at the start of each drag;
+    /// pen until the first drag.
     /// </summary>
     private DoodleView.DoingType _tempType;
     
@@ -102,7 +103,8 @@ public class DoodleView : MonoBehaviour {
     private void OntouchDownForEraser(UGUIDrag uguidrag, UnityEngine.EventSystems.PointerEventData pointer)
     {
         AudioManager.Instance.PlaySoundEffect("Sounds/Pouring sauce");
-        _tempType = _type;
+        // The release ends erasing, so a stroke begun in eraser mode goes back to the pen.
+        _tempType = _type == DoodleView.DoingType.eraser ? DoodleView.DoingType.pen : _type;
         setCurrentType(DoodleView.DoingType.eraser);
         btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser_h", typeof(Sprite)) as Sprite;
         painter.isErase = true;
@@ -138,10 +140,12 @@ public class DoodleView : MonoBehaviour {
 
 
     public void OnStikerClick() {
-        // Leaving eraser mode by this button must also restore the normal eraser icon, since the
-        // mode change below won't do it.
+        // Leaving eraser mode by this button must also restore the normal eraser icon, the pen
+        // colour and the pen drag, since the mode change below won't do it.
         if (_type == DoodleView.DoingType.eraser) {
             btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser", typeof(Sprite)) as Sprite;
+            painter.isErase = false;
+            drag.enabled = true;
         }
         AudioManager.Instance.PlaySoundEffect("Sounds/Click button");
         // When the paper list is showing, it slides out first and the sticker list comes in only
@@ -171,6 +175,8 @@ public class DoodleView : MonoBehaviour {
     public void OnPaperClick() {
         if (_type == DoodleView.DoingType.eraser) {
             btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser", typeof(Sprite)) as Sprite;
+            painter.isErase = false;
+            drag.enabled = true;
         }
         AudioManager.Instance.PlaySoundEffect("Sounds/Click button");
         // Same hand-off as in OnStikerClick but the other way round: the sticker list leaves and
@@ -268,6 +274,7 @@ public class DoodleView : MonoBehaviour {
         _stikerIndex = -1;
         _paperIndex = -1;
         _type = DoodleView.DoingType.pen;
+        _tempType = DoodleView.DoingType.pen;
 	}
     
     // Update is called once per frame

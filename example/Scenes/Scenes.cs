@@ -22,6 +22,8 @@ namespace Example
             Register<SunshineLollyScene>("SunshineLollyScene", SunshineLolly);
             Register<RainbowPopsicleScene>("RainbowPopsicleScene", Rainbow);
             RegisterRainbowPrefabs();
+            Register<FruityIceLollyPenScene>("FruityIceLollyPenScene", FruityIceLollyPen);
+            PenPrefabs();
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));

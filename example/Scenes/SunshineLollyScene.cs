@@ -24,7 +24,7 @@ namespace Example
                 ["DecorateForSunshineView.iceCream"] = 2, ["DecorateForSunshineView.cup"] = 1, ["EatView.Model"] = 1,
             });
             // The decorate view's reference to the rainbow scene's root stays empty here.
-            b.Absent.Add(typeof(RainbowPopsicleScene));
+            b.Empty.Add("DecorateForSunshineView.scene");
             var r = b.Add<SunshineLollyScene>("SunshineLollyScene", null);
             var menu = b.Add<Ingredients>("menu", r.transform);
             b.Add<Transform>("panel", menu.transform);
