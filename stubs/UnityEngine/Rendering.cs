@@ -80,11 +80,11 @@ namespace UnityEngine
         public void SetPixels(Color[] colors) => _pixels = (Color[])colors.Clone();
         public void Apply() { }
 
-        /// <summary>Reads the active render target, which is always blank.</summary>
+        /// <summary>Reads the active render target, which is always blank: opaque white.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
             for (int y = 0; y < (int)source.height; y++)
-                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.clear);
+                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.white);
         }
 
         /// <summary>Takes the size from a PNG's header; the picture itself stays blank.</summary>
