@@ -13,7 +13,8 @@ namespace Example
     /// serialized reference fields are filled with new objects carrying that component, the same way
     /// down. A field of the game's own types reuses the one object of that type the scene already
     /// has (made under the root); engine components and array elements are new children of their
-    /// owner, at the origin. Arrays get the lengths listed for "Type.field", else none; lists and
+    /// owner, at the origin. Arrays get the lengths listed for "Type.field", else none; a reference
+    /// listed with 0 is left empty, as a scene leaves a field it does not use; lists and
     /// serializable classes are new. A next button starts hidden, a
     /// loading screen too, and the main camera stands for every camera field.
     /// </summary>
@@ -98,6 +99,7 @@ namespace Example
 
         object ValueFor(Type type, string name, Component owner, string key, bool shared = true)
         {
+            if (!type.IsArray && key != null && _lengths.TryGetValue(key, out var count) && count == 0) return null;
             if (type.IsArray)
             {
                 int length = _lengths.TryGetValue(key, out var n) ? n : 0;
