@@ -266,9 +266,8 @@ namespace StandIn
                 return;
             }
             if (o is MonoBehaviour behaviour) Retire(behaviour);
-            var comp = (Component)o;
-            comp.gameObject.components.Remove(comp);
-            comp._destroyed = true;
+            if (o is Component comp) comp.gameObject.components.Remove(comp);
+            o._destroyed = true;
         }
 
         /// <summary>Sends OnDisable and OnDestroy, and stops the behaviour's coroutines and invokes.</summary>
