@@ -106,7 +106,7 @@ public class CutControllerForPeach : MonoBehaviour
             // Sorting goes back to the stored order minus 3 for the cut, then to 20 while the
             // knife travels to the next position.
             dragV.GetComponent<SpriteRenderer>().sortingOrder -= 3;
-            knifeV.DOMove(new Vector3(lines[_step - 1].position.x - 0.5f/*有一个误差值再修正一下*/, lines[_step - 1].position.y, lines[_step - 1].position.y), 0.5f).OnComplete(delegate
+            knifeV.DOMove(new Vector3(lines[_step - 1].position.x - 0.5f/*有一个误差值再修正一下*/, lines[_step - 1].position.y, lines[_step - 1].position.z), 0.5f).OnComplete(delegate
             {
                 knifeV.DOMoveY(knifeV.position.y - 2.5f, 0.5f).OnComplete(delegate
                 {
@@ -132,7 +132,7 @@ public class CutControllerForPeach : MonoBehaviour
             dragV.enabled = false;//把刀固定以后再它移动的过程中不能进行触摸
             dragV.GetComponent<SpriteRenderer>().sortingOrder = _sortingOrder;
             dragV.GetComponent<SpriteRenderer>().sortingOrder -= 3;
-            knifeV.DOMove(new Vector3(lines[_step - 1].position.x - 0.5f/*有一个误差值再修正一下*/, lines[_step - 1].position.y, lines[_step - 1].position.y), 0.5f).OnComplete(delegate
+            knifeV.DOMove(new Vector3(lines[_step - 1].position.x - 0.5f/*有一个误差值再修正一下*/, lines[_step - 1].position.y, lines[_step - 1].position.z), 0.5f).OnComplete(delegate
             {
                 knifeV.DOMoveY(knifeV.position.y - 2.5f, 0.5f).OnComplete(delegate//将刀垂直插到砧板下方然后旋转
                 {
@@ -247,7 +247,7 @@ public class CutControllerForPeach : MonoBehaviour
             float x = fruits[fstIndex].position.x + 0.2f * (4 - (_step - 1)) + 0.3f/*水果之间的距离*/;
 
             fruits[fstIndex].DOMove(new Vector3(x, fruits[fstIndex].position.y, fruits[fstIndex].position.z), 0.5f);
-            fruits[sndIndex].DOMove(new Vector3(x, fruits[fstIndex].position.y, fruits[fstIndex].position.z), 0.5f);
+            fruits[sndIndex].DOMove(new Vector3(x, fruits[sndIndex].position.y, fruits[sndIndex].position.z), 0.5f);
         }
         else {
             // After the horizontal cut the odd pieces 1, 3, 5, 7, 9 lift by 0.3, so fruits needs

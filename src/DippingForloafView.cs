@@ -77,7 +77,7 @@ public class DippingForloafView : MonoBehaviour
 
     void OntouchDown(SpriteDrag drag)
     {
-        AudioManager.Instance.StopMusicByPath("Sounds/Drag corn");
+        AudioManager.Instance.PlaySoundEffect("Sounds/Drag corn");
     }
 
     void Awake()

@@ -327,6 +327,7 @@ public class JuiceChooseView : MonoBehaviour
                     AudioManager.Instance.PlayMusic("Sounds/Pouring sauce",1,true);
                     _isDoingPeach=true;
                     _didTime=0;
+                    _fallTemp=0;
                     // The liquid is shown only after its first frame is loaded and sized, so no
                     // empty or wrongly sized image appears.
                     StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets,"fall/4.png",liquid.gameObject.GetComponent<Image>(),()=>{
@@ -426,8 +427,7 @@ public class JuiceChooseView : MonoBehaviour
 
         if(_curStep==ChooseStep.RaspBerry&&_isDoingRaspBerry){
             _didTime+=Time.deltaTime;
-            // _fallTemp is never reset here, so a second pour starts with a high count and
-            // switches frames each frame until _didTime catches up with 0.3 * _fallTemp.
+            // The stream frame switches every 0.3 s; each pour starts its count from zero.
             if(_didTime>=0.3*_fallTemp){
                 _fallTemp++;
                  if(_fallTemp%2!=0){
@@ -465,9 +465,7 @@ public class JuiceChooseView : MonoBehaviour
                      StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets,"fall/4-1.png",liquid.gameObject.GetComponent<Image>(),null));
                  }
             }
-            // The peach fill is timed by timeForRaspBerry, not timeForPeach, so changing
-            // timeForPeach in the Inspector has no effect on this pour.
-            peachInMould.fillAmount=_didTime/timeForRaspBerry;
+            peachInMould.fillAmount=_didTime/timeForPeach;
             peachInCup.fillAmount=1-peachInMould.fillAmount;
 
              if(peachInMould.fillAmount>=1&&!isPeachFinished){
