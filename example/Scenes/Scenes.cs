@@ -20,6 +20,11 @@ namespace Example
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));
+            Register<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene", Loaf);
+            Host.RegisterPrefab("Prefabs/raspberry", Raspberry);
+            Host.RegisterPrefab("Prefabs/OneChocolate", OneChocolate);
+            Host.RegisterPrefab("Prefabs/DecorateItem", DecorateItem);
+            Host.RegisterPrefab("Prefabs/eatParticle", EatParticle);
         }
 
         static void Register<T>(string name, Action build)
