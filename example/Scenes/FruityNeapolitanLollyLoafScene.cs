@@ -39,6 +39,23 @@ namespace Example
                 if (part is SpriteDrag sprite) sprite.triggerPos = Part<Transform>(sprite, "triggerPos", x, y);
                 return part;
             }
+            // A tappable part: its button calls the handler, as the scene's inspector wires it.
+            void Tap(Component c, UnityAction handler) => With<Button>(c).onClick.AddListener(handler);
+            // A button that pops in later: hidden at scale zero.
+            void Hidden(Component c)
+            {
+                c.gameObject.SetActive(false);
+                c.transform.localScale = Vector3.zero;
+            }
+            // A piece that falls once the code gives it gravity: a collider and a body at rest.
+            Transform Body(Transform t)
+            {
+                t.gameObject.AddComponent<PolygonCollider2D>();
+                t.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+                return t;
+            }
+            T With<T>(Component c) where T : Component => c.GetComponent<T>() ?? c.gameObject.AddComponent<T>();
+            void At(Component c, float x, float y) => c.transform.position = new Vector3(x, y, 0);
 
             var skin = root.skinView = View<SkinView>("skinView");
             skin.sword = Part<Sword>(skin, "sword");
@@ -286,35 +303,13 @@ namespace Example
                 Tap(button, handler);
         }
 
-        /// <summary>A tappable part: its button calls the handler, as the scene's inspector wires it.</summary>
-        static void Tap(Component c, UnityAction handler) => With<Button>(c).onClick.AddListener(handler);
-
-        /// <summary>A button that pops in later: hidden at scale zero.</summary>
-        static void Hidden(Component c)
-        {
-            c.gameObject.SetActive(false);
-            c.transform.localScale = Vector3.zero;
-        }
-
-        /// <summary>A piece that falls once the code gives it gravity: a collider and a body at rest.</summary>
-        static Transform Body(Transform t)
-        {
-            t.gameObject.AddComponent<PolygonCollider2D>();
-            t.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
-            return t;
-        }
-
-        static T With<T>(Component c) where T : Component => c.GetComponent<T>() ?? c.gameObject.AddComponent<T>();
-
-        static void At(Component c, float x, float y) => c.transform.position = new Vector3(x, y, 0);
-
         /// <summary>A cut raspberry on the board: its two halves.</summary>
         static GameObject Raspberry()
         {
             var builder = new SceneBuilder();
             var icon = builder.Build<FruitIcon>();
-            With<SpriteRenderer>(icon._part1);
-            With<SpriteRenderer>(icon._part2);
+            icon._part1.gameObject.AddComponent<SpriteRenderer>();
+            icon._part2.gameObject.AddComponent<SpriteRenderer>();
             return builder.Root;
         }
 
@@ -326,7 +321,7 @@ namespace Example
         {
             var builder = new SceneBuilder();
             var item = builder.Add<DecorateItem>("DecorateItem", null);
-            (item.img, item.rigidBody, item.collider) = (With<Image>(item), With<Rigidbody2D>(item), With<BoxCollider2D>(item));
+            (item.img, item.rigidBody, item.collider) = (item.gameObject.AddComponent<Image>(), item.gameObject.AddComponent<Rigidbody2D>(), item.gameObject.AddComponent<BoxCollider2D>());
             builder.Fill(item);
             return builder.Root;
         }

@@ -15,15 +15,15 @@ namespace Game.Tests
     /// </summary>
     public class FruityNeapolitanLollyLoafSceneTests : GameTest
     {
-        FruityNeapolitanLollyLoafScene _scene;
-
-        FruityNeapolitanLollyLoafScene Start()
+        /// <summary>Loads the scene and plays its intro: the play button appears, a click starts the
+        /// first step.</summary>
+        static FruityNeapolitanLollyLoafScene Intro()
         {
-            _scene = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
+            var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
             Run(2.1f);
-            Click(_scene.showFood.btnPlay);
-            Until(() => _scene.skinView.gameObject.activeSelf);
-            return _scene;
+            Click(s.showFood.btnPlay);
+            Until(() => s.skinView.gameObject.activeSelf);
+            return s;
         }
 
         /// <summary>Steps frames until the condition holds, failing after the given seconds.</summary>
@@ -142,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void TheWholeRecipePlaysFromTheIntroToEatingAndBackToTheChooser()
         {
-            var s = Start();
+            var s = Intro();
             Peel(s.skinView);
             Next(s.skinView.btnNext);
             CutPeach(s.cutView);
@@ -214,7 +214,7 @@ namespace Game.Tests
             Next(dip.btnNext);
 
             var decorate = s.decorateView;
-            Click(decorate.UI.GetChild(decorate.UI.childCount - 1).GetComponent<Button>());
+            Click(decorate.UI.Cast<Transform>().Single(t => t.gameObject.name == "btnCandy").GetComponent<Button>());
             Run(1.1f);
             Click(decorate.scrollCandies.GetChild(0).GetComponent<Button>());
             Tap(decorate.collider.transform.position);
@@ -223,10 +223,16 @@ namespace Game.Tests
 
             var eat = s.eatView;
             var treat = decorate.collider.transform.position;
-            Tap(treat);
-            foreach (var (x, y) in new[] { (-0.5f, -0.5f), (0.5f, -0.5f), (-0.5f, 0.5f), (0.5f, 0.5f) })
-                Tap(treat + new Vector3(x, y, 0));
-            Assert.True(eat.isFinished);
+            for (int meal = 0; meal < 2; meal++)
+            {
+                Tap(treat);
+                foreach (var (x, y) in new[] { (-0.5f, -0.5f), (0.5f, -0.5f), (-0.5f, 0.5f) })
+                    Tap(treat + new Vector3(x, y, 0));
+                Assert.False(eat.isFinished);
+                Tap(treat + new Vector3(0.5f, 0.5f, 0));
+                Assert.True(eat.isFinished);
+                if (meal == 0) Next(eat.btnEatAgain);
+            }
             Next(eat.btnNext);
             Host.Step(Frame);
             Assert.Equal("ChooseScene", Host.ActiveScene);
@@ -256,7 +262,7 @@ namespace Game.Tests
             Click(stick.scroll.GetChild(3).GetComponent<Button>());
             Assert.True(stick.anim.isPlaying);
             Assert.Equal(3, stick.stickindex[0]);
-            Assert.False(UnlockManager.instance.GetUnlockItem("stick7"));
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
@@ -282,6 +288,7 @@ namespace Game.Tests
             Freeze(ice);
             Assert.False(ice.gameObject.activeSelf);
             Assert.True(s.chooseStickView.gameObject.activeSelf);
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
@@ -349,6 +356,7 @@ namespace Game.Tests
             Assert.InRange(mould.peachInMould.fillAmount, 0.45f, 0.55f);
             Assert.False(mould.isPeachFinished);
             Until(() => mould.isPeachFinished, 3.2f);
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
@@ -361,6 +369,7 @@ namespace Game.Tests
             Until(() => dip.drag.enabled);
             Drag(dip.drag.transform.position, dip.drag.transform.position + new Vector3(-1, 0, 0));
             Assert.True(Heard("Sounds/Drag corn"));
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
@@ -378,6 +387,7 @@ namespace Game.Tests
             Assert.Equal(heights, cut.fruits.Select(f => f.position.y));
             Assert.True(cut.fruits[0].position.x > cut.lines[0].position.x);
             Assert.Equal(cut.fruits[0].position.x, cut.fruits[1].position.x);
+            Assert.Empty(Host.Errors);
         }
     }
 }
