@@ -106,10 +106,10 @@ namespace Example
             berry.choppingBoardDrop = Part<ChoppingBoardDrop>(berry, "choppingBoardDrop");
 
             var milk = root.milkView = View<MilkView>("milkView");
-            milk.Items = Part<Transform>(milk, "Items", 0, 8);
-            milk.dragForMilk = Part<UGUIDrag>(milk.Items, "milk", -3, 8);
-            milk.dragForCream = Part<UGUIDrag>(milk.Items, "cream", 0, 8);
-            milk.dragForVanilla = Part<UGUIDrag>(milk.Items, "vanilla", 3, 8);
+            milk.Items = Part<Transform>(milk, "Items");
+            milk.dragForMilk = Part<UGUIDrag>(milk.Items, "milk", -3, 0);
+            milk.dragForCream = Part<UGUIDrag>(milk.Items, "cream", 0, 0);
+            milk.dragForVanilla = Part<UGUIDrag>(milk.Items, "vanilla", 3, 0);
             (milk.milk, milk.cream, milk.vanilla) = (milk.dragForMilk.transform, milk.dragForCream.transform, milk.dragForVanilla.transform);
             (milk.triggerPosForMilk, milk.triggerPosForCream, milk.triggerPosForVanilla) = (milk.dragForMilk.triggerPos, milk.dragForCream.triggerPos, milk.dragForVanilla.triggerPos);
 
@@ -175,14 +175,11 @@ namespace Example
             {
                 At(With<BoxCollider2D>(mix.redBlender), 3, 0);
                 At(With<BoxCollider2D>(mix.purpleBlender), 3, 0);
-                At(mix.bowlPos, -4, 0);
             }
             foreach (var water in waters)
             {
                 At(water.colliderRed, -3, 0);
                 At(water.colliderPurple, -3, 0);
-                At(water.redPos, -2, 1);
-                At(water.purplePos, -2, 1);
                 With<Image>(water.water);
             }
             foreach (var blend in blends)
@@ -208,22 +205,15 @@ namespace Example
 
             With<Image>(milk.liquid);
             At(milk.collider, 0, -2);
-            At(milk.dstPos, 0, -1);
-            At(milk.ItemPos, 0, 3);
             Tap(With<Image>(root.blendMilkView.button), root.blendMilkView.OnButtonClick);
             With<SpriteRenderer>(root.plasticFilmView.plasticFilm);
 
             With<Image>(mould.liquid);
             At(mould.collider, 0, -2);
-            At(mould.parent, 0, -2);
-            At(mould.juicePos, 1, -1);
             At(mould.showPos, 4, 1);
             At(mould.hidePos, 12, 1);
-            At(mould.KnifePos, -3, -2);
-            At(mould.juice, 0, 8);
             mould.knife.gameObject.SetActive(false);
 
-            At(ice.door, -4, 0);
             Tap(With<DynamicAsset>(With<Image>(ice.button)), ice.turnOnOrOff);
             With<Image>(ice.doo2);
 
@@ -239,10 +229,8 @@ namespace Example
             foreach (var slot in stick.sticks.Concat(stick.sticksTemp)) slot.AddComponent<Image>();
             stick.mask.gameObject.SetActive(false);
 
-            At(move.parent, 3, 0);
             At(move.colliderForPlate, 3, 0);
             At(move.mouldPos, -3, 0);
-            At(cutIce.knifePos, 0, 3);
             for (int i = 0; i < 5; i++) At(cutIce.collider[i], -4 + 2 * i, -1);
             for (int i = 0; i < 4; i++) At(cutIce.lineCol[i], -3 + 2 * i, -1);
 
@@ -263,7 +251,6 @@ namespace Example
             choc.spoon.goPotCollider.SetActive(false);
 
             At(dip.col, 0, -2);
-            At(dip.iceCreamPos, 3, 2);
 
             var decorate = root.decorateView;
             At(decorate.collider, 0, 0.3f);
