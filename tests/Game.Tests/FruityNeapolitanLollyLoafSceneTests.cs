@@ -115,8 +115,8 @@ namespace Game.Tests
             Drag(cup.transform.position, mould.collider.transform.position);
         }
 
-        /// <summary>Closes the door, runs the freezer until the switch comes back, and stops it.</summary>
-        static void Freeze(IceBoxForMouldView ice)
+        /// <summary>Closes the door with a swipe to the right and turns the freezer on.</summary>
+        static Button TurnOn(IceBoxForMouldView ice)
         {
             var button = ice.button.GetComponent<Button>();
             Until(() => ice.gameObject.activeSelf);
@@ -124,19 +124,40 @@ namespace Game.Tests
             Drag(new Vector3(-2, 0, 0), new Vector3(2, 0, 0));
             Until(() => button.enabled);
             Click(button);
+            return button;
+        }
+
+        /// <summary>Runs the freezer until its switch comes back, then stops it.</summary>
+        static void Freeze(IceBoxForMouldView ice)
+        {
+            var button = TurnOn(ice);
             Until(() => button.enabled);
             Click(button);
             Next(ice.btnNext);
         }
 
-        static void ChooseSticks(ChooseStickView stick)
+        /// <summary>Fills the five slots with the given sticks, each once its roll has ended.</summary>
+        static void ChooseSticks(ChooseStickView stick, params int[] sticks)
         {
-            for (int i = 0; i < 5; i++)
+            foreach (int i in sticks)
             {
                 Click(stick.scroll.GetChild(i).GetComponent<Button>());
                 Until(() => !stick.anim.isPlaying && !stick.mask.gameObject.activeSelf);
             }
             Next(stick.btnNext);
+        }
+
+        /// <summary>Makes the four cuts in order, then picks a piece.</summary>
+        static void CutIceCream(CutIceCreamView cut, int piece)
+        {
+            foreach (var line in cut.lineCol)
+            {
+                Until(() => cut.drag.enabled);
+                Drag(cut.drag.transform.position, line.transform.position);
+            }
+            Until(() => cut.drag.transform.position.x >= 10);
+            Tap(cut.collider[piece].transform.position);
+            Next(cut.btnNext);
         }
 
         [Fact]
@@ -161,7 +182,7 @@ namespace Game.Tests
             Pour(mould, mould.dragForRaspBerry);
             Next(mould.btnNext);
             Freeze(s.iceBoxView);
-            ChooseSticks(s.chooseStickView);
+            ChooseSticks(s.chooseStickView, 0, 1, 2, 3, 4);
             Pour(mould, mould.dragForMilk);
             Until(() => mould.knife.gameObject.activeSelf && mould.knife.position == mould.showPos.position);
             Drag(mould.knife.position, mould.collider.transform.position);
@@ -180,15 +201,7 @@ namespace Game.Tests
             for (int i = 0; i < 5; i++) Tap(tear.collider.transform.position);
             Next(tear.btnNext);
 
-            var cut = s.cutIceCreamView;
-            foreach (var line in cut.lineCol)
-            {
-                Until(() => cut.drag.enabled);
-                Drag(cut.drag.transform.position, line.transform.position);
-            }
-            Until(() => cut.drag.transform.position.x >= 10);
-            Tap(cut.collider[2].transform.position);
-            Next(cut.btnNext);
+            CutIceCream(s.cutIceCreamView, 2);
             Assert.Equal(2, s.choseIceCream);
 
             var choc = s.chocolateView;
@@ -271,11 +284,7 @@ namespace Game.Tests
             var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
             Call(s.OnIceBoxForRaspBerry);
             var ice = s.iceBoxView;
-            var button = ice.button.GetComponent<Button>();
-            Run(0.2f);
-            Drag(new Vector3(-2, 0, 0), new Vector3(2, 0, 0));
-            Until(() => button.enabled);
-            Click(button);
+            var button = TurnOn(ice);
             Assert.False(button.enabled);
             Until(() => ice.pb.getProccess() >= ice.pb.failProccess, 12);
             Click(button);
@@ -296,28 +305,14 @@ namespace Game.Tests
         {
             var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
             Call(s.OnChooseStick);
-            var stick = s.chooseStickView;
-            foreach (int i in new[] { 4, 0, 3, 1, 2 })
-            {
-                Click(stick.scroll.GetChild(i).GetComponent<Button>());
-                Until(() => !stick.anim.isPlaying && !stick.mask.gameObject.activeSelf);
-            }
-            Next(stick.btnNext);
+            ChooseSticks(s.chooseStickView, 4, 0, 3, 1, 2);
             Assert.Equal(new[] { 4, 0, 3, 1, 2 }, s.choseStick);
             string Stick(int i) => "mould/stick/" + s.choseStick[i];
             Assert.Equal(Enumerable.Range(0, 5).Select(Stick), s.mouldForRaspBerryView.imgStick.Select(img => img.overrideSprite.name));
 
             Call(s.OnCutIceCream);
-            var cut = s.cutIceCreamView;
-            Assert.Equal(Enumerable.Range(0, 5).Select(Stick), cut.imgStick.Select(img => img.overrideSprite.name));
-            foreach (var line in cut.lineCol)
-            {
-                Until(() => cut.drag.enabled);
-                Drag(cut.drag.transform.position, line.transform.position);
-            }
-            Until(() => cut.drag.transform.position.x >= 10);
-            Tap(cut.collider[3].transform.position);
-            Next(cut.btnNext);
+            Assert.Equal(Enumerable.Range(0, 5).Select(Stick), s.cutIceCreamView.imgStick.Select(img => img.overrideSprite.name));
+            CutIceCream(s.cutIceCreamView, 3);
             Assert.Equal(3, s.choseIceCream);
 
             Click(s.chocolateView.scroll.GetChild(1).GetComponent<Button>());
