@@ -154,9 +154,8 @@ namespace Example
             b.Fill(root);
 
             root.UI.tag = "UITag";
-            var intro = root.showFood;
-            Hidden(intro.btnPlay);
-            intro.btnPlay.onClick.AddListener(intro.OnPlayClick);
+            Hidden(root.showFood.btnPlay);
+            Tap(root.showFood.btnPlay, root.showFood.OnPlayClick);
             root.menu.transform.localScale = Vector3.zero;
             foreach (var item in root.menu.Items) Part<Transform>(item, "tick").gameObject.SetActive(false);
 
