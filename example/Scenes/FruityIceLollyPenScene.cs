@@ -177,44 +177,5 @@ namespace Example
             }
             return bar;
         }
-
-        /// <summary>The prefabs the recipe loads: a fruit's pieces, decorations, a sticker, a bite.</summary>
-        static void PenPrefabs()
-        {
-            for (int i = 0; i < 12; i++)
-            {
-                var name = CommonDef.GetInstance().getFruitInfoByIndex(i)._fruitName;
-                Host.RegisterPrefab("Prefabs/" + name, () =>
-                {
-                    var builder = new SceneBuilder();
-                    var icon = builder.Build<FruitIcon>();
-                    foreach (var part in new[] { icon._part1, icon._part2, icon._part3, icon._part4 }) part.gameObject.AddComponent<SpriteRenderer>();
-                    return builder.Root;
-                });
-            }
-            Host.RegisterPrefab("Prefabs/DecorateItem", () => DecorateItemPrefab(new SceneBuilder(), null).gameObject);
-            Host.RegisterPrefab("Prefabs/MoreDecorate", () =>
-            {
-                var builder = new SceneBuilder();
-                var more = builder.Add<MoreDecorateItems>("MoreDecorate", null);
-                more.items = new[] { -0.3f, 0f, 0.3f }.Select(x => DecorateItemPrefab(builder, more.transform, x)).ToArray();
-                return builder.Root;
-            });
-            Host.RegisterPrefab("Prefabs/stiker", () => new GameObject("stiker", typeof(SpriteRenderer), typeof(DynamicAsset)));
-            Host.RegisterPrefab("Prefabs/eatParticle", () => new GameObject("eatParticle", typeof(ParticleSystem)));
-        }
-
-        /// <summary>A decoration: its picture, body and collider on itself.</summary>
-        static DecorateItem DecorateItemPrefab(SceneBuilder builder, Transform parent, float x = 0)
-        {
-            builder.Empty.Add("DecorateItem.iceCreamCollider");
-            var item = builder.Add<DecorateItem>("DecorateItem", parent);
-            item.transform.localPosition = new Vector3(x, 0, 0);
-            item.img = item.gameObject.AddComponent<Image>();
-            item.rigidBody = item.gameObject.AddComponent<Rigidbody2D>();
-            item.collider = item.gameObject.AddComponent<BoxCollider2D>();
-            builder.Fill(item);
-            return item;
-        }
     }
 }

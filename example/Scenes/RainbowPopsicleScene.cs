@@ -186,16 +186,13 @@ namespace Example
             }
         }
 
-        static void RegisterRainbowPrefabs()
+        static void RainbowPrefabs()
         {
             for (int i = 1; i <= 4; i++)
             {
                 Host.RegisterPrefab("Prefabs/flower" + i, RainbowFlower);
                 Host.RegisterPrefab("Prefabs/gummy" + i, RainbowGummy);
             }
-            Host.RegisterPrefab("Prefabs/OneChocolate", () => new GameObject("OneChocolate", typeof(SpriteRenderer), typeof(DynamicAsset)));
-            Host.RegisterPrefab("Prefabs/DecorateItemEx", RainbowDecorateItem);
-            Host.RegisterPrefab("Prefabs/eatParticle", () => new GameObject("eatParticle", typeof(ParticleSystem)));
         }
 
         /// <summary>A flower of three chunks, each with its collider; the last chunk drops first.</summary>
@@ -213,16 +210,6 @@ namespace Example
         {
             var builder = new SceneBuilder();
             ((RectTransform)builder.Build<gummy>().transform).sizeDelta = new Vector2(1, 1);
-            return builder.Root;
-        }
-
-        /// <summary>A decoration that shows its picture on the Image of its own object.</summary>
-        static GameObject RainbowDecorateItem()
-        {
-            var builder = new SceneBuilder();
-            var item = builder.Add<DecorateItemEx>("DecorateItemEx", null);
-            item.img = item.gameObject.AddComponent<Image>();
-            builder.Fill(item);
             return builder.Root;
         }
     }

@@ -17,18 +17,18 @@ namespace Example
         {
             Register<HomeScript>("HomeScene", Home);
             Register<ChooseScene>("ChooseScene", Choose);
-            Register<YogurtScene>("YogurtScene", Yogurt);
-            YogurtPrefabs();
             Register<SunshineLollyScene>("SunshineLollyScene", SunshineLolly);
-            Register<RainbowPopsicleScene>("RainbowPopsicleScene", Rainbow);
-            RegisterRainbowPrefabs();
             Register<FruityIceLollyPenScene>("FruityIceLollyPenScene", FruityIceLollyPen);
-            PenPrefabs();
+            Register<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene", Loaf);
+            Register<YogurtScene>("YogurtScene", Yogurt);
+            Register<RainbowPopsicleScene>("RainbowPopsicleScene", Rainbow);
             Host.RegisterPrefab("Prefabs/RateUs", RateUs);
             Host.RegisterPrefab("Prefabs/MiniStore", () => Store(false));
             Host.RegisterPrefab("Prefabs/Store", () => Store(true));
-            Host.RegisterPrefab("Prefabs/DecorateItemEx", DecorateItemEx);
-            Host.RegisterPrefab("Prefabs/eatParticle", EatParticle);
+            Host.RegisterPrefab("Prefabs/stiker", () => new GameObject("stiker", typeof(SpriteRenderer), typeof(DynamicAsset)));
+            SharedPrefabs();
+            YogurtPrefabs();
+            RainbowPrefabs();
         }
 
         static void Register<T>(string name, Action build)

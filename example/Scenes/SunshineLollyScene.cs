@@ -203,17 +203,5 @@ namespace Example
             b.Fill(part);
             return part;
         }
-
-        /// <summary>A decoration: its picture shows on its own Image.</summary>
-        static GameObject DecorateItemEx()
-        {
-            var b = new SceneBuilder();
-            var item = b.Add<DecorateItemEx>("DecorateItemEx", null);
-            item.img = item.gameObject.AddComponent<Image>();
-            b.Fill(item);
-            return b.Root;
-        }
-
-        static GameObject EatParticle() => new GameObject("eatParticle", typeof(ParticleSystem));
     }
 }

@@ -213,13 +213,10 @@ namespace Example
             foreach (var part in parts) part.gameObject.SetActive(false);
         }
 
-        /// <summary>The pieces that fall into the yogurt bowl, the decorations and the bite crumbs.</summary>
+        /// <summary>The pieces that fall into the yogurt bowl.</summary>
         static void YogurtPrefabs()
         {
             for (int i = 0; i < 10; i++) Host.RegisterPrefab("Prefabs/" + CommonDef.GetInstance().getPrefabeNameByIndex(i), FallingFruit);
-            Host.RegisterPrefab("Prefabs/DecorateItemEx", () => DecorateItem(new SceneBuilder(), null).gameObject);
-            Host.RegisterPrefab("Prefabs/MoreDecorateEx", MoreDecorate);
-            Host.RegisterPrefab("Prefabs/eatParticle", () => new GameObject("eatParticle", typeof(ParticleSystem)));
         }
 
         /// <summary>A fruit piece: four fading bodies, the most any fruit type fades.</summary>
@@ -228,25 +225,6 @@ namespace Example
             var builder = new SceneBuilder(new Dictionary<string, int> { ["OneFruitToFall.bodies"] = 4 });
             foreach (var body in builder.Build<OneFruitToFall>().bodies) body.gameObject.AddComponent<SpriteRenderer>();
             return builder.Root;
-        }
-
-        /// <summary>A decoration showing its picture and falling and touching as itself.</summary>
-        static DecorateItemEx DecorateItem(SceneBuilder b, Transform parent)
-        {
-            var item = b.Add<DecorateItemEx>("DecorateItemEx", parent);
-            item.img = item.gameObject.AddComponent<Image>();
-            item.rigidBody = item.gameObject.AddComponent<Rigidbody2D>();
-            item.collider = item.gameObject.AddComponent<BoxCollider2D>();
-            return item;
-        }
-
-        static GameObject MoreDecorate()
-        {
-            var b = new SceneBuilder();
-            var more = b.Add<MoreDecorateItemsEx>("MoreDecorateEx", null);
-            more.items = new DecorateItemEx[3];
-            for (int i = 0; i < 3; i++) more.items[i] = DecorateItem(b, more.transform);
-            return more.gameObject;
         }
     }
 }
