@@ -10,13 +10,6 @@ namespace Game.Tests
     {
         const string Scene = "FruityIceLollyPenScene";
 
-        /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
-        static void Until(Func<bool> done, float seconds = 15)
-        {
-            for (float t = 0; t < seconds && !done(); t += Frame) Host.Step(Frame);
-            Assert.True(done());
-        }
-
         static bool Shown(Component c) => c.gameObject.activeInHierarchy;
 
         /// <summary>The painter's canvas where the given world point shows.</summary>

@@ -26,13 +26,6 @@ namespace Game.Tests
             return s;
         }
 
-        /// <summary>Steps frames until the condition holds, failing after the given seconds.</summary>
-        static void Until(Func<bool> done, float seconds = 30)
-        {
-            for (float t = 0; t < seconds && !done(); t += Frame) Host.Step(Frame);
-            Assert.True(done());
-        }
-
         /// <summary>Calls a scene handler as the button wired to it would, then a frame.</summary>
         static void Call(Action handler)
         {
@@ -41,12 +34,6 @@ namespace Game.Tests
         }
 
         static int Stores(FruityNeapolitanLollyLoafScene s) => s.UI.transform.Cast<Transform>().Count(t => t.GetComponent<MiniStore>() != null);
-
-        static void Next(Button button)
-        {
-            Until(() => button.gameObject.activeInHierarchy);
-            Click(button);
-        }
 
         static void Peel(SkinView skin)
         {

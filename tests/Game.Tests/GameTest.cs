@@ -47,6 +47,20 @@ namespace Game.Tests
 
         protected static int Count(string e) => Host.Events.Count(x => x == e);
 
+        /// <summary>Steps frames until the condition holds, failing after the given seconds.</summary>
+        protected static void Until(Func<bool> done, float seconds = 30)
+        {
+            for (float t = 0; t < seconds && !done(); t += Frame) Host.Step(Frame);
+            Assert.True(done());
+        }
+
+        /// <summary>Waits for a step's next button to show, then taps it.</summary>
+        protected static void Next(Component button)
+        {
+            Until(() => button.gameObject.activeInHierarchy);
+            Click(button);
+        }
+
         /// <summary>A tap on a button, as the pointer over it gives, then a frame.</summary>
         protected static void Click(Component button)
         {

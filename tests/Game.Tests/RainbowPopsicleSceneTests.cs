@@ -18,14 +18,6 @@ namespace Game.Tests
             return scene;
         }
 
-        /// <summary>Waits for the step's next button to grow in, then presses it.</summary>
-        static void Next(Component button)
-        {
-            Run(0.6f);
-            Assert.True(button.gameObject.activeInHierarchy, button.name + " is not shown");
-            Click(button);
-        }
-
         /// <summary>Mould 1, then the given fruit: the cut view is then on screen.</summary>
         static RainbowPopsicleScene ToCut(int fruit)
         {

@@ -23,14 +23,6 @@ namespace Game.Tests
             Drag(from, to + (to - from) / (frames - 1), frames, release);
         }
 
-        /// <summary>Waits up to two seconds for a step's next button, then taps it.</summary>
-        static void Next(Component button)
-        {
-            for (int i = 0; i < 60 && !button.gameObject.activeSelf; i++) Host.Step(Frame);
-            Assert.True(button.gameObject.activeSelf);
-            Click(button);
-        }
-
         static void Swipe(Vector3 from, Vector3 to) => Drag(from, to, 5);
 
         static void FreezeFor(IceBoxForSunshine ice, float seconds)
