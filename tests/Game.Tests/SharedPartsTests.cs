@@ -147,6 +147,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AUIDragFollowsThePointerUntilDisabledOrReleased()
+        {
+            var scene = Load<SunshineLollyScene>("SunshineLollyScene");
+            scene.OnStartMixForSunshine();
+            Run(1.1f);
+            var drag = scene.mixForSunshineView.drags[0];
+            var start = drag.transform.position;
+            int ended = 0;
+            drag.OnEndDragAction += (d, e) => ended++;
+            Drag(start, start + new Vector3(1, 0, 0), 5, false);
+            Assert.True(drag.isDragging);
+            var held = drag.transform.position;
+            Assert.True(held.x > start.x);
+            drag.enabled = false;
+            Assert.False(drag.isDragging);
+            PointAt(start + new Vector3(2, 0, 0));
+            Host.Step(Frame);
+            Release();
+            Assert.Equal(held, drag.transform.position);
+            Assert.Equal(0, ended);
+
+            drag.enabled = true;
+            Drag(held, held + new Vector3(0, 1, 0), 5);
+            Assert.False(drag.isDragging);
+            Assert.Equal(1, ended);
+            Assert.True(drag.transform.position.y > held.y);
+        }
+
+        [Fact]
         public void EatModelsBeyondThePathsGivenAreHidden()
         {
             var eat = Load<YogurtScene>("YogurtScene").eatView;
