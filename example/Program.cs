@@ -50,7 +50,7 @@ namespace Example
             if (Host.ActiveScene == null || !Scenes.Roots.TryGetValue(Host.ActiveScene, out var type)) return;
             var root = Host.Find(type);
             var shown = root.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
-                .Where(f => f.GetValue(root) is Component part && part && part.gameObject.activeInHierarchy && !(part is Camera))
+                .Where(f => f.GetValue(root) is Component part && part && part.gameObject.activeInHierarchy && part.transform.lossyScale.x != 0 && !(part is Camera))
                 .Select(f => f.Name);
             Console.WriteLine($"{Host.ActiveScene} shows: {string.Join(", ", shown)}");
         }

@@ -123,12 +123,12 @@ namespace Example
             Next(dip.btnNext, root.OnDecorate);
             Next(root.decorateView.btnNext, root.OnStartEat);
             Next(eat.btnNext, root.BackToChooseScene);
-            foreach (var hidden in new Component[] { root.UI.transform, root.showfood.btnPlay, root.menu, eat.btnEatAgain,
+            foreach (var hidden in new Component[] { root.UI.transform, root.showfood.btnPlay, eat.btnEatAgain,
                 root.chooseMouldView, root.chooseFruitView, cut, root.juiceView, root.juiceTwoView, root.juiceThreeView,
                 root.chooseStickView, ice, root.chooseFlowerView, drop, root.chooseGummyView, choc,
                 choc.bowl, spoon, spoon.goPotCollider.transform, dip, root.decorateView, eat })
                 hidden.gameObject.SetActive(false);
-            root.showfood.btnPlay.transform.localScale = eat.btnEatAgain.transform.localScale = Vector3.zero;
+            root.showfood.btnPlay.transform.localScale = eat.btnEatAgain.transform.localScale = root.menu.transform.localScale = Vector3.zero;
 
             // A juice view with three juices to pour; the last one is locked.
             JuiceController JuiceView(string name)

@@ -30,7 +30,7 @@ namespace Example
             b.Add<Transform>("panel", menu.transform);
             b.Fill(r);
             r.UI.tag = "UITag";
-            menu.gameObject.SetActive(false);
+            menu.transform.localScale = Vector3.zero;
             foreach (var item in menu.Items) b.Add<Transform>("tick", item).gameObject.SetActive(false);
 
             var intro = r.showfood;
