@@ -76,8 +76,6 @@ namespace DG.Tweening
             if (complete && loops >= 0) Goto(FullDuration);
             killed = true;
         }
-
-        public bool IsActive() => !killed;
     }
 
     public class Tweener : Tween
@@ -137,8 +135,6 @@ namespace DG.Tweening
             _items.Add((atPosition, t));
             return this;
         }
-
-        public Sequence Append(Tween t) => Insert(Duration, t);
     }
 
     public static class TweenSettingsExtensions
@@ -230,8 +226,6 @@ namespace DG.Tweening
             Tweener.Make(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, Vector3.Lerp);
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
             Tweener.Make(t, () => t.localPosition.x, v => t.localPosition = new Vector3(v, t.localPosition.y, t.localPosition.z), endValue, duration, Lerp);
-        public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
-            Tweener.Make(t, () => t.localPosition.y, v => t.localPosition = new Vector3(t.localPosition.x, v, t.localPosition.z), endValue, duration, Lerp);
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
             Tweener.Make(t, () => t.localScale, v => t.localScale = v, endValue, duration, Vector3.Lerp);
         public static Tweener DOScale(this Transform t, float endValue, float duration) =>

@@ -66,7 +66,6 @@ namespace StandIn
 
         public static void RegisterScene(string name, Action build) => _scenes[name] = build;
         public static void RegisterPrefab(string path, Func<GameObject> build) => _prefabBuilders[path] = build;
-        public static bool HasScene(string name) => _scenes.ContainsKey(name);
 
         public static void Report(string line)
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static int frameCount => Host.FrameCount;
         internal static void Reset() { deltaTime = 0; time = 0; }
         internal static void Advance(float dt) { deltaTime = dt; time += dt; }
     }
@@ -103,7 +102,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => _values[key] = JsonSerializer.SerializeToElement(value);
         public static int GetInt(string key, int defaultValue = 0) =>
             _values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : defaultValue;
-        public static bool HasKey(string key) => _values.ContainsKey(key);
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(_values));
     }
 

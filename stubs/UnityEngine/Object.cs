@@ -122,12 +122,9 @@ namespace UnityEngine
         internal bool _awoken, _onEnabled, _started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Host.StopCoroutines(this);
 
         /// <summary>Calls the named method of this behaviour after the given seconds.</summary>
         public void Invoke(string methodName, float time) => Host.Invoke(this, methodName, time);
-        public void CancelInvoke() => Host.CancelInvoke(this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

@@ -77,7 +77,6 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) => _pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = c; }
         public Color[] GetPixels() => (Color[])_pixels.Clone();
-        public void SetPixels(Color[] colors) => _pixels = (Color[])colors.Clone();
         public void Apply() { }
 
         /// <summary>Reads the active render target, which is always blank: opaque white.</summary>

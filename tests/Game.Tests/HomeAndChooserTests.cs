@@ -118,12 +118,12 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("OnSunshineLollyClick", 0, "VO/Sunshine lolly")]
-        [InlineData("OnFruityIceLollyPenClick", 1, "VO/Fruity ice lolly pen")]
-        [InlineData("OnFruityNeapolitanIceLollyLoafClick", 2, "VO/Fruity Neapolitan ice lolly loaf")]
-        [InlineData("OnYogurtSwirlClick", 3, "VO/Yogurt swirl")]
-        [InlineData("OnRainbowPopsicleClick", 4, "VO/Rainbow popsicle")]
-        public void EachBoothRingsJumpsAndLoadsItsScene(string handler, int booth, string voice)
+        [InlineData("OnSunshineLollyClick", 0, "VO/Sunshine lolly", "SunshineLollyScene")]
+        [InlineData("OnFruityIceLollyPenClick", 1, "VO/Fruity ice lolly pen", "FruityIceLollyPenScene")]
+        [InlineData("OnFruityNeapolitanIceLollyLoafClick", 2, "VO/Fruity Neapolitan ice lolly loaf", "FruityNeapolitanLollyLoafScene")]
+        [InlineData("OnYogurtSwirlClick", 3, "VO/Yogurt swirl", "YogurtScene")]
+        [InlineData("OnRainbowPopsicleClick", 4, "VO/Rainbow popsicle", "RainbowPopsicleScene")]
+        public void EachBoothRingsJumpsAndLoadsItsScene(string handler, int booth, string voice, string scene)
         {
             var choose = Load<ChooseScene>("ChooseScene");
             typeof(ChooseScene).GetMethod(handler).Invoke(choose, null);
@@ -133,8 +133,7 @@ namespace Game.Tests
             Assert.True(choose.ps[booth].isPlaying);
             Assert.NotEqual(Vector3.one, choose.jump[booth].transform.localScale);
             Run(2.5f);
-            string scene = CommonDef.GetInstance().getSceneName(booth);
-            Assert.Contains(Host.Events, e => e.StartsWith("scene " + scene + " "));
+            Assert.Equal(scene, Host.ActiveScene);
             Assert.Equal("ChooseScene", CommonDef.GetInstance().getPreSceneName());
         }
 
