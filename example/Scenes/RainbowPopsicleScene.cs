@@ -26,6 +26,8 @@ namespace Example
                 ["DippingForRainbowView.iceMasks"] = 2, ["DecorateForSunshineView.collider"] = 3,
                 ["DecorateForSunshineView.chocolate"] = 1, ["DecorateForSunshineView.ices"] = 3, ["EatView.Model"] = 2,
             });
+            // The flower comes from its prefab when the drop step starts.
+            b.Empty.Add("DropFlowerView.flower");
             var root = b.Add<RainbowPopsicleScene>("RainbowPopsicleScene", null);
             b.Add<Transform>("panel", (root.menu = b.Add<Ingredients>("menu", root.transform)).transform);
             root.juiceView = JuiceView("juiceView");
@@ -52,9 +54,6 @@ namespace Example
             ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(1, 1);
             b.Fill(root);
 
-            // The flower comes from its prefab when the drop step starts.
-            Object.Destroy(drop.flower.gameObject);
-            drop.flower = null;
             root.UI.tag = "UITag";
             root.showfood.UI = root.UI.transform;
             root.showfood.btnPlay.onClick.AddListener(root.showfood.OnPlayClick);
