@@ -129,9 +129,7 @@ namespace Game.Tests
             Assert.All(root.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
             Click(root.btnNextOnEat);
             Run(0.1f);
-            Assert.Equal("ChooseScene", Host.ActiveScene);
-            Assert.Equal(Scene, CommonDef.GetInstance().getPreSceneName());
-            Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+            AssertBackInTheChooserFrom(Scene);
         }
 
         [Fact]

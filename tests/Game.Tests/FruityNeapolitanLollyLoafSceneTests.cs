@@ -235,9 +235,7 @@ namespace Game.Tests
             }
             Next(eat.btnNext);
             Host.Step(Frame);
-            Assert.Equal("ChooseScene", Host.ActiveScene);
-            Assert.Equal("FruityNeapolitanLollyLoafScene", CommonDef.GetInstance().getPreSceneName());
-            Assert.Empty(Host.Errors);
+            AssertBackInTheChooserFrom("FruityNeapolitanLollyLoafScene");
         }
 
         [Fact]

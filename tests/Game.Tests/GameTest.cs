@@ -61,6 +61,15 @@ namespace Game.Tests
             Click(button);
         }
 
+        /// <summary>The end of a recipe: the chooser is loaded with the recipe recorded as the previous
+        /// scene, and nothing the game ran threw.</summary>
+        protected static void AssertBackInTheChooserFrom(string recipe)
+        {
+            Assert.Equal("ChooseScene", Host.ActiveScene);
+            Assert.Equal(recipe, CommonDef.GetInstance().getPreSceneName());
+            Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        }
+
         /// <summary>A tap on a button, as the pointer over it gives, then a frame.</summary>
         protected static void Click(Component button)
         {

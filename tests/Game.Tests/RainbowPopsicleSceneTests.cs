@@ -182,9 +182,7 @@ namespace Game.Tests
             Assert.True(Heard("Sounds/BITE"));
             Next(scene.eatView.btnNext);
             Run(0.5f);
-            Assert.Equal("ChooseScene", Host.ActiveScene);
-            Assert.Equal("RainbowPopsicleScene", CommonDef.GetInstance().getPreSceneName());
-            Assert.Empty(Host.Errors);
+            AssertBackInTheChooserFrom("RainbowPopsicleScene");
         }
 
         [Fact]

@@ -197,9 +197,7 @@ namespace Game.Tests
             r.OnShowMenu();
             Assert.All(r.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
             Next(eat.btnNext);
-            Assert.Equal("ChooseScene", Host.ActiveScene);
-            Assert.Equal("SunshineLollyScene", CommonDef.GetInstance().getPreSceneName());
-            Assert.Empty(Host.Errors);
+            AssertBackInTheChooserFrom("SunshineLollyScene");
         }
 
         [Fact]

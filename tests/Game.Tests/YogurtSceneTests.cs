@@ -52,9 +52,7 @@ namespace Game.Tests
             Assert.True(Heard("Sounds/BITE"));
             Run(0.6f);
             Click(eat.btnNext);
-            Assert.Equal("ChooseScene", Host.ActiveScene);
-            Assert.Equal("YogurtScene", CommonDef.GetInstance().getPreSceneName());
-            Assert.Empty(Host.Errors);
+            AssertBackInTheChooserFrom("YogurtScene");
         }
 
         [Fact]
