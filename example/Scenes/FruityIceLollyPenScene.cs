@@ -50,12 +50,7 @@ namespace Example
             doodle.drag = b.Add<UGUIDrag>("pen", doodle.transform);
             doodle.dragForEraser = b.Add<UGUIDrag>("eraser", doodle.transform);
             doodle.painter = b.Add<RenderTexturePainter>("painter", doodle.transform);
-            var eat = b.Add<EatView>("eatView", root.transform);
-            eat.gameObject.AddComponent<BoxCollider2D>();
-            eat.painter = b.Add<RenderTexturePainter>("painter", eat.transform);
-            eat.painterWithOutDecorate = b.Add<RenderTexturePainter>("painterWithOutDecorate", eat.transform);
-            eat.checker = b.Add<PaintCompleteChecker>("checker", eat.transform);
-            eat.checkerWithOutDecorate = b.Add<PaintCompleteChecker>("checkerWithOutDecorate", eat.transform);
+            var eat = EatView(b, root.transform);
             b.Fill(root);
 
             foreach (var bar in new[] { decorate.scrollSprinkles, decorate.scrollCandies, decorate.scrollFruits }) b.Fill(bar.GetComponent<CommonScrollBar>());

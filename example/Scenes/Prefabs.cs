@@ -35,6 +35,19 @@ namespace Example
 
         static readonly float[] Row = { -0.3f, 0f, 0.3f };
 
+        /// <summary>An eat view with its own painters and checkers, which the scene would otherwise
+        /// share with other views, and the collider its bites sound on.</summary>
+        static EatView EatView(SceneBuilder b, Transform parent)
+        {
+            var eat = b.Add<EatView>("eatView", parent);
+            eat.gameObject.AddComponent<BoxCollider2D>();
+            eat.painter = b.Add<RenderTexturePainter>("painter", eat.transform);
+            eat.painterWithOutDecorate = b.Add<RenderTexturePainter>("painterWithOutDecorate", eat.transform);
+            eat.checker = b.Add<PaintCompleteChecker>("checker", eat.transform);
+            eat.checkerWithOutDecorate = b.Add<PaintCompleteChecker>("checkerWithOutDecorate", eat.transform);
+            return eat;
+        }
+
         /// <summary>A fruit on the board: its four pieces.</summary>
         static GameObject Fruit()
         {

@@ -46,11 +46,7 @@ namespace Example
             drop.fuitModel = b.Add<mouldwithFruit>("fuitModel", drop.transform);
             var dip = root.dippingView = b.Add<DippingForRainbowView>("dippingView", root.transform);
             ((RectTransform)(dip.drag = b.Add<UGUIDrag>("drag", dip.transform)).transform).sizeDelta = new Vector2(2, 2);
-            var eat = root.eatView = b.Add<EatView>("eatView", root.transform);
-            eat.painter = b.Add<RenderTexturePainter>("painter", eat.transform);
-            eat.checker = b.Add<PaintCompleteChecker>("checker", eat.transform);
-            eat.painterWithOutDecorate = b.Add<RenderTexturePainter>("painterWithOutDecorate", eat.transform);
-            eat.checkerWithOutDecorate = b.Add<PaintCompleteChecker>("checkerWithOutDecorate", eat.transform);
+            var eat = root.eatView = EatView(b, root.transform);
             ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(1, 1);
             b.Fill(root);
 
@@ -80,7 +76,6 @@ namespace Example
                 eat.Model[0], eat.Model[1]);
             Give<CommonScrollBar>(root.decorateView.scrollCandies);
             Give<TapToEat>(eat.btnEatAgain);
-            Give<BoxCollider2D>(eat);
             // Drop targets lie away from where their piece is taken, and the sprinkle floor and the
             // spoon away from the treat, which sits at the origin.
             root.chooseGummyView.col.transform.position = new Vector3(2, 0, 0);

@@ -53,12 +53,7 @@ namespace Example
             mk.maker3 = Drag(b, "maker3", mk.transform, 6, 2);
             var fl = b.Add<FallLiquidView>("fallView", scene.transform);
             fl.bowl = Drag(b, "bowl", fl.transform, -8, 0);
-            var eat = b.Add<EatView>("eatView", scene.transform);
-            eat.gameObject.AddComponent<BoxCollider2D>();
-            eat.painter = b.Add<RenderTexturePainter>("painter", eat.transform);
-            eat.painterWithOutDecorate = b.Add<RenderTexturePainter>("painterWithOutDecorate", eat.transform);
-            eat.checker = b.Add<PaintCompleteChecker>("checker", eat.transform);
-            eat.checkerWithOutDecorate = b.Add<PaintCompleteChecker>("checkerWithOutDecorate", eat.transform);
+            var eat = EatView(b, scene.transform);
             ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 2);
             b.Fill(scene);
 
