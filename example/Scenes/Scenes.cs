@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Example
 {
@@ -42,6 +43,13 @@ namespace Example
             var home = new SceneBuilder().Build<HomeScript>();
             home.mask.gameObject.SetActive(false);
             home.exitBox.gameObject.SetActive(false);
+            Tap(home.btnPlay, home.OnGameStart);
+            Tap(home.logo, home.OnTittleClick);
+            Tap(home, "btnPrivacy", home.OnClickPrivacy);
+            Tap(home, "btnStore", home.OnStore);
+            Tap(home, "btnRateUs", home.OnClickRateUs);
+            Tap(home.exitBox.bg, "btnYes", home.exitBox.OnYesClick);
+            Tap(home.exitBox.bg, "btnNo", home.exitBox.OnNoClick);
         }
 
         static void Choose()
@@ -52,6 +60,11 @@ namespace Example
                 ["ChooseScene.waterPos"] = 2, ["ChooseScene.ps"] = 5, ["ChooseScene.jump"] = 5,
             }).Build<ChooseScene>();
             choose.mask.gameObject.SetActive(false);
+            // The booths in the order of the scenes they load.
+            var booths = new UnityAction[] { choose.OnSunshineLollyClick, choose.OnFruityIceLollyPenClick,
+                choose.OnFruityNeapolitanIceLollyLoafClick, choose.OnYogurtSwirlClick, choose.OnRainbowPopsicleClick };
+            for (int i = 0; i < booths.Length; i++) Tap(choose.jump[i], booths[i]);
+            Tap(choose, "btnBack", choose.OnBackHome);
         }
 
         /// <summary>The rate popup: the second text and button show only after closeSecondText.</summary>
@@ -61,6 +74,9 @@ namespace Example
             var rate = builder.Build<RateUsManager>();
             rate.goText[1].SetActive(false);
             rate.goButton[1].SetActive(false);
+            Tap(rate.goButton[0].transform, "btnYes", rate.yesClick);
+            Tap(rate.goButton[0].transform, "btnLater", rate.closeSecondText);
+            Tap(rate.goButton[1].transform, "btnClose", rate.closeClick);
             return builder.Root;
         }
 
@@ -70,6 +86,13 @@ namespace Example
             var builder = new SceneBuilder(new Dictionary<string, int> { ["MiniStore.goButton"] = 4 });
             var store = builder.Build<MiniStore>();
             foreach (var button in store.goButton) button.SetActive(all);
+            // The buy buttons in the StoreType order that Init indexes.
+            var buys = new UnityAction[] { store.OnClickGetFood, store.OnClickGetDecorate, store.OnClickGetFullVersion, store.OnClickGetNoAds };
+            for (int i = 0; i < buys.Length; i++) Tap(store.goButton[i], buys[i]);
+            Tap(store.bg, "btnVideo", store.OnClickVideo);
+            Tap(store.bg, "btnRestore", store.OnClickRestore);
+            Tap(store.bg, "btnStore", store.OnClickStore);
+            Tap(store.bg, "btnClose", store.closeClick);
             return builder.Root;
         }
     }

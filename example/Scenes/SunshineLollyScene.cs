@@ -195,13 +195,5 @@ namespace Example
                          cap, ice, choc, dip, deco, eat })
                 view.gameObject.SetActive(false);
         }
-
-        /// <summary>A view's own part of a type the scene otherwise shares, filled.</summary>
-        static T Own<T>(SceneBuilder b, Component view) where T : Component
-        {
-            var part = b.Add<T>(typeof(T).Name, view.transform);
-            b.Fill(part);
-            return part;
-        }
     }
 }

@@ -193,21 +193,6 @@ namespace Example
             foreach (var part in parts) part.gameObject.AddComponent<Image>();
         }
 
-        /// <summary>Pictures loaded by url, onto an Image unless the part has a renderer.</summary>
-        static void Pictures(params Component[] parts)
-        {
-            foreach (var part in parts)
-            {
-                if (part.GetComponent<Image>() == null && part.GetComponent<SpriteRenderer>() == null) part.gameObject.AddComponent<Image>();
-                part.gameObject.AddComponent<DynamicAsset>();
-            }
-        }
-
-        static void Hide(params Component[] parts)
-        {
-            foreach (var part in parts) part.gameObject.SetActive(false);
-        }
-
         /// <summary>The pieces that fall into the yogurt bowl.</summary>
         static void YogurtPrefabs()
         {
