@@ -125,7 +125,7 @@ public class DippingForRainbowView : MonoBehaviour
 
 	private void OntouchDown(UGUIDrag drag, PointerEventData data)
 	{
-		AudioManager.Instance.StopMusicByPath("Sounds/Drag corn");
+		AudioManager.Instance.PlaySoundEffect("Sounds/Drag corn");
 	}
 
 	private void Awake()

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// What the player has unlocked, kept in PlayerPrefs; nothing is unlocked at first. The full version
-/// unlocks everything, all content every item and all level every scene. The product ids are the
+/// unlocks everything, all content every item and all level every scene and tool. The product ids are the
 /// ones the purchase service sells.
 /// </summary>
 public class UnlockManager
@@ -39,11 +39,12 @@ public class UnlockManager
     }
 
     /// <summary>
-    /// Tools are items too, so an item unlocked once is free for both checks.
+    /// Tools are items too, so an item unlocked once is free for both checks. A tool's mini store
+    /// sells all levels (its food button), so that purchase frees every tool as well.
     /// </summary>
     public bool GetToolUnlockItem(string id)
     {
-        return GetUnlockItem(id);
+        return GetUnlockItem(id) || GetUnlockAllLevel();
     }
 
     public void SetUnlockItem(string id) { Save(ItemKey + id); }

@@ -69,17 +69,17 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("full_version", true, true, true)]
-        [InlineData("all_content", true, false, false)]
-        [InlineData("all_level", false, true, false)]
-        [InlineData("no_ads", false, false, true)]
-        public void ReportedPurchaseSavesItsRecordAndCloses(string product, bool itemFree, bool sceneFree, bool adsRemoved)
+        [InlineData("full_version", true, true, true, true)]
+        [InlineData("all_content", true, true, false, false)]
+        [InlineData("all_level", false, true, true, false)]
+        [InlineData("no_ads", false, false, false, true)]
+        public void ReportedPurchaseSavesItsRecordAndCloses(string product, bool itemFree, bool toolFree, bool sceneFree, bool adsRemoved)
         {
             OpenMiniStore(MiniStore.StoreType.decorate, "7");
             PluginManager.Instance.OnPurchaseSuccessEvent(product);
             Run(1f);
             Assert.Equal(itemFree, UnlockManager.instance.GetUnlockItem("7"));
-            Assert.Equal(itemFree, UnlockManager.instance.GetToolUnlockItem("8"));
+            Assert.Equal(toolFree, UnlockManager.instance.GetToolUnlockItem("8"));
             Assert.Equal(sceneFree, UnlockManager.instance.GetMapSceneUnlockStatus("2"));
             Assert.Equal(adsRemoved, PluginManager.Instance.IsAdRemovedByIAP);
             Assert.Equal(1, _closed);
