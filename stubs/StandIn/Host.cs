@@ -393,7 +393,7 @@ namespace StandIn
                     var copy = (Array)a.Clone();
                     for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyValue(copy.GetValue(i), map), i);
                     return copy;
-                case UnityEngine.Events.UnityEvent e: return e.Copy();
+                case UnityEngine.Events.UnityEvent e: return e.Copy(o => (Object)CopyValue(o, map));
                 default: return value;
             }
         }

@@ -20,10 +20,14 @@ namespace UnityEngine.Events
         {
             foreach (var call in _listeners.ToArray()) call();
         }
-        internal UnityEvent Copy()
+        /// <summary>A copy whose listeners on an object that was copied with it call the copy, as
+        /// Instantiate does with the listeners wired in the inspector.</summary>
+        internal UnityEvent Copy(Func<UnityEngine.Object, UnityEngine.Object> map)
         {
             var copy = (UnityEvent)Activator.CreateInstance(GetType());
-            copy._listeners.AddRange(_listeners);
+            foreach (var call in _listeners)
+                copy._listeners.Add(call.Target is UnityEngine.Object target && map(target) != target
+                    ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), map(target), call.Method) : call);
             return copy;
         }
     }

@@ -77,6 +77,9 @@ namespace Game.Tests
             Host.Step(Frame);
         }
 
+        /// <summary>The child of owner with the given name, such as a button the builder added.</summary>
+        protected static Transform Child(Component owner, string name) => owner.transform.Cast<Transform>().Single(t => t.gameObject.name == name);
+
         protected static void PointAt(Vector3 world)
         {
             var screen = Camera.main.WorldToScreenPoint(world);

@@ -16,8 +16,7 @@ namespace Game.Tests
             Assert.True(home.btnPlay.gameObject.activeSelf);
             Assert.Equal(Vector3.one, home.btnPlay.localScale);
 
-            home.OnGameStart();
-            Host.Step(Frame);
+            Click(home.btnPlay);
             Assert.True(home.mask.gameObject.activeSelf);
             Assert.True(home.ps.isPlaying);
             Run(1.6f);
@@ -29,11 +28,11 @@ namespace Game.Tests
         public void TitleVoiceReplaysOnlyOnceItHasFinished()
         {
             var home = Load<HomeScript>("HomeScene");
-            home.OnTittleClick();
+            Click(home.logo);
             Assert.Equal(1, Count("sound vo"));
             Run(home.vo.length + 0.1f);
-            home.OnTittleClick();
-            home.OnTittleClick();
+            Click(home.logo);
+            Click(home.logo);
             Assert.Equal(2, Count("sound vo"));
         }
 
@@ -41,29 +40,36 @@ namespace Game.Tests
         public void HomeButtonsOpenPrivacyStoreRateAndExit()
         {
             var home = Load<HomeScript>("HomeScene");
-            home.OnClickPrivacy();
+            Click(Child(home, "btnPrivacy"));
             Assert.Contains("open https://www.studio.example/privacy/", Host.Events);
 
-            home.OnStore();
-            Host.Step(Frame);
-            Assert.NotNull(home.GetComponentInChildren<MiniStore>());
+            Click(Child(home, "btnStore"));
+            Run(1f);
+            var store = home.GetComponentInChildren<MiniStore>();
+            Click(Child(store.bg, "btnClose"));
+            Run(1f);
+            Assert.Null(home.GetComponentInChildren<MiniStore>());
 
-            home.OnClickRateUs();
+            Click(Child(home, "btnRateUs"));
             Run(1f);
             Assert.True(home.mask.gameObject.activeSelf);
-            home.GetComponentInChildren<RateUsManager>().closeClick();
+            var rate = home.GetComponentInChildren<RateUsManager>();
+            Click(Child(rate.goButton[0].transform, "btnLater"));
+            Run(1.1f);
+            Assert.True(rate.goButton[1].activeSelf);
+            Click(Child(rate.goButton[1].transform, "btnClose"));
             Run(1f);
             Assert.False(home.mask.gameObject.activeSelf);
             Assert.Null(home.GetComponentInChildren<RateUsManager>());
 
-            Input.SetKey(KeyCode.Escape, true);
-            Host.Step(Frame);
-            Input.SetKey(KeyCode.Escape, false);
+            Escape();
             Assert.True(home.exitBox.gameObject.activeSelf);
-            home.exitBox.OnNoClick();
+            Click(Child(home.exitBox.bg, "btnNo"));
             Run(1f);
             Assert.False(home.exitBox.gameObject.activeSelf);
-            home.exitBox.OnYesClick();
+            Escape();
+            Run(0.6f);
+            Click(Child(home.exitBox.bg, "btnYes"));
             Assert.True(Host.QuitRequested);
         }
 
@@ -72,9 +78,16 @@ namespace Game.Tests
         {
             var home = Load<HomeScript>("HomeScene");
             home.loadingPrefab.gameObject.SetActive(true);
+            Escape();
+            Assert.False(home.exitBox.gameObject.activeSelf);
+        }
+
+        static void Escape()
+        {
             Input.SetKey(KeyCode.Escape, true);
             Host.Step(Frame);
-            Assert.False(home.exitBox.gameObject.activeSelf);
+            Input.SetKey(KeyCode.Escape, false);
+            Host.Step(Frame);
         }
 
         [Fact]
@@ -118,16 +131,15 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("OnSunshineLollyClick", 0, "VO/Sunshine lolly", "SunshineLollyScene")]
-        [InlineData("OnFruityIceLollyPenClick", 1, "VO/Fruity ice lolly pen", "FruityIceLollyPenScene")]
-        [InlineData("OnFruityNeapolitanIceLollyLoafClick", 2, "VO/Fruity Neapolitan ice lolly loaf", "FruityNeapolitanLollyLoafScene")]
-        [InlineData("OnYogurtSwirlClick", 3, "VO/Yogurt swirl", "YogurtScene")]
-        [InlineData("OnRainbowPopsicleClick", 4, "VO/Rainbow popsicle", "RainbowPopsicleScene")]
-        public void EachBoothRingsJumpsAndLoadsItsScene(string handler, int booth, string voice, string scene)
+        [InlineData(0, "VO/Sunshine lolly", "SunshineLollyScene")]
+        [InlineData(1, "VO/Fruity ice lolly pen", "FruityIceLollyPenScene")]
+        [InlineData(2, "VO/Fruity Neapolitan ice lolly loaf", "FruityNeapolitanLollyLoafScene")]
+        [InlineData(3, "VO/Yogurt swirl", "YogurtScene")]
+        [InlineData(4, "VO/Rainbow popsicle", "RainbowPopsicleScene")]
+        public void EachBoothRingsJumpsAndLoadsItsScene(int booth, string voice, string scene)
         {
             var choose = Load<ChooseScene>("ChooseScene");
-            typeof(ChooseScene).GetMethod(handler).Invoke(choose, null);
-            Host.Step(Frame);
+            Click(choose.jump[booth]);
             Assert.True(Heard("Sounds/Shop door bell"));
             Assert.True(Heard(voice));
             Assert.True(choose.ps[booth].isPlaying);
@@ -141,7 +153,7 @@ namespace Game.Tests
         public void BackReturnsHome()
         {
             var choose = Load<ChooseScene>("ChooseScene");
-            choose.OnBackHome();
+            Click(Child(choose, "btnBack"));
             Run(0.6f);
             Assert.Equal("HomeScene", Host.ActiveScene);
         }
@@ -159,7 +171,7 @@ namespace Game.Tests
             Assert.NotNull(rate);
 
             Run(1f);
-            rate.yesClick();
+            Click(Child(rate.goButton[0].transform, "btnYes"));
             Run(1f);
             Assert.Equal(1, PlayerPrefs.GetInt("isGotoRateus"));
             Assert.Contains("rate us: store page", Host.Events);
@@ -178,12 +190,17 @@ namespace Game.Tests
             CommonDef.GetInstance().RateUs(home.transform, () => calls++);
             Host.Step(Frame);
             var rate = home.GetComponentInChildren<RateUsManager>();
-            rate.closeClick();
+            var later = Child(rate.goButton[0].transform, "btnLater");
+            Click(later);
+            Run(1.1f);
+            Assert.False(rate.goButton[1].activeSelf);
+            Click(later);
+            Run(1.1f);
+            var close = Child(rate.goButton[1].transform, "btnClose");
+            Click(close);
+            Click(close);
             Run(1f);
-            Assert.NotNull(home.GetComponentInChildren<RateUsManager>());
-            rate.closeClick();
-            rate.closeClick();
-            Run(1f);
+            Assert.Null(home.GetComponentInChildren<RateUsManager>());
             Assert.Equal(1, calls);
             Assert.False(PluginManager.Instance.HasRated());
         }

@@ -23,6 +23,16 @@ namespace Game.Tests
             return _home.GetComponentInChildren<MiniStore>();
         }
 
+        /// <summary>The store with every button, as the home screen's store button opens it.</summary>
+        MiniStore OpenStore()
+        {
+            Click(Child(_home, "btnStore"));
+            Run(1f);
+            return _home.GetComponentInChildren<MiniStore>();
+        }
+
+        static void ClickOn(MiniStore store, string button) => Click(Child(store.bg, button));
+
         [Fact]
         public void MiniStoreAndStoreOpenAnimatedAndCloseWithTheirCallback()
         {
@@ -30,8 +40,8 @@ namespace Game.Tests
             Assert.Equal(Vector3.one, store.bg.localScale);
             Assert.False(store.goButton[(int)MiniStore.StoreType.decorate].activeSelf);
             Assert.True(store.goButton[(int)MiniStore.StoreType.food].activeSelf);
-            store.closeClick();
-            store.closeClick();
+            ClickOn(store, "btnClose");
+            ClickOn(store, "btnClose");
             Run(1f);
             Assert.Equal(1, _closed);
             Assert.Null(_home.GetComponentInChildren<MiniStore>());
@@ -39,10 +49,10 @@ namespace Game.Tests
             CommonDef.GetInstance().ShowStore(_home.transform, () => _closed++);
             Host.Step(Frame);
             store = _home.GetComponentInChildren<MiniStore>();
-            store.closeClick();
+            ClickOn(store, "btnClose");
             Run(1f);
             Assert.NotNull(_home.GetComponentInChildren<MiniStore>());
-            store.closeClick();
+            ClickOn(store, "btnClose");
             Run(1f);
             Assert.Equal(2, _closed);
         }
@@ -51,12 +61,12 @@ namespace Game.Tests
         public void PurchasesAnswerUnpaidAndUnlockNothing()
         {
             var store = OpenMiniStore(MiniStore.StoreType.decorate, "7");
-            store.OnClickGetFood();
-            store.OnClickGetFullVersion();
-            store.OnClickGetDecorate();
-            store.OnClickGetNoAds();
-            store.OnClickRestore();
-            store.OnClickVideo();
+            ClickOn(store, "btnVideo");
+            ClickOn(store, "btnRestore");
+            ClickOn(store, "btnClose");
+            Run(1f);
+            store = OpenStore();
+            foreach (var buy in store.goButton) Click(buy.transform);
             Run(1f);
             foreach (var id in new[] { UnlockManager.all_level, UnlockManager.full_version, UnlockManager.all_content, UnlockManager.no_ads })
                 Assert.Contains($"purchase {id}: not paid", Host.Events);
@@ -104,17 +114,16 @@ namespace Game.Tests
         [Fact]
         public void AlreadyPurchasedAlertsInsteadOfBuying()
         {
-            var store = OpenMiniStore(MiniStore.StoreType.decorate, "7");
+            var store = OpenStore();
             UnlockManager.instance.SaveUnlockAllContent();
             UnlockManager.instance.SaveUnlockAllLevel();
             PluginManager.Instance.IsAdRemovedByIAP = true;
-            store.OnClickGetDecorate();
-            store.OnClickGetFood();
-            store.OnClickGetNoAds();
+            foreach (var type in new[] { MiniStore.StoreType.decorate, MiniStore.StoreType.food, MiniStore.StoreType.noads })
+                Click(store.goButton[(int)type].transform);
             Assert.Equal(3, Count("alert You've already purchased this item."));
             UnlockManager.instance.SaveUnlockFullVersion();
-            store.OnClickGetFullVersion();
-            store.OnClickRestore();
+            Click(store.goButton[(int)MiniStore.StoreType.store].transform);
+            ClickOn(store, "btnRestore");
             Assert.Equal(2, Count("alert You've already purchased all items."));
             Assert.DoesNotContain(Host.Events, e => e.StartsWith("purchase ") || e.StartsWith("restore"));
         }
@@ -122,12 +131,12 @@ namespace Game.Tests
         [Fact]
         public void VideoUnlocksTheItemOnlyWhenItsRewardComes()
         {
-            OpenMiniStore(MiniStore.StoreType.decorate, "7").OnClickVideo();
+            ClickOn(OpenMiniStore(MiniStore.StoreType.decorate, "7"), "btnVideo");
             PluginManager.Instance.OnAdsRewardHandler?.Invoke("reward", 1, false);
             Assert.False(UnlockManager.instance.GetUnlockItem("7"));
 
             PluginManager.Instance.RewardAdReady = true;
-            OpenMiniStore(MiniStore.StoreType.decorate, "7").OnClickVideo();
+            ClickOn(OpenMiniStore(MiniStore.StoreType.decorate, "7"), "btnVideo");
             PluginManager.Instance.OnAdsRewardHandler("reward", 1, false);
             Run(1f);
             Assert.True(UnlockManager.instance.GetUnlockItem("7"));
@@ -156,7 +165,7 @@ namespace Game.Tests
             Assert.True(store.goButton[(int)MiniStore.StoreType.food].activeSelf);
 
             PluginManager.Instance.RewardAdReady = true;
-            store.OnClickVideo();
+            ClickOn(store, "btnVideo");
             PluginManager.Instance.OnAdsRewardHandler("reward", 1, false);
             Run(1.5f);
             Assert.True(UnlockManager.instance.GetMapSceneUnlockStatus("3"));
