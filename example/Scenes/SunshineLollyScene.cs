@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,9 +10,10 @@ namespace Example
         /// <summary>
         /// The Sunshine lolly: the intro, then the step views, each hidden until shown, each next
         /// button calling the root's handler for the following step. The parts the builder would
-        /// share scene-wide (drags, progress bars, the eat view's second painter and checker) are
-        /// each view's own, the first user keeping the scene's one. Tools rest away from the spot
-        /// they are dragged onto, which stays at the origin.
+        /// share scene-wide (drags, progress bars, the eat view's painters and checkers) are each
+        /// view's own, the first user keeping the scene's one. Tools rest away from the spot they
+        /// are dragged onto, which stays at the origin; the decorated treat and the eat view sit at
+        /// (0.5, 2.5), inside the decoration checker's grid.
         /// </summary>
         static void SunshineLolly()
         {
@@ -26,174 +28,157 @@ namespace Example
             // The decorate view's reference to the rainbow scene's root stays empty here.
             b.Empty.Add("DecorateForSunshineView.scene");
             var r = b.Add<SunshineLollyScene>("SunshineLollyScene", null);
-            var menu = b.Add<Ingredients>("menu", r.transform);
-            b.Add<Transform>("panel", menu.transform);
+            var eat = r.eatView = EatView(b, r.transform);
+            Menu(b, r, r.OnShowMenu);
             b.Fill(r);
             r.UI.tag = "UITag";
-            menu.transform.localScale = Vector3.zero;
-            foreach (var item in menu.Items) b.Add<Transform>("tick", item).gameObject.SetActive(false);
-
-            var intro = r.showfood;
-            intro.btnPlay.gameObject.SetActive(false);
-            intro.btnPlay.transform.localScale = Vector3.zero;
-            intro.btnPlay.onClick.AddListener(intro.OnPlayClick);
+            Next(r.showfood.btnPlay, r.showfood.OnPlayClick);
 
             var cut = r.cutCarrotView;
             cut.drag.transform.SetParent(cut.transform, false);
-            cut.drag.gameObject.AddComponent<SpriteRenderer>();
-            cut.btnNext.onClick.AddListener(r.OnGetWater);
+            Give<SpriteRenderer>(cut.drag);
+            Tap(cut.btnNext, r.OnGetWater);
 
             var water = r.getWaterView;
             water.waterInKettle.fillAmount = 0;
-            water.fallWater.gameObject.AddComponent<Image>();
-            water.tap.gameObject.AddComponent<Image>();
-            water.tap.gameObject.AddComponent<Button>().onClick.AddListener(water.Ontap);
-            water.btnNext.onClick.AddListener(r.OnHeatWater);
+            Give<Image>(water.fallWater, water.tap);
+            Tap(water.tap, water.Ontap);
+            Tap(water.btnNext, r.OnHeatWater);
 
             var heat = r.heatWaterView;
             heat.drag.transform.SetParent(heat.transform, false);
             heat.pb.transform.SetParent(heat.transform, false);
             heat.ps.loop = true;
-            heat.btnHeat.gameObject.AddComponent<Image>();
-            heat.col.transform.position = new Vector3(0, 3, 0);
-            heat.btnNext.onClick.AddListener(r.OnFallHotWater);
+            Give<Image>(heat.btnHeat);
+            At(heat.col, 0, 3);
+            Tap(heat.btnNext, r.OnFallHotWater);
 
             var fall = r.fallHotWaterView;
             fall.drag = Own<UGUIDrag>(b, fall);
             fall.kettle = fall.drag.transform;
-            fall.waterFall.gameObject.AddComponent<Image>();
+            Give<Image>(fall.waterFall);
             fall.waterInBowl.fillAmount = 0;
-            fall.btnNext.onClick.AddListener(r.OnCoolDown);
+            Tap(fall.btnNext, r.OnCoolDown);
 
             var cool = r.coolDownView;
             cool.hourGlass.totalTime = 10;
-            cool.btnNext.onClick.AddListener(r.OnMixCarrot);
+            Tap(cool.btnNext, r.OnMixCarrot);
 
             var blend = r.carrotBlendView;
             blend.drag = Own<UGUIDrag>(b, blend);
             blend.pb = Own<ProccessBar>(b, blend);
-            blend.btnNext.onClick.AddListener(r.OnFilter);
+            Tap(blend.btnNext, r.OnFilter);
 
             var pour = r.fallMixView;
             pour.drag = Own<UGUIDrag>(b, pour);
-            pour.fallingWater.gameObject.AddComponent<Image>();
-            pour.btnNext.onClick.AddListener(r.OnHitFilter);
+            Give<Image>(pour.fallingWater);
+            Tap(pour.btnNext, r.OnHitFilter);
 
             var mash = r.hitFilterView;
             mash.drag = Own<UGUIDrag>(b, mash);
-            mash.btnNext.onClick.AddListener(r.OnStartMixForSunshine);
+            Tap(mash.btnNext, r.OnStartMixForSunshine);
 
             var mix = r.mixForSunshineView;
             for (int i = 0; i < 3; i++)
             {
-                mix.drags[i].transform.position = new Vector3(2 * i - 2, -3, 0);
+                At(mix.drags[i], 2 * i - 2, -3);
                 ((RectTransform)mix.drags[i].transform).sizeDelta = new Vector2(1, 1);
-                mix.mixInbowl[i].gameObject.AddComponent<Image>();
             }
-            mix.btnNext.onClick.AddListener(r.OnBlendForStepTwo);
+            Give<Image>(mix.mixInbowl);
+            Tap(mix.btnNext, r.OnBlendForStepTwo);
 
             var stir = r.blendForStepTwoView;
             stir.drag = Own<UGUIDrag>(b, stir);
             stir.pb = Own<ProccessBar>(b, stir);
-            stir.mixInBowl.gameObject.AddComponent<Image>();
-            stir.btnNext.onClick.AddListener(r.OnChooseMould);
+            Give<Image>(stir.mixInBowl);
+            Tap(stir.btnNext, r.OnChooseMould);
 
             var mould = r.chooseMouldForSunshineView;
-            for (int i = 0; i < 3; i++)
-            {
-                int index = i;
-                mould.goMould[i].AddComponent<Button>().onClick.AddListener(() => mould.OnMouldClick(index));
-            }
-            mould.locker[0] = mould.locker[1] = null;
-            mould.locker[2].id = "sunshine_mould3";
-            mould.btnNext.onClick.AddListener(r.OnFallIntoMould);
+            Taps(mould.goMould, mould.OnMouldClick);
+            Lock(mould.locker, 2, "sunshine_mould");
+            Tap(mould.btnNext, r.OnFallIntoMould);
 
             var into = r.intoMouldView;
             into.drag = Own<UGUIDrag>(b, into);
             into.bowl = into.drag.transform;
-            foreach (var part in new[] { into.up, into.down, into.liquid }) part.gameObject.AddComponent<Image>();
-            into.liquid.gameObject.AddComponent<DynamicAsset>();
-            into.btnNext.onClick.AddListener(r.OnCap);
+            Give<Image>(into.up, into.down);
+            Pictures(into.liquid);
+            Tap(into.btnNext, r.OnCap);
 
             var cap = r.capView;
             cap.drag = Own<UGUIDrag>(b, cap);
-            cap.btnNext.onClick.AddListener(r.OniceBox);
+            Tap(cap.btnNext, r.OniceBox);
 
             var ice = r.iceboxView;
             ice.pb = Own<ProccessBar>(b, ice);
             ice.pb.successProccess = 0.6f;
-            foreach (var part in new[] { ice.button, ice.doo2, ice.up, ice.down }) part.gameObject.AddComponent<Image>();
-            ice.button.gameObject.AddComponent<DynamicAsset>();
-            ice.button.gameObject.AddComponent<Button>().onClick.AddListener(ice.turnOnOrOff);
-            ice.btnNext.onClick.AddListener(r.OnChocolate);
+            Give<Image>(ice.doo2, ice.up, ice.down);
+            Pictures(ice.button);
+            Tap(ice.button, ice.turnOnOrOff);
+            // The over-frozen ice shows only when a freeze fails.
+            Hide(ice.ice);
+            Tap(ice.btnNext, r.OnChocolate);
 
             var choc = r.chocolateView;
-            choc.scroll.gameObject.AddComponent<ScrollRect>();
-            choc.bowl.gameObject.SetActive(false);
-            choc.bowl.chocolate.gameObject.AddComponent<DynamicAsset>();
-            choc.bowl.chocolate.gameObject.AddComponent<SpriteRenderer>();
-            choc.bowl.chocolates.gameObject.AddComponent<SpriteRenderer>();
+            Give<ScrollRect>(choc.scroll);
+            for (int i = 1; i <= 3; i++)
+            {
+                var chocolate = Choice<ChocolateButton>(b, choc.scroll, "chocolate", i, 3);
+                chocolate.chocolateIndex = i;
+                Tap(chocolate, chocolate.OnClick);
+            }
+            Hide(choc.bowl);
+            Give<DynamicAsset>(choc.bowl.chocolate);
+            Give<SpriteRenderer>(choc.bowl.chocolate, choc.bowl.chocolates);
             // The spoon and its pot stay at the origin once stirred, so they leave with the view.
             var spoon = choc.spoon;
             spoon.transform.SetParent(choc.transform, false);
-            spoon.gameObject.SetActive(false);
-            spoon.drag = spoon.goSpoonCollider.AddComponent<SpriteDrag>();
-            spoon.goSpoonCollider.AddComponent<SpriteRenderer>();
-            spoon.goPotCollider.AddComponent<BoxCollider2D>();
+            Hide(spoon);
+            spoon.drag = With<SpriteDrag>(spoon.goSpoonCollider);
+            Give<SpriteRenderer>(spoon.goSpoonCollider);
+            Give<BoxCollider2D>(spoon.goPotCollider);
             spoon.TriggerPos = spoon.goSpoonCollider.transform;
             spoon.pb = Own<ProccessBar>(b, spoon);
             spoon.mixTime = 3;
-            var free = b.Add<ChocolateButton>("chocolate2", choc.scroll);
-            free.chocolateIndex = 2;
-            free.chocolateView = choc;
-            free.gameObject.AddComponent<Button>().onClick.AddListener(free.OnClick);
-            choc.btnNext.gameObject.SetActive(false);
-            choc.btnNext.localScale = Vector3.zero;
-            choc.btnNext.gameObject.AddComponent<Button>().onClick.AddListener(r.OnDipping);
+            Next(choc.btnNext, r.OnDipping);
 
             var dip = r.dippingView;
             dip.drag = Own<SpriteDrag>(b, dip);
             dip.food = dip.drag.transform;
-            dip.sprChocolateOnIceCream.gameObject.AddComponent<DynamicAsset>();
-            dip.up.gameObject.AddComponent<SpriteRenderer>();
-            dip.down.gameObject.AddComponent<SpriteRenderer>();
-            dip.btnNext.onClick.AddListener(r.OnDecorate);
+            Give<DynamicAsset>(dip.sprChocolateOnIceCream);
+            Give<SpriteRenderer>(dip.up, dip.down);
+            Tap(dip.btnNext, r.OnDecorate);
 
             var deco = r.decorateView;
-            foreach (var treat in deco.collider) treat.gameObject.SetActive(false);
-            deco.iceCream[0].gameObject.AddComponent<Image>();
-            deco.iceCream[1].gameObject.AddComponent<Image>();
-            deco.iceCream[1].gameObject.AddComponent<DynamicAsset>();
-            deco.cup[0].gameObject.AddComponent<Image>();
-            // The candy bar by hand: filling a scroll bar would build the other scenes' decorate views.
-            deco.scrollCandies.gameObject.AddComponent<ScrollRect>();
-            var bar = deco.scrollCandies.gameObject.AddComponent<CommonScrollBar>();
-            bar.typeEx = CommonScrollBar.DecorateType.candies;
-            bar.viewEx1 = deco;
-            var candy = new GameObject("candy1", typeof(Image), typeof(Button), typeof(ScrollButton)).GetComponent<ScrollButton>();
-            candy.transform.SetParent(deco.scrollCandies, false);
-            candy.GetComponent<Image>().raycastTarget = false;
-            candy.scrollbar = bar;
-            candy.bg = candy.transform;
-            candy.GetComponent<Button>().onClick.AddListener(candy.Onclick);
-            bar.scrollbuttons = new[] { candy };
-            deco.btnNext.onClick.AddListener(r.OnEat);
+            Hide(deco.collider);
+            foreach (var part in deco.collider.Concat<Component>(deco.iceCream).Concat(deco.cup)) At(part, 0.5f, 2.5f);
+            Give<Image>(deco.iceCream[0], deco.cup[0]);
+            Pictures(deco.iceCream[1]);
+            foreach (var (scroll, type) in new[] { (deco.scrollSprinkles, CommonScrollBar.DecorateType.sprinkles),
+                         (deco.scrollCandies, CommonScrollBar.DecorateType.candies), (deco.scrollFruits, CommonScrollBar.DecorateType.fruits),
+                         (deco.scrollSyrup, CommonScrollBar.DecorateType.syrup), (deco.scrollSpoon, CommonScrollBar.DecorateType.spoon) })
+            {
+                var bar = Bar(b, scroll, 3, 2);
+                (bar.viewEx1, bar.typeEx) = (deco, type);
+            }
+            Tap(deco.UIInfo, "btnSprinkle", deco.OnShowSprinkleScroll);
+            Tap(deco.UIInfo, "btnCandy", deco.OnShowCandyScroll);
+            Tap(deco.UIInfo, "btnFruit", deco.OnShowFruitScroll);
+            Tap(deco.UIInfo, "btnSyrup", deco.OnShowSyrupScroll);
+            Tap(deco.UIInfo, "btnSpoon", deco.OnShowSpoonScroll);
+            Tap(deco.btnNext, r.OnEat);
 
-            var eat = r.eatView;
-            eat.painterWithOutDecorate = Own<RenderTexturePainter>(b, eat);
-            eat.checkerWithOutDecorate = Own<PaintCompleteChecker>(b, eat);
-            ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 2);
-            eat.gameObject.AddComponent<BoxCollider2D>();
-            eat.btnEatAgain.gameObject.AddComponent<TapToEat>();
-            eat.Model[0].gameObject.AddComponent<SpriteRenderer>();
-            eat.btnNext.onClick.AddListener(r.BackToChooseScene);
+            At(eat, 0.5f, 2.5f);
+            ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 2);
+            Give<TapToEat>(eat.btnEatAgain);
+            Next(eat.btnEatAgain, eat.Reset);
+            Give<SpriteRenderer>(eat.Model[0]);
+            Tap(eat.btnNext, r.BackToChooseScene);
 
             foreach (var t in new[] { cut.knifePos, fall.kettlePos, blend.blenderPos, pour.bowlPos, mash.blenderPos,
                          stir.blenderPos, into.bowlPos, cap.showCapPos, dip.foodPos })
-                t.position = new Vector3(-4, 0, 0);
-            foreach (var view in new Component[] { cut, water, heat, fall, cool, blend, pour, mash, mix, stir, mould, into,
-                         cap, ice, choc, dip, deco, eat })
-                view.gameObject.SetActive(false);
+                At(t, -4, 0);
+            Hide(cut, water, heat, fall, cool, blend, pour, mash, mix, stir, mould, into, cap, ice, choc, dip, deco, eat);
         }
     }
 }

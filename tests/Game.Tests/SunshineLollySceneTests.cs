@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using StandIn;
 using UnityEngine;
@@ -9,11 +10,13 @@ namespace Game.Tests
 {
     /// <summary>
     /// The Sunshine lolly played through the stand-in's input. The scene keeps the spots tools are
-    /// dragged onto at the origin (the kettle lid's above it) and the tools' resting places away.
+    /// dragged onto at the origin (the kettle lid's above it) and the tools' resting places away;
+    /// the decorated treat and the eat view sit at Treat.
     /// </summary>
     public class SunshineLollySceneTests : GameTest
     {
         static readonly Vector3 Target = Vector3.zero;
+        static readonly Vector3 Treat = new Vector3(0.5f, 2.5f, 0);
 
         /// <summary>Drags a tool so that it lands on to: the pointer overshoots by the one step the
         /// drag takes to begin.</summary>
@@ -38,13 +41,37 @@ namespace Game.Tests
 
         static string Url(Component c) => c.GetComponent<DynamicAsset>().url;
 
+        /// <summary>The child of owner with the name the builder gave it.</summary>
+        static Transform Child(Component owner, string name) => owner.transform.Cast<Transform>().First(t => t.gameObject.name == name);
+
+        /// <summary>Opens a decoration bar by its tab, chooses its first item and puts it on the treat.</summary>
+        static void Decorate(DecorateForSunshineView view, string tab, Transform bar)
+        {
+            Click(Child(view.UIInfo, tab));
+            Run(1.1f);
+            Click(bar.GetComponentInChildren<ScrollButton>());
+            Tap(Treat);
+            Run(0.6f);
+        }
+
+        /// <summary>Bites all over the treat.</summary>
+        static void Eat()
+        {
+            Tap(Treat);
+            for (float x = -0.8f; x < 0.9f; x += 0.4f)
+                for (float y = -0.8f; y < 0.9f; y += 0.4f)
+                    Tap(Treat + new Vector3(x, y, 0));
+        }
+
         [Fact]
         public void WholeRecipePlaysFromTheIntroToEatingAndBackToTheChooser()
         {
             var r = Load<SunshineLollyScene>("SunshineLollyScene");
-            r.OnShowMenu();
-            Run(2.1f);
-            Click(r.showfood.btnPlay);
+            var menu = Child(r, "btnMenu");
+            Click(menu);
+            Run(0.6f);
+            Click(Child(r.menu.transform.GetChild(0), "btnClose"));
+            Next(r.showfood.btnPlay);
             Run(1.1f);
             Assert.False(r.showfood.gameObject.activeSelf);
 
@@ -141,11 +168,12 @@ namespace Game.Tests
             var ice = r.iceboxView;
             Run(0.2f);
             FreezeFor(ice, 6.5f);
+            Assert.False(ice.ice.gameObject.activeSelf);
             Next(ice.btnNext);
 
             var chocolate = r.chocolateView;
             Run(1.6f);
-            Click(chocolate.scroll.GetComponentInChildren<ChocolateButton>().GetComponent<Button>());
+            Click(Child(chocolate.scroll, "chocolate2"));
             Run(2.1f);
             for (int i = 0; i < 4; i++)
             {
@@ -175,11 +203,13 @@ namespace Game.Tests
             var decorate = r.decorateView;
             Assert.Equal("chocolate/mold2/2.png", Url(decorate.iceCream[1]));
             Run(0.2f);
-            decorate.OnShowCandyScroll();
-            Run(1.1f);
-            Click(decorate.scrollCandies.GetComponentInChildren<ScrollButton>().GetComponent<Button>());
-            Tap(Target);
-            Run(0.6f);
+            Decorate(decorate, "btnSprinkle", decorate.scrollSprinkles);
+            Decorate(decorate, "btnCandy", decorate.scrollCandies);
+            foreach (var tab in new[] { "btnFruit", "btnSyrup", "btnSpoon" })
+            {
+                Click(Child(decorate.UIInfo, tab));
+                Run(1.1f);
+            }
             Next(decorate.btnNext);
 
             var eat = r.eatView;
@@ -188,14 +218,16 @@ namespace Game.Tests
             Assert.NotNull(eat.painterWithOutDecorate.sourceTexture);
             Assert.NotSame(eat.painter.sourceTexture, eat.painterWithOutDecorate.sourceTexture);
             Run(1.1f);
-            Tap(Target);
-            for (float x = -0.8f; x < 0.9f; x += 0.4f)
-                for (float y = -0.8f; y < 0.9f; y += 0.4f)
-                    Tap(new Vector3(x, y, 0));
+            Eat();
             Assert.True(eat.isFinished);
 
-            r.OnShowMenu();
+            Click(menu);
             Assert.All(r.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
+            Next(eat.btnEatAgain);
+            Assert.False(eat.isFinished);
+            Assert.False(eat.btnNext.gameObject.activeSelf);
+            Eat();
+            Assert.True(eat.isFinished);
             Next(eat.btnNext);
             AssertBackInTheChooserFrom("SunshineLollyScene");
         }
