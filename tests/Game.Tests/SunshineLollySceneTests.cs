@@ -41,9 +41,6 @@ namespace Game.Tests
 
         static string Url(Component c) => c.GetComponent<DynamicAsset>().url;
 
-        /// <summary>The child of owner with the name the builder gave it.</summary>
-        static Transform Child(Component owner, string name) => owner.transform.Cast<Transform>().First(t => t.gameObject.name == name);
-
         /// <summary>Opens a decoration bar by its tab, chooses its first item and puts it on the treat.</summary>
         static void Decorate(DecorateForSunshineView view, string tab, Transform bar)
         {
