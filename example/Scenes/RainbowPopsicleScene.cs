@@ -1,16 +1,17 @@
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace Example
 {
     public static partial class Scenes
     {
         /// <summary>The rainbow popsicle: every step view waits hidden until the scene shows it, and
-        /// each next button calls the handler of the step after it. The juice step runs three times on
-        /// three views; the cut view's fruits share its knife, whose tip is their trigger point.</summary>
+        /// each next button calls the handler of the step after it; each choice, decoration tab and
+        /// bar item is a button. The juice step runs three times on three views; the cut view's
+        /// fruits share its knife, whose tip is their trigger point.</summary>
         static void Rainbow()
         {
             var b = new SceneBuilder(new Dictionary<string, int>
@@ -29,7 +30,7 @@ namespace Example
             // The flower comes from its prefab when the drop step starts.
             b.Empty.Add("DropFlowerView.flower");
             var root = b.Add<RainbowPopsicleScene>("RainbowPopsicleScene", null);
-            b.Add<Transform>("panel", (root.menu = b.Add<Ingredients>("menu", root.transform)).transform);
+            Menu(b, root, root.OnShowMenu);
             root.juiceView = JuiceView("juiceView");
             root.juiceTwoView = JuiceView("juiceTwoView");
             root.juiceThreeView = JuiceView("juiceThreeView");
@@ -52,35 +53,39 @@ namespace Example
 
             root.UI.tag = "UITag";
             root.showfood.UI = root.UI.transform;
-            root.showfood.btnPlay.onClick.AddListener(root.showfood.OnPlayClick);
-            foreach (var item in root.menu.Items) b.Add<Transform>("tick", item).gameObject.SetActive(false);
             Lock(root.chooseMouldView.locker, 2, "mould");
             Lock(root.chooseFruitView.locker, 6, "fruit");
             Lock(root.chooseStickView.locker, 2, "stick");
             Lock(root.chooseFlowerView.locker, 2, "flower");
             Lock(root.chooseGummyView.locker, 2, "gummy");
+            // Each choice's button sits beside its locker; flowers and gummies are counted from one.
+            Taps(root.chooseMouldView.moulds, root.chooseMouldView.OnClick);
+            Taps(Buttons(root.chooseFruitView.scroll, "fruit", 12), root.chooseFruitView.OnFruitClick);
+            Taps(Buttons(root.chooseStickView.scroll, "stick", 4), root.chooseStickView.OnstickClick);
+            Taps(Buttons(root.chooseFlowerView.scroll, "flower", 4), i => root.chooseFlowerView.Onclick(i + 1));
+            Taps(Buttons(root.chooseGummyView.scroll, "gummy", 4), i => root.chooseGummyView.OnClick(i + 1));
             var ice = root.iceBoxVew;
             // The freeze is done from half the bar until it is full.
             ice.pb.successProccess = 0.5f;
-            Give<Button>(ice.button, root.chocolateView.btnNext);
+            Tap(ice.button, ice.turnOnOrOff);
             Give<DynamicAsset>(ice.button, root.chooseFlowerView.flower, root.chocolateView.bowl.chocolate);
-            ice.button.GetComponent<Button>().onClick.AddListener(ice.turnOnOrOff);
             Give<Image>(ice.button, ice.doo2, ice.goJuicemask, ice.goJuiceUpmask, root.chooseStickView.goMask,
                 root.chooseStickView.stick, root.chooseFlowerView.flower, drop.goMouldDown, drop.gojuiceInCup, drop.goMask,
                 root.chooseGummyView.mould, root.chooseGummyView.mouldShadow, root.chooseGummyView.mouldUpShadow,
                 dip.mouldDown, dip.mouldShadow, dip.mouldMaskShadow, dip.chocolateShadow, dip.chocolate[0], dip.chocolate[1],
                 dip.chocolate[2], root.decorateView.mouldDown, root.decorateView.chocolate[0]);
             Give<Image>(ice.gummyModel.gummies);
-            Give<ScrollRect>(root.chooseFruitView.scroll, root.chocolateView.scroll, root.decorateView.scrollCandies);
+            Give<ScrollRect>(root.chooseFruitView.scroll, root.chocolateView.scroll);
             Give<SpriteRenderer>(drop.goStick, root.chocolateView.bowl.chocolate, root.chocolateView.bowl.chocolates,
                 eat.Model[0], eat.Model[1]);
-            Give<CommonScrollBar>(root.decorateView.scrollCandies);
             Give<TapToEat>(eat.btnEatAgain);
-            // Drop targets lie away from where their piece is taken, and the sprinkle floor and the
-            // spoon away from the treat, which sits at the origin.
-            root.chooseGummyView.col.transform.position = new Vector3(2, 0, 0);
-            dip.col.transform.position = new Vector3(0, -2, 0);
-            root.decorateView.col.transform.position = new Vector3(0, -4, 0);
+            // Drop targets lie away from where their piece is taken. The decorated treat and the eat
+            // view sit inside the painted grid, the sprinkle floor below them.
+            At(root.chooseGummyView.col, 2, 0);
+            At(dip.col, 0, -2);
+            At(root.decorateView, 0.5f, 2.5f);
+            At(eat, 0.5f, 2.5f);
+            At(root.decorateView.col, 0, -4);
             foreach (var c in root.decorateView.collider) c.gameObject.SetActive(false);
             foreach (var ok in root.chooseMouldView.okBtns) ok.gameObject.SetActive(false);
 
@@ -91,17 +96,37 @@ namespace Example
             Give<SpriteRenderer>(spoon.goSpoonCollider);
             Give<BoxCollider2D>(spoon.goPotCollider);
             spoon.TriggerPos.SetParent(spoon.goSpoonCollider.transform, false);
-            spoon.goSpoonCollider.transform.position = new Vector3(5, 2, 0);
-            spoon.goPotCollider.transform.position = new Vector3(0, -2, 0);
+            At(spoon.goSpoonCollider.transform, 5, 2);
+            At(spoon.goPotCollider.transform, 0, -2);
             spoon.mixTime = 4;
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < 3; i++)
             {
-                var button = b.Add<ChocolateButton>("chocolate" + i, choc.chocolateScroll);
-                button.chocolateIndex = i;
-                button.chocolateView = choc;
-                if (i > 0) button.gameObject.AddComponent<UnlockItem>().id = "chocolate" + i;
+                var button = Choice<ChocolateButton>(b, choc.chocolateScroll, "chocolate", i, 2);
+                button.chocolateIndex = i + 1;
+                Tap(button, button.OnClick);
             }
 
+            // Each bar the decoration's tabs open, its items chosen for the decoration view.
+            var deco = root.decorateView;
+            var bars = new (Transform, CommonScrollBar.DecorateType)[]
+            {
+                (deco.scrollSprinkles, CommonScrollBar.DecorateType.sprinkles), (deco.scrollCandies, CommonScrollBar.DecorateType.candies),
+                (deco.scrollFruits, CommonScrollBar.DecorateType.fruits), (deco.scrollSyrup, CommonScrollBar.DecorateType.syrup),
+                (deco.scrollSpoon, CommonScrollBar.DecorateType.spoon),
+            };
+            foreach (var (scroll, type) in bars)
+            {
+                var bar = Bar(b, scroll, 3, 2);
+                (bar.viewEx1, bar.typeEx) = (deco, type);
+                Hide(scroll);
+            }
+            Tap(deco.UIInfo, "btnSprinkle", deco.OnShowSprinkleScroll);
+            Tap(deco.UIInfo, "btnCandy", deco.OnShowCandyScroll);
+            Tap(deco.UIInfo, "btnFruit", deco.OnShowFruitScroll);
+            Tap(deco.UIInfo, "btnSyrup", deco.OnShowSyrupScroll);
+            Tap(deco.UIInfo, "btnSpoon", deco.OnShowSpoonScroll);
+
+            Next(root.showfood.btnPlay, root.showfood.OnPlayClick);
             Next(root.chooseMouldView.btnNext, root.OnChooseFruit);
             Next(root.chooseFruitView.btnNext, root.OnCutFruit);
             Next(cut.btnNext, root.OnChooseJuice);
@@ -113,32 +138,34 @@ namespace Example
             Next(root.juiceTwoView.btnNext, root.OnIceBoxTwo);
             Next(root.chooseGummyView.btnNext, root.OnChooseJuiceThree);
             Next(root.juiceThreeView.btnNext, root.OnIceBoxThree);
-            Next(choc.btnNext.GetComponent<Button>(), root.OnDipping);
+            Next(choc.btnNext, root.OnDipping);
             Next(dip.btnNext, root.OnDecorate);
-            Next(root.decorateView.btnNext, root.OnStartEat);
+            Next(deco.btnNext, root.OnStartEat);
             Next(eat.btnNext, root.BackToChooseScene);
-            foreach (var hidden in new Component[] { root.UI.transform, root.showfood.btnPlay, eat.btnEatAgain,
-                root.chooseMouldView, root.chooseFruitView, cut, root.juiceView, root.juiceTwoView, root.juiceThreeView,
-                root.chooseStickView, ice, root.chooseFlowerView, drop, root.chooseGummyView, choc,
-                choc.bowl, spoon, spoon.goPotCollider.transform, dip, root.decorateView, eat })
-                hidden.gameObject.SetActive(false);
-            root.showfood.btnPlay.transform.localScale = eat.btnEatAgain.transform.localScale = root.menu.transform.localScale = Vector3.zero;
+            // The rainbow has no ReEat of its own: eating again starts the eat view over.
+            Next(eat.btnEatAgain, eat.Reset);
+            Hide(root.UI, root.chooseMouldView, root.chooseFruitView, cut, root.juiceView, root.juiceTwoView, root.juiceThreeView,
+                root.chooseStickView, ice, root.chooseFlowerView, drop, root.chooseGummyView, choc, choc.bowl, spoon,
+                spoon.goPotCollider, dip, deco, eat);
 
-            // A juice view with three juices to pour; the last one is locked.
+            // A juice view, filled, with three juices to pour that tap it; the last one is locked.
             JuiceController JuiceView(string name)
             {
                 var view = b.Add<JuiceController>(name, root.transform);
+                b.Fill(view);
                 for (int i = 0; i < 3; i++)
                 {
-                    var juice = b.Add<Juice>("juice" + i, view.transform);
-                    juice.Index = i;
-                    juice.Controller = view;
-                    if (i == 2) juice.gameObject.AddComponent<UnlockItem>().id = "juice" + i;
-                    b.Fill(juice);
+                    var juice = Choice<Juice>(b, view.transform, "juice", i, 2);
+                    (juice.Index, juice.Controller) = (i, view);
+                    Tap(juice, juice.OnClick);
                 }
                 Give<Image>(view.goMask, view.goMask2, view.goMask3, view.stick, view.juice[0], view.juice[1]);
                 return view;
             }
+
+            // New buttons under a scroll, named after the kind.
+            Transform[] Buttons(Transform scroll, string kind, int count) =>
+                Enumerable.Range(0, count).Select(i => b.Add<Transform>(kind + i, scroll)).ToArray();
 
             // A fruit to cut, hidden until the cut view starts it: its first children are its pieces,
             // and it cuts with the view's knife.
@@ -151,32 +178,6 @@ namespace Example
                 typeof(T).GetField("knifeTriggerPos").SetValue(fruit, tip);
                 fruit.gameObject.SetActive(false);
                 return fruit;
-            }
-
-            // The first choices are free; the rest are locked under ids named after the kind.
-            static void Lock(UnlockItem[] locker, int free, string kind)
-            {
-                for (int i = 0; i < locker.Length; i++)
-                {
-                    if (i >= free) locker[i].id = kind + i;
-                    else
-                    {
-                        Object.Destroy(locker[i].gameObject);
-                        locker[i] = null;
-                    }
-                }
-            }
-
-            static void Give<T>(params Object[] parts) where T : Component
-            {
-                foreach (var part in parts) (part as GameObject ?? ((Component)part).gameObject).AddComponent<T>();
-            }
-
-            static void Next(Button button, UnityEngine.Events.UnityAction handler)
-            {
-                button.onClick.AddListener(handler);
-                button.gameObject.SetActive(false);
-                button.transform.localScale = Vector3.zero;
             }
         }
 

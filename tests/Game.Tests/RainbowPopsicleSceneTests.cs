@@ -8,6 +8,9 @@ namespace Game.Tests
 {
     public class RainbowPopsicleSceneTests : GameTest
     {
+        /// <summary>Where the decorated treat and the eat view sit, inside the painted grid.</summary>
+        static readonly Vector3 Treat = new Vector3(0.5f, 2.5f, 0);
+
         /// <summary>Loads the scene and plays its intro; the mould view is then on screen.</summary>
         static RainbowPopsicleScene Intro()
         {
@@ -22,13 +25,14 @@ namespace Game.Tests
         static RainbowPopsicleScene ToCut(int fruit)
         {
             var scene = Intro();
-            scene.OnShowMenu();
+            Click(Child(scene, "btnMenu"));
             Run(0.6f);
-            scene.menu.OnClose();
-            scene.chooseMouldView.OnClick(1);
+            Click(Child(scene.menu.transform.GetChild(0), "btnClose"));
+            Click(scene.chooseMouldView.moulds[1]);
             Next(scene.chooseMouldView.btnNext);
             Run(4.7f);
-            scene.chooseFruitView.OnFruitClick(fruit);
+            Locked(Child(scene.chooseFruitView.scroll, "fruit6"));
+            Click(Child(scene.chooseFruitView.scroll, "fruit" + fruit));
             Next(scene.chooseFruitView.btnNext);
             return scene;
         }
@@ -44,13 +48,25 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The button of the given name that the builder made under row.</summary>
+        static Transform Child(Component row, string name) => row.transform.Cast<Transform>().First(t => t.gameObject.name == name);
+
+        /// <summary>Taps a locked choice: a mini store opens instead.</summary>
+        static void Locked(Component choice)
+        {
+            int stores = Stores();
+            Click(choice);
+            Assert.Equal(stores + 1, Stores());
+        }
+
         static Juice JuiceOf(JuiceController view, int index) =>
             view.transform.Cast<Transform>().Select(t => t.GetComponent<Juice>()).First(j => j && j.Index == index);
 
         static void Pour(JuiceController view, int juice)
         {
             Run(1.1f);
-            JuiceOf(view, juice).OnClick();
+            Locked(JuiceOf(view, 2));
+            Click(JuiceOf(view, juice));
             Run(6.5f);
             Next(view.btnNext);
         }
@@ -64,7 +80,8 @@ namespace Game.Tests
             Next(scene.cutFruitView.btnNext);
             Pour(scene.juiceView, 1);
             Run(1.1f);
-            scene.chooseStickView.OnstickClick(1);
+            Locked(Child(scene.chooseStickView.scroll, "stick2"));
+            Click(Child(scene.chooseStickView.scroll, "stick1"));
             Run(1.1f);
             Next(scene.chooseStickView.btnNext);
             return scene;
@@ -84,7 +101,15 @@ namespace Game.Tests
 
         static string Shown(Image image) => image.overrideSprite.name;
 
-        static int Stores(RainbowPopsicleScene scene) => scene.UI.transform.Cast<Transform>().Count(t => t.GetComponent<MiniStore>());
+        static int Stores() => Host.Find<RainbowPopsicleScene>().UI.transform.Cast<Transform>().Count(t => t.GetComponent<MiniStore>());
+
+        /// <summary>Bites across the treat until it is eaten.</summary>
+        static void Eat(EatView eat)
+        {
+            for (int i = 0; i < 27 && !eat.isFinished; i++)
+                Tap(Treat + new Vector3(0.3f * (i % 3 - 1), 0.3f * (i / 3 % 3 - 1), 0));
+            Assert.True(eat.isFinished);
+        }
 
         [Fact]
         public void TheWholeRecipePlaysFromTheIntroToEatingAndBackToTheChooser()
@@ -100,7 +125,8 @@ namespace Game.Tests
             Next(ice.btnNext);
 
             Run(1.1f);
-            scene.chooseFlowerView.Onclick(2);
+            Locked(Child(scene.chooseFlowerView.scroll, "flower2"));
+            Click(Child(scene.chooseFlowerView.scroll, "flower1"));
             Next(scene.chooseFlowerView.btnNext);
             var drop = scene.dropFlowerView;
             Assert.Equal("flower2(Clone)", drop.flower.gameObject.name);
@@ -121,7 +147,8 @@ namespace Game.Tests
 
             var gummy = scene.chooseGummyView;
             Run(1.1f);
-            gummy.OnClick(2);
+            Locked(Child(gummy.scroll, "gummy2"));
+            Click(Child(gummy.scroll, "gummy1"));
             Run(1.1f);
             var candy = gummy.parent.Cast<Transform>().Single(t => t.GetComponent<gummy>()).GetComponent<gummy>();
             Drag(gummy.parent.position, new Vector3(0, 3, 0), 30);
@@ -139,7 +166,9 @@ namespace Game.Tests
 
             var chocolate = scene.chocolateView;
             Run(1.6f);
-            chocolate.chocolateScroll.GetChild(0).GetComponent<ChocolateButton>().OnClick();
+            Locked(chocolate.chocolateScroll.GetChild(2));
+            Assert.False(chocolate.bowl.gameObject.activeSelf);
+            Click(chocolate.chocolateScroll.GetChild(0));
             Run(2.1f);
             for (int i = 0; i < 4; i++)
             {
@@ -154,59 +183,56 @@ namespace Game.Tests
             Next(chocolate.btnNext);
 
             var dip = scene.dippingView;
-            Assert.Equal("chocolate/dipping/0", Shown(dip.chocolateInBowl));
+            Assert.Equal("chocolate/dipping/1", Shown(dip.chocolateInBowl));
             Assert.Equal("mould/stick/1", Shown(dip.stick));
             Run(1.1f);
             Drag(Vector3.zero, new Vector3(0, -1, 0));
             Run(1.1f);
-            Drag(dip.foodPos.position, dip.col.transform.position, 30);
+            Assert.False(Heard("Sounds/Drag corn"));
+            Drag(dip.foodPos.position, dip.foodPos.position - new Vector3(0, 1, 0), 3, false);
+            Assert.True(Heard("Sounds/Drag corn"));
+            PointAt(dip.col.transform.position);
+            Run(0.2f);
+            Release();
             Run(1.1f);
             Next(dip.btnNext);
 
-            scene.OnShowMenu();
+            Click(Child(scene, "btnMenu"));
             Assert.True(scene.menu.gameObject.activeSelf);
             Assert.All(scene.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
+            Click(Child(scene.menu.transform.GetChild(0), "btnClose"));
             var decorate = scene.decorateView;
-            decorate.OnShowCandyScroll();
-            Run(1.1f);
-            decorate.OnDecorateChoose(0, CommonScrollBar.DecorateType.candies);
-            Tap(Vector3.zero);
+            foreach (var (tab, bar) in new[] { ("btnSyrup", decorate.scrollSyrup), ("btnSpoon", decorate.scrollSpoon),
+                ("btnFruit", decorate.scrollFruits), ("btnSprinkle", decorate.scrollSprinkles), ("btnCandy", decorate.scrollCandies) })
+            {
+                Click(Child(decorate.UIInfo, tab));
+                Run(1.1f);
+                Click(bar.GetComponent<CommonScrollBar>().scrollbuttons[0]);
+                Tap(Treat);
+            }
             Next(decorate.btnNext);
 
-            Assert.Equal("mould/stick/1", scene.eatView.Model[0].GetComponent<SpriteRenderer>().sprite.name);
-            for (int i = 0; i < 2; i++)
-            {
-                Tap(Vector3.zero);
-                Run(0.2f);
-            }
+            var eat = scene.eatView;
+            Assert.Equal("mould/stick/1", eat.Model[0].GetComponent<SpriteRenderer>().sprite.name);
+            Eat(eat);
             Assert.True(Heard("Sounds/BITE"));
-            Next(scene.eatView.btnNext);
+            Next(eat.btnEatAgain);
+            Assert.False(eat.isFinished);
+            Assert.False(eat.btnNext.gameObject.activeSelf);
+            Eat(eat);
+            Next(eat.btnNext);
             Run(0.5f);
             AssertBackInTheChooserFrom("RainbowPopsicleScene");
         }
 
+        /// <summary>The other steps' locked choices are tapped on the way through the recipe.</summary>
         [Fact]
-        public void LockedChoicesOpenTheMiniStoreInsteadOfBeingChosen()
+        public void ALockedMouldOpensTheMiniStoreInsteadOfBeingChosen()
         {
             var scene = Intro();
-            scene.chooseMouldView.OnClick(2);
-            scene.chooseFruitView.OnFruitClick(6);
-            scene.chooseStickView.OnstickClick(2);
-            scene.chooseFlowerView.Onclick(3);
-            scene.chooseGummyView.OnClick(3);
-            JuiceOf(scene.juiceView, 2).OnClick();
-            scene.chocolateView.chocolateScroll.GetChild(1).GetComponent<ChocolateButton>().OnClick();
-            Host.Step(Frame);
-            Assert.Equal(7, Stores(scene));
+            Locked(scene.chooseMouldView.moulds[2]);
             Assert.Equal(0, scene.chooseMouldView.mouldIndex);
             Assert.False(scene.chooseMouldView.okBtns[2].gameObject.activeSelf);
-            Assert.False(scene.chooseFruitView.isFinished);
-            Assert.Equal(0, scene.chooseStickView.stickIndex);
-            Assert.Equal(0, scene.chooseFlowerView.flowerIndex);
-            Assert.Equal(0, scene.chooseGummyView._gummyIndex);
-            Assert.False(Heard("Sounds/loading_1"));
-            Assert.False(scene.chocolateView.bowl.gameObject.activeSelf);
-            Assert.False(UnlockManager.instance.GetUnlockItem("fruit6"));
             Assert.Empty(Host.Errors);
         }
 
@@ -277,7 +303,7 @@ namespace Game.Tests
             Freeze(scene.iceBoxVew, 5.2f);
             Next(scene.iceBoxVew.btnNext);
             Run(1.1f);
-            scene.chooseFlowerView.Onclick(1);
+            Click(Child(scene.chooseFlowerView.scroll, "flower0"));
             Next(scene.chooseFlowerView.btnNext);
             var drop = scene.dropFlowerView;
             Run(1.1f);
