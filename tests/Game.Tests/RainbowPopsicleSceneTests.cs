@@ -48,9 +48,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The button of the given name that the builder made under row.</summary>
-        static Transform Child(Component row, string name) => row.transform.Cast<Transform>().First(t => t.gameObject.name == name);
-
         /// <summary>Taps a locked choice: a mini store opens instead.</summary>
         static void Locked(Component choice)
         {
