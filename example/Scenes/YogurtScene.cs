@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Example
@@ -10,8 +12,9 @@ namespace Example
         /// <summary>
         /// The yogurt swirl scene: the intro, then cup, flavour (a new one is made: pour, cut, drop,
         /// blend, assemble the maker, pour, freeze), decoration and eating. Views start hidden until
-        /// shown; the drags, knife, bowls and lines are laid out apart from each other; cups 1-2 and
-        /// dispensers 3, 5, 7, 9 are locked, as is the blender.
+        /// shown; the drags, knife, bowls and lines are laid out apart from each other; cups 1-2,
+        /// dispensers 3, 5, 7, 9, the blender and the last item of each decoration bar are locked.
+        /// The decorated treat and the eat view stand where the decoration's PaintChecker grid lies.
         /// </summary>
         static void Yogurt()
         {
@@ -26,11 +29,11 @@ namespace Example
                 ["EatView.Model"] = 3,
             });
             var scene = b.Add<YogurtScene>("YogurtScene", null);
-            b.Add<Transform>("panel", b.Add<Ingredients>("menu", scene.transform).transform);
+            Menu(b, scene, scene.OnShowMenu);
             var v = b.Add<YogurtView>("yogurtView", scene.transform);
-            v.dragForSpoon = Drag(b, "spoon", v.transform, 0, 0);
-            v.dragForCream = Drag(b, "cream", v.transform, 0, 0);
-            v.dragForSugar = Drag(b, "sugar", v.transform, 0, 0);
+            v.dragForSpoon = Part<UGUIDrag>(b, v, "spoon");
+            v.dragForCream = Part<UGUIDrag>(b, v, "cream");
+            v.dragForSugar = Part<UGUIDrag>(b, v, "sugar");
             v.dragForKnife = b.Add<SpriteDrag>("knife", v.transform);
             v.dragForKnife.gameObject.AddComponent<SpriteRenderer>();
             v.fruitOnePlane = b.Add<Transform>("fruitOnePlane", v.transform);
@@ -43,41 +46,38 @@ namespace Example
             v.fruitThreePlane = v.fruitThree.parent;
             v.oneFruit[0].type = v.oneFruit[1].type = v.oneFruit[2].type = v.twoFruit.type = v.threeFruit.type = 1;
             var bl = b.Add<BlenderForYogurtView>("blenderview", scene.transform);
-            bl.spade = Drag(b, "spade", bl.transform, -5, 0);
-            bl.blender = Drag(b, "blender", bl.transform, 5, 0);
-            b.Add<Image>("blade", bl.blender.transform);
+            bl.spade = Part<UGUIDrag>(b, bl, "spade", -5, 0);
+            bl.blender = Part<UGUIDrag>(b, bl, "blender", 5, 0);
+            // The blade is the blender's first child, which the view turns and shows.
+            b.Add<Image>("blade", bl.blender.transform).transform.SetSiblingIndex(0);
             bl.blender.gameObject.AddComponent<UnlockItem>().id = "yogurt_blender";
             var mk = b.Add<IceCreamMakerMake>("maker", scene.transform);
-            mk.maker1 = Drag(b, "maker1", mk.transform, -6, 2);
-            mk.maker2 = Drag(b, "maker2", mk.transform, -6, -2);
-            mk.maker3 = Drag(b, "maker3", mk.transform, 6, 2);
+            mk.maker1 = Part<UGUIDrag>(b, mk, "maker1", -6, 2);
+            mk.maker2 = Part<UGUIDrag>(b, mk, "maker2", -6, -2);
+            mk.maker3 = Part<UGUIDrag>(b, mk, "maker3", 6, 2);
             var fl = b.Add<FallLiquidView>("fallView", scene.transform);
-            fl.bowl = Drag(b, "bowl", fl.transform, -8, 0);
+            fl.bowl = Part<UGUIDrag>(b, fl, "bowl", -8, 0);
             var eat = EatView(b, scene.transform);
-            ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 2);
+            ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 4);
+            eat.GetComponent<BoxCollider2D>().size = new Vector2(2, 4);
+            At(eat, 0.5f, 2.5f);
             b.Fill(scene);
 
             scene.UI.tag = "UITag";
-            scene.menu.transform.localScale = Vector3.zero;
-            foreach (var item in scene.menu.Items) b.Add<Transform>("tick", item);
             var food = scene.showFood;
-            food.btnPlay.onClick.AddListener(food.OnPlayClick);
-            food.btnPlay.gameObject.SetActive(false);
-            food.btnPlay.transform.localScale = Vector3.zero;
+            Next(food.btnPlay, food.OnPlayClick);
 
             var cups = scene.chooseCupView;
-            cups.btnNext.onClick.AddListener(scene.OnIceCreamChoose);
-            foreach (var mark in cups.gobuttons) mark.SetActive(false);
-            cups.locker[0] = null;
-            cups.locker[1].id = "yogurt_cup1";
-            cups.locker[2].id = "yogurt_cup2";
+            Tap(cups.btnNext, scene.OnIceCreamChoose);
+            Taps(Enumerable.Range(0, 3).Select(i => Part<Image>(b, cups.Scroll, "cup" + i, 2 * i - 2, 0)), cups.OnChoosing);
+            Hide(cups.gobuttons);
+            Lock(cups.locker, 1, "yogurt_cup");
 
             var ice = scene.chooseIceCreamView;
-            ice.btnNext.onClick.AddListener(scene.OnDecorate);
+            Tap(ice.btnNext, scene.OnDecorate);
+            Taps(ice.imgButton, ice.OnMakerButtonClick);
             for (int i = 0; i < 10; i++)
             {
-                int index = i;
-                ice.imgButton[i].gameObject.AddComponent<Button>().onClick.AddListener(() => ice.OnMakerButtonClick(index));
                 ((RectTransform)ice.imgButton[i].transform).sizeDelta = new Vector2(1, 1);
                 ice.imgButton[i].transform.localPosition = new Vector3(i - 4.5f, -3);
                 Pictures(ice.imgButton[i], ice.imgCreamMaker[i]);
@@ -86,11 +86,13 @@ namespace Example
             }
             Pictures(ice.IceCreamInCup);
             Pictures(ice.littleIceCream, ice.liquid, ice.iceInBox);
-            ice.scroll.gameObject.AddComponent<ScrollRect>();
+            Give<ScrollRect>(ice.scroll);
             Hide(ice.IceCreamInCup);
-            Hide(ice.littleIceCream, ice.liquid, ice.maker, ice.btnReset);
+            Hide(ice.littleIceCream, ice.liquid, ice.maker);
+            Next(ice.btnReset, ice.Reset);
 
-            v.btnNext.onClick.AddListener(v.OnNextClick);
+            Tap(v.btnNext, v.OnNextClick);
+            Tap(v.goBtnMenu, scene.OnShowMenu);
             v.spoonPos.position = new Vector3(-6, 2);
             v.creamPos.position = new Vector3(6, 2);
             v.sugarPos.position = new Vector3(-6, -2);
@@ -104,8 +106,8 @@ namespace Example
             v.bowlHidePos.position = new Vector3(-10, -2);
             v.dragForKnife.transform.position = new Vector3(8, 3);
             v.knifePos.position = new Vector3(5, 3);
-            Images(v.liquid, v.liquidForCream, v.liquidForSugar, v.yogurInBowl, v.sugarInBowl, v.creamInBowl);
-            Images(v.model.bodies);
+            Give<Image>(v.liquid, v.liquidForCream, v.liquidForSugar, v.yogurInBowl, v.sugarInBowl, v.creamInBowl);
+            Give<Image>(v.model.bodies);
             var (knife, tip) = (v.dragForKnife.transform, v.dragForKnife.triggerPos);
             foreach (var fruit in v.oneFruit) (fruit.knife, fruit.knifeTriggerPos, fruit.knifePos) = (knife, tip, v.knifePos);
             (v.twoFruit.knife, v.twoFruit.knifeTriggerPos, v.twoFruit.knifePos) = (knife, tip, v.knifePos);
@@ -113,17 +115,17 @@ namespace Example
             for (int i = 0; i < 2; i++) v.twoFruit.lineCol[i].transform.localPosition = new Vector3(2 * i - 1, 0);
             for (int i = 0; i < 3; i++) v.threeFruit.lineCol[i].transform.localPosition = new Vector3(2 * i - 2, 0);
 
-            bl.btnNext.onClick.AddListener(bl.OnIceCreamMakerMake);
+            Tap(bl.btnNext, bl.OnIceCreamMakerMake);
             bl.col.transform.position = new Vector3(0, -2);
             bl.col.size = new Vector2(3, 2);
             bl.pb.successProccess = 0.8f;
             Pictures(bl.yogurtInBowl);
 
-            mk.btnNext.onClick.AddListener(mk.OnStartFallLiquid);
+            Tap(mk.btnNext, mk.OnStartFallLiquid);
             mk.col.transform.position = mk.maker0.position = new Vector3(0, -2);
             mk.col.size = new Vector2(2, 2);
 
-            fl.btnNext.onClick.AddListener(fl.OnStartFrozen);
+            Tap(fl.btnNext, fl.OnStartFrozen);
             fl.bowlIntoPos.position = new Vector3(-4, 0);
             fl.bowlPos.position = new Vector3(4, 2.5f);
             fl.col.transform.position = new Vector3(4, 0);
@@ -131,25 +133,46 @@ namespace Example
             Pictures(fl.imgLiquidInBowl, fl.iceInBox, fl.liquid);
 
             var fr = fl.frozenView;
-            fr.btnNext.onClick.AddListener(fr.OnNextButton);
+            Tap(fr.btnNext, fr.OnNextButton);
+            Tap(fr.imgButton, fr.OnStartFrozen);
             fr.ps.loop = fr.ps2.loop = true;
             Pictures(fr.imgIce);
 
             var dec = scene.decorateView;
-            dec.btnNext.onClick.AddListener(scene.OnStartEat);
-            dec.col.size = new Vector2(18, 10);
+            Tap(dec.btnNext, scene.OnStartEat);
+            // The cup under a stack of five creams, one unit wide at x 0.5, on the background.
+            At(dec.col, 0.5f, 2.7f);
+            dec.col.size = new Vector2(3, 5.4f);
+            foreach (var cup in dec.cup) At(cup, 0.5f, 1);
+            for (int i = 0; i < 5; i++)
+            {
+                At(dec.iceCream[i], 0.5f, 2 + 0.6f * i);
+                At(dec.collider[i], 0.5f, 2 + 0.6f * i);
+            }
             Pictures(dec.iceCream);
-            Images(dec.cup);
-            Images(dec.asset);
-            ScrollBar(b, dec, dec.scrollSprinkles, CommonScrollBar.DecorateType.sprinkles);
-            ScrollBar(b, dec, dec.scrollCandies, CommonScrollBar.DecorateType.candies);
-            ScrollBar(b, dec, dec.scrollFruits, CommonScrollBar.DecorateType.fruits);
-            ScrollBar(b, dec, dec.scrollSyrup, CommonScrollBar.DecorateType.syrup);
-            ScrollBar(b, dec, dec.scrollSpoon, CommonScrollBar.DecorateType.spoon);
+            Give<Image>(dec.cup);
+            Give<Image>(dec.asset);
+            // The tabs in the DecorateType order of their bars; an open bar stands below the cup,
+            // its items a unit wide side by side, so a tap on the treat meets none of them.
+            var tabs = new UnityAction[] { dec.OnShowSprinkleScroll, dec.OnShowCandyScroll, dec.OnShowFruitScroll, dec.OnShowSyrupScroll, dec.OnShowSpoonScroll };
+            var scrolls = new[] { dec.scrollSprinkles, dec.scrollCandies, dec.scrollFruits, dec.scrollSyrup, dec.scrollSpoon };
+            dec.scrollPosUp.position = new Vector3(0.5f, -1);
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                Tap(dec.UIInfo, "tab" + i, tabs[i]);
+                var bar = Bar(b, scrolls[i], 3, 2);
+                (bar.viewEx, bar.typeEx) = (dec, (CommonScrollBar.DecorateType)i);
+                foreach (var item in bar.scrollbuttons)
+                {
+                    item.transform.localPosition = new Vector3(item.index - 1, 0);
+                    ((RectTransform)item.bg).sizeDelta = new Vector2(1, 1);
+                }
+            }
 
-            eat.btnNext.onClick.AddListener(scene.BackToChooseScene);
-            eat.btnEatAgain.gameObject.AddComponent<TapToEat>();
-            foreach (var model in eat.Model) model.gameObject.AddComponent<SpriteRenderer>();
+            Tap(eat.btnNext, scene.BackToChooseScene);
+            Give<TapToEat>(eat.btnEatAgain);
+            Next(eat.btnEatAgain, eat.Reset);
+            Give<SpriteRenderer>(eat.Model);
             Pictures(eat.Model[2]);
             Hide(cups, ice, v, bl, mk, fl, fr, dec, eat);
         }
@@ -160,37 +183,6 @@ namespace Example
             fruit.transform.position = new Vector3(x, -1);
             for (int i = 0; i < count; i++) new GameObject("piece" + i, typeof(SpriteRenderer)).transform.SetParent(fruit.transform, false);
             return fruit.transform;
-        }
-
-        /// <summary>A UI drag of one world unit at x, y in its parent.</summary>
-        static UGUIDrag Drag(SceneBuilder b, string name, Transform parent, float x, float y)
-        {
-            var drag = b.Add<UGUIDrag>(name, parent);
-            drag.transform.localPosition = new Vector3(x, y);
-            ((RectTransform)drag.transform).sizeDelta = new Vector2(1, 1);
-            return drag;
-        }
-
-        /// <summary>Two free items of the given type that the decoration view receives.</summary>
-        static void ScrollBar(SceneBuilder b, DecorationForYogurtView view, Transform scroll, CommonScrollBar.DecorateType type)
-        {
-            scroll.gameObject.AddComponent<ScrollRect>();
-            var bar = scroll.gameObject.AddComponent<CommonScrollBar>();
-            bar.viewEx = view;
-            bar.typeEx = type;
-            bar.scrollbuttons = new ScrollButton[2];
-            for (int i = 0; i < 2; i++)
-            {
-                var button = bar.scrollbuttons[i] = b.Add<ScrollButton>("item" + i, scroll);
-                button.scrollbar = bar;
-                button.index = i;
-                button.bg = b.Add<Image>("bg", button.transform).transform;
-            }
-        }
-
-        static void Images(params Component[] parts)
-        {
-            foreach (var part in parts) part.gameObject.AddComponent<Image>();
         }
 
         /// <summary>The pieces that fall into the yogurt bowl.</summary>

@@ -18,6 +18,13 @@ namespace Game.Tests
             Make(scene, 2);
             Assert.True(scene.localinfo.isMade[2]);
             Assert.Equal(3, v.bowl_down.childCount);
+            // The root's menu button follows the menu; the close button is the panel's first child.
+            Click(scene.transform.GetChild(1));
+            Run(0.6f);
+            Assert.Equal(Vector3.one, scene.menu.transform.GetChild(0).localScale);
+            Click(scene.menu.transform.GetChild(0).GetChild(0));
+            Run(0.6f);
+            Assert.False(scene.menu.gameObject.activeSelf);
             Click(ice.imgButton[2]);
             Run(3.1f);
             Click(ice.imgButton[2]);
@@ -29,27 +36,28 @@ namespace Game.Tests
             Run(0.6f);
             Assert.Equal("IceCream/cup_cream2.png", dec.iceCream[1].GetComponent<DynamicAsset>().url);
             Assert.False(dec.iceCream[2].gameObject.activeSelf);
-            dec.OnShowSpoonScroll();
-            Run(1.1f);
-            dec.scrollSpoon.GetComponent<CommonScrollBar>().scrollbuttons[1].Onclick();
-            dec.OnShowCandyScroll();
-            Run(1.1f);
-            dec.scrollCandies.GetComponent<CommonScrollBar>().scrollbuttons[0].Onclick();
-            var bite = new Vector3(0.2f, 0.2f);
-            Tap(bite);
-            Run(0.6f);
+            // Each tab in turn opens its bar, whose second item goes on a cream.
+            var bars = new[] { dec.scrollSprinkles, dec.scrollCandies, dec.scrollFruits, dec.scrollSyrup, dec.scrollSpoon };
+            for (int i = 0; i < bars.Length; i++)
+            {
+                Click(dec.UIInfo.GetChild(i));
+                Run(1.1f);
+                Click(bars[i].GetComponent<CommonScrollBar>().scrollbuttons[1]);
+                Tap(At(dec.collider[i % 2]));
+                Run(0.6f);
+            }
             Click(dec.btnNext);
 
             var eat = scene.eatView;
             Run(1.1f);
             Assert.Equal("Cup/cup0_1", eat.Model[0].GetComponent<SpriteRenderer>().sprite.name);
             Assert.Equal("dec_game/spoon/spoon1.png", eat.Model[2].GetComponent<DynamicAsset>().url);
-            Tap(bite);
-            for (float x = -0.8f; x < 1 && !eat.isFinished; x += 0.4f)
-                for (float y = -0.8f; y < 1 && !eat.isFinished; y += 0.4f)
-                    Tap(new Vector3(x, y));
-            Assert.True(eat.isFinished);
+            Eat(eat);
             Assert.True(Heard("Sounds/BITE"));
+            Run(0.6f);
+            Click(eat.btnEatAgain);
+            Assert.False(eat.isFinished || eat.btnNext.gameObject.activeSelf);
+            Eat(eat);
             Run(0.6f);
             Click(eat.btnNext);
             AssertBackInTheChooserFrom("YogurtScene");
@@ -61,9 +69,9 @@ namespace Game.Tests
             var scene = Open();
             var fr = ToFreezer(scene, 4);
             Assert.Equal(1, scene.chooseIceCreamView.yogurtView.bowl_down.childCount);
-            fr.OnStartFrozen();
+            Click(fr.imgButton);
             Run(13.2f);
-            fr.OnStartFrozen();
+            Click(fr.imgButton);
             Run(1f);
             Assert.Equal(1, Count("music Sounds/Freezer running"));
             Click(fr.btnNext);
@@ -113,7 +121,7 @@ namespace Game.Tests
             Assert.InRange(low, -2.01f, -1.8f);
             Assert.Equal(Vector3.zero, v.liquidForSugar.position);
             Assert.True(v.btnNext.gameObject.activeSelf);
-            scene.OnShowMenu();
+            Click(v.goBtnMenu.transform);
             Assert.Equal(new[] { true, true, true, false }, scene.menu.Items.Select(item => item.GetChild(0).gameObject.activeSelf));
             Assert.Empty(Host.Errors);
         }
@@ -160,12 +168,12 @@ namespace Game.Tests
             Click(scene.showFood.btnPlay);
             Run(1.1f);
             var cups = scene.chooseCupView;
-            cups.OnChoosing(1);
+            Click(cups.Scroll.GetChild(1));
             Run(0.6f);
             Assert.Equal(1, scene.UI.transform.childCount);
             Assert.False(cups.isFinished);
             Assert.False(cups.btnNext.gameObject.activeSelf);
-            cups.OnChoosing(0);
+            Click(cups.Scroll.GetChild(0));
             Run(0.6f);
             Click(cups.btnNext);
             Run(1.1f);
@@ -194,6 +202,28 @@ namespace Game.Tests
             Assert.Empty(Host.Errors);
         }
 
+        [Fact]
+        public void ALockedDispenserIsChosenOnceAllLevelsArePurchased()
+        {
+            var scene = Open();
+            var ice = scene.chooseIceCreamView;
+            Click(ice.imgButton[7]);
+            Run(1f);
+            var store = scene.UI.GetComponentInChildren<MiniStore>();
+            Click(store.goButton[(int)MiniStore.StoreType.food].transform);
+            Assert.Contains("purchase all_level: not paid", Host.Events);
+            Assert.False(UnlockManager.instance.GetToolUnlockItem(ice.locker[7].id));
+
+            PluginManager.Instance.OnPurchaseSuccessEvent(UnlockManager.all_level);
+            Run(1f);
+            Assert.Null(scene.UI.GetComponentInChildren<MiniStore>());
+            Click(ice.imgButton[7]);
+            Run(1.2f);
+            Assert.True(Heard("VO/Time to make a new flavor"));
+            Assert.True(ice.yogurtView.gameObject.activeSelf);
+            Assert.Empty(Host.Errors);
+        }
+
         /// <summary>Loads the scene, plays the intro and takes the free first cup on to the flavours.</summary>
         static YogurtScene Open()
         {
@@ -201,7 +231,7 @@ namespace Game.Tests
             Run(2.1f);
             Click(scene.showFood.btnPlay);
             Run(1.1f);
-            scene.chooseCupView.OnChoosing(0);
+            Click(scene.chooseCupView.Scroll.GetChild(0));
             Run(0.6f);
             Click(scene.chooseCupView.btnNext);
             Run(1.1f);
@@ -209,6 +239,13 @@ namespace Game.Tests
         }
 
         static Vector3 At(Component c) => c.transform.position;
+
+        /// <summary>Bites all over the treat, at most twice round, until the meal is eaten.</summary>
+        static void Eat(EatView eat)
+        {
+            for (int i = 0; i < 100 && !eat.isFinished; i++) Tap(new Vector3(-0.3f + 0.4f * (i % 5), 0.7f + 0.4f * (i / 5 % 10)));
+            Assert.True(eat.isFinished);
+        }
 
         /// <summary>Seeds the random numbers so that the next draw of eight is the wanted one.</summary>
         static void Seed(int wanted)
@@ -222,7 +259,7 @@ namespace Game.Tests
         static void Make(YogurtScene scene, int flavour)
         {
             var fr = ToFreezer(scene, flavour);
-            fr.OnStartFrozen();
+            Click(fr.imgButton);
             Run(13.2f);
             Click(fr.btnNext);
             Run(9f);
