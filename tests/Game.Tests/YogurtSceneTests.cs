@@ -18,11 +18,10 @@ namespace Game.Tests
             Make(scene, 2);
             Assert.True(scene.localinfo.isMade[2]);
             Assert.Equal(3, v.bowl_down.childCount);
-            // The root's menu button follows the menu; the close button is the panel's first child.
-            Click(scene.transform.GetChild(1));
+            Click(Child(scene, "btnMenu"));
             Run(0.6f);
             Assert.Equal(Vector3.one, scene.menu.transform.GetChild(0).localScale);
-            Click(scene.menu.transform.GetChild(0).GetChild(0));
+            Click(Child(scene.menu.transform.GetChild(0), "btnClose"));
             Run(0.6f);
             Assert.False(scene.menu.gameObject.activeSelf);
             Click(ice.imgButton[2]);
