@@ -33,6 +33,8 @@ namespace Game.Tests
             Host.Step(Frame);
         }
 
+        static Transform Child(Component parent, string name) => parent.transform.Cast<Transform>().Single(t => t.gameObject.name == name);
+
         static int Stores(FruityNeapolitanLollyLoafScene s) => s.UI.transform.Cast<Transform>().Count(t => t.GetComponent<MiniStore>() != null);
 
         static void Peel(SkinView skin)
@@ -147,6 +149,16 @@ namespace Game.Tests
             Next(cut.btnNext);
         }
 
+        /// <summary>Opens a decoration bar by its tab, picks its first item once the bar is up and
+        /// places it at the point.</summary>
+        static void Decorate(DecorateView view, string tab, Transform bar, Vector3 at)
+        {
+            Click(Child(view.UI, tab));
+            Run(1.1f);
+            Click(bar.GetChild(0));
+            Tap(at);
+        }
+
         [Fact]
         public void TheWholeRecipePlaysFromTheIntroToEatingAndBackToTheChooser()
         {
@@ -205,6 +217,10 @@ namespace Game.Tests
             Release();
             Next(choc.btnNext.GetComponent<Button>());
             Assert.Equal(1, s.chocolateIndex);
+            Click(Child(s, "btnMenu"));
+            Assert.All(s.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
+            Click(s.menu.transform.GetChild(0).GetChild(0));
+            Until(() => !s.menu.gameObject.activeSelf);
 
             var dip = s.dippingView;
             Until(() => dip.drag.enabled);
@@ -213,19 +229,23 @@ namespace Game.Tests
             Release();
             Next(dip.btnNext);
 
+            // A candy on the treat's lower half, sprinkles on its upper half, which settle 0.2 lower.
             var decorate = s.decorateView;
-            Click(decorate.UI.Cast<Transform>().Single(t => t.gameObject.name == "btnCandy").GetComponent<Button>());
-            Run(1.1f);
-            Click(decorate.scrollCandies.GetChild(0).GetComponent<Button>());
-            Tap(decorate.collider.transform.position);
+            var treat = decorate.collider.transform.position;
+            var (candy, sprinkles) = (treat + new Vector3(0, -0.6f, 0), treat + new Vector3(0, 0.6f, 0));
+            Click(Child(decorate.UI, "btnFruit"));
+            Decorate(decorate, "btnCandy", decorate.scrollCandies, candy);
+            Decorate(decorate, "btnSprinkle", decorate.scrollSprinkles, sprinkles);
             Assert.True(decorate.isFinished);
+            Run(0.5f);
             Next(decorate.btnNext);
 
+            // Each meal bites the decorations off, then the plain lolly quarter by quarter.
             var eat = s.eatView;
-            var treat = decorate.collider.transform.position;
             for (int meal = 0; meal < 2; meal++)
             {
-                Tap(treat);
+                Tap(candy);
+                Tap(sprinkles + new Vector3(0, -0.2f, 0));
                 foreach (var (x, y) in new[] { (-0.5f, -0.5f), (0.5f, -0.5f), (-0.5f, 0.5f) })
                     Tap(treat + new Vector3(x, y, 0));
                 Assert.False(eat.isFinished);
@@ -239,7 +259,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LockedBlenderAndStickOpenTheMiniStoreInsteadOfBeingChosen()
+        public void LockedBlenderStickAndChocolateOpenTheMiniStoreInsteadOfBeingChosen()
         {
             var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
             Call(s.OnChooseBlender);
@@ -260,6 +280,11 @@ namespace Game.Tests
             Click(stick.scroll.GetChild(3).GetComponent<Button>());
             Assert.True(stick.anim.isPlaying);
             Assert.Equal(3, stick.stickindex[0]);
+
+            Call(s.OnChocolateChoose);
+            Click(s.chocolateView.scroll.GetChild(2));
+            Assert.Equal(3, Stores(s));
+            Assert.False(s.chocolateView.bowl.gameObject.activeSelf);
             Assert.Empty(Host.Errors);
         }
 
