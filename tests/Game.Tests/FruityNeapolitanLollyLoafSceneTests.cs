@@ -33,8 +33,6 @@ namespace Game.Tests
             Host.Step(Frame);
         }
 
-        static Transform Child(Component parent, string name) => parent.transform.Cast<Transform>().Single(t => t.gameObject.name == name);
-
         static int Stores(FruityNeapolitanLollyLoafScene s) => s.UI.transform.Cast<Transform>().Count(t => t.GetComponent<MiniStore>() != null);
 
         static void Peel(SkinView skin)
