@@ -136,7 +136,8 @@ namespace Example
                 var button = bar.scrollbuttons[i] = b.Add<ScrollButton>("item" + i, scroll);
                 if (i >= free) button.gameObject.AddComponent<UnlockItem>().id = scroll.name + i;
                 (button.scrollbar, button.index) = (bar, i);
-                button.bg = b.Add<Image>("bg", button.transform).transform;
+                // The highlight behind the item takes no taps of its own.
+                (button.bg = b.Add<Image>("bg", button.transform).transform).GetComponent<Image>().raycastTarget = false;
                 Tap(button, button.Onclick);
             }
             return bar;

@@ -152,21 +152,14 @@ namespace Example
             Pictures(dec.iceCream);
             Give<Image>(dec.cup);
             Give<Image>(dec.asset);
-            // The tabs in the DecorateType order of their bars; an open bar stands below the cup,
-            // its items a unit wide side by side, so a tap on the treat meets none of them.
+            // The tabs in the DecorateType order of their bars.
             var tabs = new UnityAction[] { dec.OnShowSprinkleScroll, dec.OnShowCandyScroll, dec.OnShowFruitScroll, dec.OnShowSyrupScroll, dec.OnShowSpoonScroll };
             var scrolls = new[] { dec.scrollSprinkles, dec.scrollCandies, dec.scrollFruits, dec.scrollSyrup, dec.scrollSpoon };
-            dec.scrollPosUp.position = new Vector3(0.5f, -1);
             for (int i = 0; i < tabs.Length; i++)
             {
                 Tap(dec.UIInfo, "tab" + i, tabs[i]);
                 var bar = Bar(b, scrolls[i], 3, 2);
                 (bar.viewEx, bar.typeEx) = (dec, (CommonScrollBar.DecorateType)i);
-                foreach (var item in bar.scrollbuttons)
-                {
-                    item.transform.localPosition = new Vector3(item.index - 1, 0);
-                    ((RectTransform)item.bg).sizeDelta = new Vector2(1, 1);
-                }
             }
 
             Tap(eat.btnNext, scene.BackToChooseScene);
