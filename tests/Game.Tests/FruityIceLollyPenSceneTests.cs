@@ -19,12 +19,15 @@ namespace Game.Tests
             return painter.canvas.GetPixel((int)(screen.x * painter.canvasWidth / Screen.width), (int)(screen.y * painter.canvasHeight / Screen.height));
         }
 
+        /// <summary>The child of parent with the given name, such as a button the builder added.</summary>
+        internal static Transform Child(Component parent, string name) => parent.transform.Cast<Transform>().First(t => t.gameObject.name == name);
+
         /// <summary>Bites over the lolly, row by row, until the eat step is done.</summary>
-        static void Eat(EatView eat)
+        internal static void Eat(EatView eat)
         {
             for (int round = 0; round < 3 && !eat.isFinished; round++)
-                for (float x = -0.75f; x < 1; x += 0.5f)
-                    for (float y = -1.25f; y < 1.5f && !eat.isFinished; y += 0.5f) Tap(new Vector3(x, y, 0));
+                for (float x = -0.25f; x < 1.5f; x += 0.5f)
+                    for (float y = 1.25f; y < 4f && !eat.isFinished; y += 0.5f) Tap(new Vector3(x, y, 0));
         }
 
         [Fact]
@@ -35,14 +38,14 @@ namespace Game.Tests
             Click(root.showFood.btnPlay);
             Until(() => Shown(root.JuiceView));
 
-            root.transJuice.GetChild(1).GetComponent<Juice>().OnClick();
+            Click(root.transJuice.GetChild(1));
             Until(() => Shown(root.btnNext));
             Click(root.btnNext);
             var cut = root.CutView;
             Until(() => Shown(cut));
 
             Run(1.6f);
-            cut.fruitScroll.GetChild(1).GetComponent<FruitButton>().ShowFruit();
+            Click(cut.fruitScroll.GetChild(1));
             Run(0.6f);
             Click(cut.btnNext);
             Run(1.1f);
@@ -79,7 +82,7 @@ namespace Game.Tests
 
             var chocolate = root.chocolateView;
             Run(1.1f);
-            chocolate.scroll.GetChild(0).GetComponent<ChocolateButton>().OnClick();
+            Click(chocolate.scroll.GetChild(0));
             Until(() => chocolate.bowl.canTouch);
             for (int i = 0; i < 4; i++)
             {
@@ -103,16 +106,24 @@ namespace Game.Tests
 
             var decorate = root.decorateView;
             Run(0.6f);
-            decorate.OnShowCandyScroll();
+            foreach (var tab in new[] { "btnSprinkle", "btnFruit", "btnCandy" }) Click(Child(root.decorateUI, tab));
             Run(1.1f);
-            decorate.scrollCandies.GetComponent<CommonScrollBar>().scrollbuttons[0].Onclick();
-            Tap(new Vector3(0, 0.3f, 0));
-            Until(() => Shown(root.btnNextOnDecorate));
-            Click(root.btnNextOnDecorate);
+            Click(decorate.scrollCandies.GetChild(0));
+            Tap(new Vector3(0.5f, 2.8f, 0));
+            Next(root.btnNextOnDecorate);
 
             var doodle = root.doodleView;
             Run(1.1f);
             Assert.Equal(CommonDef.GetInstance().getColorByChocolateIndex(0), doodle.painter.penColor);
+            Click(doodle.btnPaper);
+            Click(doodle.scrollPaper.scrollbuttons[1]);
+            Assert.Equal("paper/paper2.png", doodle.goBg.GetComponent<DynamicAsset>().url);
+            Click(doodle.btnStiker);
+            Run(1.6f);
+            Click(doodle.scrollStiker.scrollbuttons[0]);
+            Tap(new Vector3(0.5f, 2.5f, 0));
+            Assert.Equal("stiker/stiker1.png", doodle.parent.GetComponentInChildren<DynamicAsset>().url);
+            Click(doodle.btnBack);
             Drag(doodle.pen.position, doodle.pen.position + new Vector3(0, 1, 0));
             Click(root.btnNextOnDoodle);
 
@@ -124,7 +135,7 @@ namespace Game.Tests
             Assert.False(eat.isFinished || Shown(root.btnNextOnEat));
             Eat(eat);
             Until(() => Shown(root.btnNextOnEat));
-            root.OnShowMenu();
+            Click(Child(root, "btnMenu"));
             Run(0.6f);
             Assert.All(root.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
             Click(root.btnNextOnEat);
@@ -136,12 +147,16 @@ namespace Game.Tests
         public void LockedChoicesOpenTheMiniStoreInsteadOfBeingChosen()
         {
             var root = Load<FruityIceLollyPenScene>(Scene);
-            var bottle = root.transJuice.GetChild(2).GetComponent<Juice>();
-            bottle.OnClick();
-            root.CutView.fruitScroll.GetChild(2).GetComponent<FruitButton>().ShowFruit();
-            root.decorateView.scrollCandies.GetComponent<CommonScrollBar>().scrollbuttons[2].Onclick();
-            root.doodleView.scrollStiker.scrollbuttons[2].Onclick();
-            Host.Step(Frame);
+            root.startMake();
+            Click(root.transJuice.GetChild(2));
+            root.startCutfruit();
+            Run(1.1f);
+            Click(root.CutView.fruitScroll.GetChild(2));
+            root.startDecorate();
+            Click(root.decorateView.scrollCandies.GetChild(2));
+            root.setChocolateIndex(1);
+            root.startDraw();
+            Click(root.doodleView.scrollStiker.scrollbuttons[2]);
             Assert.Equal(4, root.UI.transform.Cast<Transform>().Count(t => t.GetComponent<MiniStore>() != null));
             Assert.Equal(0, root.juice.chooseIndex);
             Assert.False(root.CutView.fruitThree.gameObject.activeSelf || root.CutView.fruitOne1.gameObject.activeSelf);
@@ -155,10 +170,10 @@ namespace Game.Tests
             var root = Load<FruityIceLollyPenScene>(Scene);
             root.startMake();
             var bottle = root.transJuice.GetChild(1).GetComponent<Juice>();
-            bottle.OnClick();
+            Click(bottle);
             Until(() => bottle.isFinished);
             Assert.Equal(1, root.juice.chooseIndex);
-            bottle.OnClick();
+            Click(bottle);
             Run(7);
             Assert.Equal(1, Count("music Sounds/Pouring juice"));
             Assert.False(bottle.imgFallingJuice.gameObject.activeSelf);
@@ -173,7 +188,7 @@ namespace Game.Tests
             cut.transform.position = new Vector3(0, 1, 0);
             root.startCutfruit();
             Run(2.7f);
-            cut.fruitScroll.GetChild(1).GetComponent<FruitButton>().ShowFruit();
+            Click(cut.fruitScroll.GetChild(1));
             Run(0.6f);
             Click(cut.btnNext);
             Run(1.1f);
@@ -258,16 +273,16 @@ namespace Game.Tests
             Assert.Equal(painter.penColor, PixelAt(painter, doodle.pen.position));
 
             // Leaving the eraser for stickers frees the pen to be dragged again.
-            doodle.OnEraserClick();
-            doodle.OnStikerClick();
+            Click(doodle.btnEraser);
+            Click(doodle.btnStiker);
             Assert.False(painter.isErase);
             var from = doodle.drag.transform.position;
             Drag(from, from + new Vector3(1, 0, 0));
             Assert.NotEqual(from, doodle.drag.transform.position);
 
             // A stroke of the eraser begun in eraser mode leaves no sauce at its tip.
-            doodle.OnBackClick();
-            doodle.OnEraserClick();
+            Click(doodle.btnBack);
+            Click(doodle.btnEraser);
             var eraser = doodle.dragForEraser.transform.position;
             Drag(eraser, eraser + new Vector3(1, 0, 0));
             Tap(new Vector3(-3, 2, 0));

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -29,7 +30,7 @@ namespace Game.Tests
             _root.startChocolate();
             var chocolate = _root.chocolateView;
             Run(1.1f);
-            chocolate.scroll.GetChild(0).GetComponent<ChocolateButton>().OnClick();
+            Click(chocolate.scroll.GetChild(0));
             Until(() => chocolate.bowl.canTouch);
             for (int i = 0; i < 4; i++)
             {
@@ -51,10 +52,10 @@ namespace Game.Tests
             _root.startDecorate();
             var decorate = _root.decorateView;
             Run(1.1f);
-            var bar = type == CommonScrollBar.DecorateType.sprinkles ? decorate.scrollSprinkles : decorate.scrollCandies;
-            if (type == CommonScrollBar.DecorateType.sprinkles) decorate.OnShowSprinkleScroll(); else decorate.OnShowCandyScroll();
+            bool sprinkles = type == CommonScrollBar.DecorateType.sprinkles;
+            Click(FruityIceLollyPenSceneTests.Child(_root.decorateUI, sprinkles ? "btnSprinkle" : "btnCandy"));
             Run(1.1f);
-            bar.GetComponent<CommonScrollBar>().scrollbuttons[0].Onclick();
+            Click((sprinkles ? decorate.scrollSprinkles : decorate.scrollCandies).GetChild(0));
             return decorate;
         }
 
@@ -93,23 +94,23 @@ namespace Game.Tests
         public void SprinklesStickOnTheTreatAndBitingThemRevealsThePlainLayerToEat()
         {
             var decorate = Decorate(CommonScrollBar.DecorateType.sprinkles);
-            Tap(new Vector3(0, 0.3f, 0));
+            Tap(new Vector3(0.5f, 2.8f, 0));
             Run(1f);
             var sprinkles = Under<DecorateItem>(decorate.decorateParent);
             Assert.Equal(3, sprinkles.Length);
             Assert.All(sprinkles, s => Assert.Equal(RigidbodyConstraints2D.FreezeAll, s.rigidBody.constraints));
-            Assert.All(sprinkles, s => Assert.InRange(s.transform.position.y, 0f, 0.2f));
+            Assert.All(sprinkles, s => Assert.InRange(s.transform.position.y, 2.5f, 2.7f));
 
             var eat = Eat();
             Tap(new Vector3(5, 4, 0));
             Assert.True(Opaque(eat.painter));
-            Tap(new Vector3(0, 0.1f, 0));
+            Tap(new Vector3(0.5f, 2.6f, 0));
             Assert.False(Opaque(eat.painter));
             Assert.True(Heard("Sounds/BITE"));
             Assert.True(Under<ParticleSystem>(eat.transform).Length >= 2);
 
-            for (float x = -0.75f; x < 1 && !eat.isFinished; x += 0.5f)
-                for (float y = -1.25f; y < 1.5f && !eat.isFinished; y += 0.5f)
+            for (float x = -0.25f; x < 1.5f && !eat.isFinished; x += 0.5f)
+                for (float y = 1.25f; y < 4f && !eat.isFinished; y += 0.5f)
                 {
                     Assert.True(eat.checkerWithOutDecorate.Progress < 0.7f);
                     Tap(new Vector3(x, y, 0));
@@ -118,12 +119,11 @@ namespace Game.Tests
             Assert.True(eat.checkerWithOutDecorate.Progress >= 0.7f);
             Assert.False(Opaque(eat.painterWithOutDecorate));
 
-            _root.ReEat();
-            Host.Step(Frame);
+            Next(_root.btnEatAgain);
             Assert.False(eat.isFinished);
             Assert.True(Opaque(eat.painter) && Opaque(eat.painterWithOutDecorate));
             Assert.Equal(0f, eat.checkerWithOutDecorate.Progress);
-            Tap(new Vector3(0, 0.1f, 0));
+            Tap(new Vector3(0.5f, 2.6f, 0));
             Assert.False(Opaque(eat.painter));
         }
 
@@ -134,16 +134,26 @@ namespace Game.Tests
             Tap(new Vector3(4, 3, 0));
             Assert.Empty(Under<DecorateItem>(decorate.decorateParent));
             Assert.False(decorate.isFinished);
-            Tap(new Vector3(0.2f, 0.3f, 0));
+            Tap(new Vector3(0.7f, 2.8f, 0));
             Run(0.5f);
             var candy = Under<DecorateItem>(decorate.decorateParent).Single();
-            Assert.Equal(new Vector3(0.2f, 0.3f, 0), candy.transform.position);
+            Assert.Equal(new Vector3(0.7f, 2.8f, 0), candy.transform.position);
             Assert.Equal(new Vector3(0.7f, 0.7f, 0.7f), candy.transform.localScale);
             Assert.True(decorate.isFinished);
 
             var eat = Eat();
-            Tap(new Vector3(0.2f, 0.3f, 0));
+            Tap(new Vector3(0.7f, 2.8f, 0));
             Assert.False(Opaque(eat.painter));
+        }
+
+        [Fact]
+        public void ACandyOnTheLowerHalfOfTheTreatStillLetsItBeEatenToTheEnd()
+        {
+            Decorate(CommonScrollBar.DecorateType.candies);
+            Tap(new Vector3(0.5f, 2.1f, 0));
+            var eat = Eat();
+            FruityIceLollyPenSceneTests.Eat(eat);
+            Assert.True(eat.isFinished);
         }
 
         [Fact]
@@ -190,12 +200,12 @@ namespace Game.Tests
         {
             var menu = _root.menu;
             menu.SetItemFinished(1);
-            _root.OnShowMenu();
+            Click(FruityIceLollyPenSceneTests.Child(_root, "btnMenu"));
             Run(0.6f);
             Assert.True(menu.gameObject.activeSelf);
             Assert.Equal(Vector3.one, menu.transform.GetChild(0).localScale);
             Assert.Equal(new[] { false, true, false }, menu.Items.Select(i => i.GetChild(0).gameObject.activeSelf));
-            menu.OnClose();
+            Click(FruityIceLollyPenSceneTests.Child(menu.transform.GetChild(0), "btnClose"));
             Run(0.6f);
             Assert.False(menu.gameObject.activeSelf);
         }
@@ -211,7 +221,7 @@ namespace Game.Tests
             var chocolate = _root.chocolateView.bowl.chocolate.GetComponent<DynamicAsset>();
             int shown = 0;
             chocolate.onInited.AddListener(() => shown++);
-            _root.chocolateView.scroll.GetChild(0).GetComponent<ChocolateButton>().OnClick();
+            EventSystem.Click(_root.chocolateView.scroll.GetChild(0).gameObject);
             Assert.Equal(0, shown);
             Host.Step(Frame);
             var sprite = chocolate.GetComponent<SpriteRenderer>().sprite;
