@@ -105,14 +105,12 @@ namespace Example
             Tap(root.decorateUI, "btnSprinkle", decorate.OnShowSprinkleScroll);
             Tap(root.decorateUI, "btnCandy", decorate.OnShowCandyScroll);
             Tap(root.decorateUI, "btnFruit", decorate.OnShowFruitScroll);
-            var bars = new[] { decorate.scrollSprinkles, decorate.scrollCandies, decorate.scrollFruits }.Select(scroll => Bar(b, scroll, 3, 2)).ToList();
+            var bars = new[] { decorate.scrollSprinkles, decorate.scrollCandies, decorate.scrollFruits }.Select(scroll => Bar(b, scroll, 3, 2)).ToArray();
             for (int i = 0; i < 3; i++) (bars[i].view, bars[i].type) = (decorate, (CommonScrollBar.DecorateType)i);
-            bars.Add(doodle.scrollStiker = Bar(b, Part<Transform>(b, doodle, "scrollStiker"), 3, 2));
-            bars.Add(doodle.scrollPaper = Bar(b, Part<Transform>(b, doodle, "scrollPaper"), 3, 2));
+            doodle.scrollStiker = Bar(b, Part<Transform>(b, doodle, "scrollStiker"), 3, 2);
+            doodle.scrollPaper = Bar(b, Part<Transform>(b, doodle, "scrollPaper"), 3, 2);
             (doodle.scrollStiker.doodleView, doodle.scrollStiker.doodleType) = (doodle, CommonScrollBar.DoodleType.stiker);
             (doodle.scrollPaper.doodleView, doodle.scrollPaper.doodleType) = (doodle, CommonScrollBar.DoodleType.paper);
-            // An item's highlight is a unit wide, so a shown bar catches no press meant for the pen.
-            foreach (var item in bars.SelectMany(bar => bar.scrollbuttons)) ((RectTransform)item.bg).sizeDelta = new Vector2(1, 1);
             doodle.pen = doodle.drag.triggerPos;
             // The eraser's picture, which the view swaps, catches no press meant for the pen.
             With<Image>(doodle.btnEraser).raycastTarget = false;

@@ -19,9 +19,6 @@ namespace Game.Tests
             return painter.canvas.GetPixel((int)(screen.x * painter.canvasWidth / Screen.width), (int)(screen.y * painter.canvasHeight / Screen.height));
         }
 
-        /// <summary>The child of parent with the given name, such as a button the builder added.</summary>
-        internal static Transform Child(Component parent, string name) => parent.transform.Cast<Transform>().First(t => t.gameObject.name == name);
-
         /// <summary>Bites over the lolly, row by row, until the eat step is done.</summary>
         internal static void Eat(EatView eat)
         {

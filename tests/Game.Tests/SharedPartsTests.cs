@@ -53,7 +53,7 @@ namespace Game.Tests
             var decorate = _root.decorateView;
             Run(1.1f);
             bool sprinkles = type == CommonScrollBar.DecorateType.sprinkles;
-            Click(FruityIceLollyPenSceneTests.Child(_root.decorateUI, sprinkles ? "btnSprinkle" : "btnCandy"));
+            Click(Child(_root.decorateUI, sprinkles ? "btnSprinkle" : "btnCandy"));
             Run(1.1f);
             Click((sprinkles ? decorate.scrollSprinkles : decorate.scrollCandies).GetChild(0));
             return decorate;
@@ -200,12 +200,12 @@ namespace Game.Tests
         {
             var menu = _root.menu;
             menu.SetItemFinished(1);
-            Click(FruityIceLollyPenSceneTests.Child(_root, "btnMenu"));
+            Click(Child(_root, "btnMenu"));
             Run(0.6f);
             Assert.True(menu.gameObject.activeSelf);
             Assert.Equal(Vector3.one, menu.transform.GetChild(0).localScale);
             Assert.Equal(new[] { false, true, false }, menu.Items.Select(i => i.GetChild(0).gameObject.activeSelf));
-            Click(FruityIceLollyPenSceneTests.Child(menu.transform.GetChild(0), "btnClose"));
+            Click(Child(menu.transform.GetChild(0), "btnClose"));
             Run(0.6f);
             Assert.False(menu.gameObject.activeSelf);
         }
