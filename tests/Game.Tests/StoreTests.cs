@@ -60,18 +60,13 @@ namespace Game.Tests
         [Fact]
         public void PurchasesAnswerUnpaidAndUnlockNothing()
         {
-            var store = OpenMiniStore(MiniStore.StoreType.decorate, "7");
-            ClickOn(store, "btnVideo");
-            ClickOn(store, "btnRestore");
-            ClickOn(store, "btnClose");
-            Run(1f);
-            store = OpenStore();
+            var store = OpenStore();
             foreach (var buy in store.goButton) Click(buy.transform);
+            ClickOn(store, "btnRestore");
             Run(1f);
             foreach (var id in new[] { UnlockManager.all_level, UnlockManager.full_version, UnlockManager.all_content, UnlockManager.no_ads })
                 Assert.Contains($"purchase {id}: not paid", Host.Events);
             Assert.Contains("restore: nothing found", Host.Events);
-            Assert.Contains("reward ad: none ready", Host.Events);
             Assert.False(UnlockManager.instance.GetUnlockItem("7"));
             Assert.False(UnlockManager.instance.GetMapSceneUnlockStatus("7"));
             Assert.False(PluginManager.Instance.IsAdRemovedByIAP);

@@ -168,10 +168,18 @@ namespace Game.Tests
             Run(1.1f);
             var cups = scene.chooseCupView;
             Click(cups.Scroll.GetChild(1));
-            Run(0.6f);
-            Assert.Equal(1, scene.UI.transform.childCount);
+            Run(1f);
+            var store = scene.UI.GetComponentInChildren<MiniStore>();
             Assert.False(cups.isFinished);
             Assert.False(cups.btnNext.gameObject.activeSelf);
+            Click(store.goButton[(int)MiniStore.StoreType.decorate].transform);
+            Click(Child(store.bg, "btnVideo"));
+            Click(Child(store.bg, "btnClose"));
+            Run(1f);
+            Assert.Contains("purchase all_content: not paid", Host.Events);
+            Assert.Contains("reward ad: none ready", Host.Events);
+            Assert.Equal(0, scene.UI.transform.childCount);
+            Assert.False(UnlockManager.instance.GetUnlockItem(cups.locker[1].id));
             Click(cups.Scroll.GetChild(0));
             Run(0.6f);
             Click(cups.btnNext);
@@ -180,7 +188,7 @@ namespace Game.Tests
             var ice = scene.chooseIceCreamView;
             Click(ice.imgButton[3]);
             Run(1.2f);
-            Assert.Equal(2, scene.UI.transform.childCount);
+            Assert.Equal(1, scene.UI.transform.childCount);
             Assert.False(Heard("VO/Time to make a new flavor"));
             Assert.True(ice.gameObject.activeSelf);
 
@@ -195,7 +203,7 @@ namespace Game.Tests
             Drag(At(bl.blender), At(bl.col), 10, false);
             Run(1f);
             Release();
-            Assert.Equal(3, scene.UI.transform.childCount);
+            Assert.Equal(2, scene.UI.transform.childCount);
             Assert.False(bl.pb.gameObject.activeSelf);
             Assert.False(UnlockManager.instance.GetToolUnlockItem("yogurt_blender"));
             Assert.Empty(Host.Errors);
