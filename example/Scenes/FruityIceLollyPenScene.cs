@@ -63,10 +63,8 @@ namespace Example
                 var fruit = Choice<FruitButton>(b, cut.fruitScroll, "fruit", i, 2);
                 fruit._index = (Fruit.FruitIndex)i;
                 Tap(fruit, fruit.ShowFruit);
-                var pick = Choice<ChocolateButton>(b, chocolate.scroll, "chocolate", i, 2);
-                pick.chocolateIndex = i + 1;
-                Tap(pick, pick.OnClick);
             }
+            Chocolates(b, chocolate.scroll);
             Give<ScrollRect>(cut.fruitScroll, chocolate.scroll);
             cut.choppingBoardDrop.bowl = cut.bowl;
             var fruits = decorate.fruitModel;

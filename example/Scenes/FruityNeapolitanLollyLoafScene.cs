@@ -198,12 +198,7 @@ namespace Example
             for (int i = 0; i < 4; i++) At(cutIce.lineCol[i], -3 + 2 * i, -1);
 
             With<ScrollRect>(choc.scroll);
-            for (int i = 0; i < 3; i++)
-            {
-                var button = Choice<ChocolateButton>(b, choc.scroll, "chocolate", i, 2);
-                button.chocolateIndex = i + 1;
-                Tap(button, button.OnClick);
-            }
+            Chocolates(b, choc.scroll);
             Hide(choc.bowl, choc.spoon);
             With<DynamicAsset>(With<SpriteRenderer>(choc.bowl.chocolate));
             With<SpriteRenderer>(choc.bowl.chocolates);

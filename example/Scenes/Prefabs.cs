@@ -1,6 +1,7 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Example
@@ -46,6 +47,34 @@ namespace Example
             eat.checker = b.Add<PaintCompleteChecker>("checker", eat.transform);
             eat.checkerWithOutDecorate = b.Add<PaintCompleteChecker>("checkerWithOutDecorate", eat.transform);
             return eat;
+        }
+
+        /// <summary>The three chocolates a chocolate view offers (1 to 3), the third locked, each tapped
+        /// to choose it.</summary>
+        static void Chocolates(SceneBuilder b, Transform scroll)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                var chocolate = Choice<ChocolateButton>(b, scroll, "chocolate", i, 2);
+                chocolate.chocolateIndex = i + 1;
+                Tap(chocolate, chocolate.OnClick);
+            }
+        }
+
+        /// <summary>The five bars of a sunshine-style decoration view in DecorateType order, each with
+        /// the tab under the view's UI that opens it.</summary>
+        static Transform[] DecorationBars(SceneBuilder b, DecorateForSunshineView deco)
+        {
+            var scrolls = new[] { deco.scrollSprinkles, deco.scrollCandies, deco.scrollFruits, deco.scrollSyrup, deco.scrollSpoon };
+            var tabs = new (string, UnityAction)[] { ("btnSprinkle", deco.OnShowSprinkleScroll), ("btnCandy", deco.OnShowCandyScroll),
+                ("btnFruit", deco.OnShowFruitScroll), ("btnSyrup", deco.OnShowSyrupScroll), ("btnSpoon", deco.OnShowSpoonScroll) };
+            for (int i = 0; i < scrolls.Length; i++)
+            {
+                var bar = Bar(b, scrolls[i], 3, 2);
+                (bar.viewEx1, bar.typeEx) = (deco, (CommonScrollBar.DecorateType)i);
+                Tap(deco.UIInfo, tabs[i].Item1, tabs[i].Item2);
+            }
+            return scrolls;
         }
 
         /// <summary>A fruit on the board: its four pieces.</summary>

@@ -99,32 +99,11 @@ namespace Example
             At(spoon.goSpoonCollider.transform, 5, 2);
             At(spoon.goPotCollider.transform, 0, -2);
             spoon.mixTime = 4;
-            for (int i = 0; i < 3; i++)
-            {
-                var button = Choice<ChocolateButton>(b, choc.chocolateScroll, "chocolate", i, 2);
-                button.chocolateIndex = i + 1;
-                Tap(button, button.OnClick);
-            }
+            Chocolates(b, choc.chocolateScroll);
 
-            // Each bar the decoration's tabs open, its items chosen for the decoration view.
+            // The bars wait hidden until their tabs open them.
             var deco = root.decorateView;
-            var bars = new (Transform, CommonScrollBar.DecorateType)[]
-            {
-                (deco.scrollSprinkles, CommonScrollBar.DecorateType.sprinkles), (deco.scrollCandies, CommonScrollBar.DecorateType.candies),
-                (deco.scrollFruits, CommonScrollBar.DecorateType.fruits), (deco.scrollSyrup, CommonScrollBar.DecorateType.syrup),
-                (deco.scrollSpoon, CommonScrollBar.DecorateType.spoon),
-            };
-            foreach (var (scroll, type) in bars)
-            {
-                var bar = Bar(b, scroll, 3, 2);
-                (bar.viewEx1, bar.typeEx) = (deco, type);
-                Hide(scroll);
-            }
-            Tap(deco.UIInfo, "btnSprinkle", deco.OnShowSprinkleScroll);
-            Tap(deco.UIInfo, "btnCandy", deco.OnShowCandyScroll);
-            Tap(deco.UIInfo, "btnFruit", deco.OnShowFruitScroll);
-            Tap(deco.UIInfo, "btnSyrup", deco.OnShowSyrupScroll);
-            Tap(deco.UIInfo, "btnSpoon", deco.OnShowSpoonScroll);
+            Hide(DecorationBars(b, deco));
 
             Next(root.showfood.btnPlay, root.showfood.OnPlayClick);
             Next(root.chooseMouldView.btnNext, root.OnChooseFruit);

@@ -121,12 +121,7 @@ namespace Example
 
             var choc = r.chocolateView;
             Give<ScrollRect>(choc.scroll);
-            for (int i = 1; i <= 3; i++)
-            {
-                var chocolate = Choice<ChocolateButton>(b, choc.scroll, "chocolate", i, 3);
-                chocolate.chocolateIndex = i;
-                Tap(chocolate, chocolate.OnClick);
-            }
+            Chocolates(b, choc.scroll);
             Hide(choc.bowl);
             Give<DynamicAsset>(choc.bowl.chocolate);
             Give<SpriteRenderer>(choc.bowl.chocolate, choc.bowl.chocolates);
@@ -154,18 +149,7 @@ namespace Example
             foreach (var part in deco.collider.Concat<Component>(deco.iceCream).Concat(deco.cup)) At(part, 0.5f, 2.5f);
             Give<Image>(deco.iceCream[0], deco.cup[0]);
             Pictures(deco.iceCream[1]);
-            foreach (var (scroll, type) in new[] { (deco.scrollSprinkles, CommonScrollBar.DecorateType.sprinkles),
-                         (deco.scrollCandies, CommonScrollBar.DecorateType.candies), (deco.scrollFruits, CommonScrollBar.DecorateType.fruits),
-                         (deco.scrollSyrup, CommonScrollBar.DecorateType.syrup), (deco.scrollSpoon, CommonScrollBar.DecorateType.spoon) })
-            {
-                var bar = Bar(b, scroll, 3, 2);
-                (bar.viewEx1, bar.typeEx) = (deco, type);
-            }
-            Tap(deco.UIInfo, "btnSprinkle", deco.OnShowSprinkleScroll);
-            Tap(deco.UIInfo, "btnCandy", deco.OnShowCandyScroll);
-            Tap(deco.UIInfo, "btnFruit", deco.OnShowFruitScroll);
-            Tap(deco.UIInfo, "btnSyrup", deco.OnShowSyrupScroll);
-            Tap(deco.UIInfo, "btnSpoon", deco.OnShowSpoonScroll);
+            DecorationBars(b, deco);
             Tap(deco.btnNext, r.OnEat);
 
             At(eat, 0.5f, 2.5f);

@@ -170,7 +170,7 @@ namespace Game.Tests
 
             var chocolate = r.chocolateView;
             Run(1.6f);
-            Click(Child(chocolate.scroll, "chocolate2"));
+            Click(Child(chocolate.scroll, "chocolate1"));
             Run(2.1f);
             for (int i = 0; i < 4; i++)
             {
