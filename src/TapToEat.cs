@@ -2,7 +2,8 @@ using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// The "tap to eat" prompt: while playing it pulses.
+/// The "tap to eat" prompt: while playing it pulses around its full size, growing to it first
+/// when a caller has just started it from zero.
 /// </summary>
 public class TapToEat : MonoBehaviour
 {
@@ -13,7 +14,8 @@ public class TapToEat : MonoBehaviour
         if (_isPlaying)
             return;
         _isPlaying = true;
-        transform.DOScale(transform.localScale * 1.1f, 0.5f).SetLoops(-1, LoopType.Yoyo);
+        transform.DOScale(Vector3.one, 0.5f).OnComplete(() =>
+            transform.DOScale(Vector3.one * 1.1f, 0.5f).SetLoops(-1, LoopType.Yoyo));
     }
 
     public void Stop()

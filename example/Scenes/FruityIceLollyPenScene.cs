@@ -45,7 +45,7 @@ namespace Example
             ((RectTransform)doodle.drag.transform).sizeDelta = new Vector2(1, 2);
             doodle.dragForEraser = Part<UGUIDrag>(b, doodle, "eraser", -6, -3);
             doodle.painter = b.Add<RenderTexturePainter>("painter", doodle.transform);
-            var eat = EatView(b, root.transform);
+            var eat = EatView(b, root.transform, new Vector2(2, 3));
             b.Fill(root);
 
             root.UI.tag = "UITag";
@@ -123,7 +123,6 @@ namespace Example
             eat.btnEatAgain = root.btnEatAgain;
             eat.btnNext = root.btnNextOnEat;
             Give<TapToEat>(root.btnEatAgain);
-            ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 3);
 
             Hide(root.JuiceView, mix, ice, chocolate, dipping, root.dippingUI, decorate, root.decorateUI, doodle, root.doodleUI, eat, root.eatUI,
                 knife, cut.fruitOne1, cut.fruitOne2, cut.fruitOne3, cut.fruitThree, cut.choppingBoardDrop, cut.bowl, mix.cap, dipping.goAnimPlayer, chocolate.bowl, spoon);

@@ -125,7 +125,7 @@ namespace Example
             dip.drag = Part<SpriteDrag>(b, dip, "iceCream", 6, 2);
             dip.triggerPos = dip.drag.triggerPos;
 
-            var eat = root.eatView = EatView(b, root.transform);
+            var eat = root.eatView = EatView(b, root.transform, new Vector2(2, 2));
             Menu(b, root, root.OnShowMenu);
             b.Fill(root);
 
@@ -228,9 +228,7 @@ namespace Example
             }
 
             At(eat, 0.5f, 2.5f);
-            With<BoxCollider2D>(eat).size = new Vector2(2, 2);
             foreach (var model in eat.Model) With<SpriteRenderer>(model);
-            foreach (var checker in new[] { eat.checker, eat.checkerWithOutDecorate }) ((RectTransform)checker.transform).sizeDelta = new Vector2(2, 2);
             With<TapToEat>(eat.btnEatAgain);
 
             Hide(skin, cut, root.chooseBlenderView, mixes[0], waters[0], blends[0], berry, root.chooseBlenderForBerryView, mixes[1],

@@ -37,15 +37,17 @@ namespace Example
         static readonly float[] Row = { -0.3f, 0f, 0.3f };
 
         /// <summary>An eat view with its own painters and checkers, which the scene would otherwise
-        /// share with other views, and the collider its bites sound on.</summary>
-        static EatView EatView(SceneBuilder b, Transform parent)
+        /// share with other views, and the collider its bites sound on; the collider and both checkers
+        /// take the treat's size.</summary>
+        static EatView EatView(SceneBuilder b, Transform parent, Vector2 treat)
         {
             var eat = b.Add<EatView>("eatView", parent);
-            eat.gameObject.AddComponent<BoxCollider2D>();
+            eat.gameObject.AddComponent<BoxCollider2D>().size = treat;
             eat.painter = b.Add<RenderTexturePainter>("painter", eat.transform);
             eat.painterWithOutDecorate = b.Add<RenderTexturePainter>("painterWithOutDecorate", eat.transform);
             eat.checker = b.Add<PaintCompleteChecker>("checker", eat.transform);
             eat.checkerWithOutDecorate = b.Add<PaintCompleteChecker>("checkerWithOutDecorate", eat.transform);
+            ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = treat;
             return eat;
         }
 

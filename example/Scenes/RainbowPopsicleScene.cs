@@ -47,8 +47,7 @@ namespace Example
             drop.fuitModel = b.Add<mouldwithFruit>("fuitModel", drop.transform);
             var dip = root.dippingView = b.Add<DippingForRainbowView>("dippingView", root.transform);
             ((RectTransform)(dip.drag = b.Add<UGUIDrag>("drag", dip.transform)).transform).sizeDelta = new Vector2(2, 2);
-            var eat = root.eatView = EatView(b, root.transform);
-            ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(1, 1);
+            var eat = root.eatView = EatView(b, root.transform, new Vector2(1, 1));
             b.Fill(root);
 
             root.UI.tag = "UITag";

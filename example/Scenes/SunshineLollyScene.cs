@@ -28,7 +28,7 @@ namespace Example
             // The decorate view's reference to the rainbow scene's root stays empty here.
             b.Empty.Add("DecorateForSunshineView.scene");
             var r = b.Add<SunshineLollyScene>("SunshineLollyScene", null);
-            var eat = r.eatView = EatView(b, r.transform);
+            var eat = r.eatView = EatView(b, r.transform, new Vector2(2, 2));
             Menu(b, r, r.OnShowMenu);
             b.Fill(r);
             r.UI.tag = "UITag";
@@ -153,7 +153,6 @@ namespace Example
             Tap(deco.btnNext, r.OnEat);
 
             At(eat, 0.5f, 2.5f);
-            ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 2);
             Give<TapToEat>(eat.btnEatAgain);
             Next(eat.btnEatAgain, eat.Reset);
             Give<SpriteRenderer>(eat.Model[0]);

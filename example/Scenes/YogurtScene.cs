@@ -57,9 +57,7 @@ namespace Example
             mk.maker3 = Part<UGUIDrag>(b, mk, "maker3", 6, 2);
             var fl = b.Add<FallLiquidView>("fallView", scene.transform);
             fl.bowl = Part<UGUIDrag>(b, fl, "bowl", -8, 0);
-            var eat = EatView(b, scene.transform);
-            ((RectTransform)eat.checker.transform).sizeDelta = ((RectTransform)eat.checkerWithOutDecorate.transform).sizeDelta = new Vector2(2, 4);
-            eat.GetComponent<BoxCollider2D>().size = new Vector2(2, 4);
+            var eat = EatView(b, scene.transform, new Vector2(2, 4));
             At(eat, 0.5f, 2.5f);
             b.Fill(scene);
 

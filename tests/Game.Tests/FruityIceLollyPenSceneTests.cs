@@ -24,7 +24,7 @@ namespace Game.Tests
         {
             for (int round = 0; round < 3 && !eat.isFinished; round++)
                 for (float x = -0.25f; x < 1.5f; x += 0.5f)
-                    for (float y = 1.25f; y < 4f && !eat.isFinished; y += 0.5f) Tap(new Vector3(x, y, 0));
+                    for (float y = 1.25f; y < 4f && !eat.isFinished; y += 0.5f) Bite(eat, new Vector3(x, y, 0));
         }
 
         [Fact]
@@ -127,8 +127,8 @@ namespace Game.Tests
             var eat = root.eatView;
             Run(1.1f);
             Eat(eat);
-            Until(() => Shown(root.btnEatAgain) && Shown(root.btnNextOnEat));
-            Click(root.btnEatAgain);
+            Until(() => Shown(root.btnNextOnEat));
+            EatAgain(eat);
             Assert.False(eat.isFinished || Shown(root.btnNextOnEat));
             Eat(eat);
             Until(() => Shown(root.btnNextOnEat));

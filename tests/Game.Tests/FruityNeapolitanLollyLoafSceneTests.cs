@@ -242,14 +242,14 @@ namespace Game.Tests
             var eat = s.eatView;
             for (int meal = 0; meal < 2; meal++)
             {
-                Tap(candy);
-                Tap(sprinkles + new Vector3(0, -0.2f, 0));
+                Bite(eat, candy);
+                Bite(eat, sprinkles + new Vector3(0, -0.2f, 0));
                 foreach (var (x, y) in new[] { (-0.5f, -0.5f), (0.5f, -0.5f), (-0.5f, 0.5f) })
-                    Tap(treat + new Vector3(x, y, 0));
+                    Bite(eat, treat + new Vector3(x, y, 0));
                 Assert.False(eat.isFinished);
-                Tap(treat + new Vector3(0.5f, 0.5f, 0));
+                Bite(eat, treat + new Vector3(0.5f, 0.5f, 0));
                 Assert.True(eat.isFinished);
-                if (meal == 0) Next(eat.btnEatAgain);
+                if (meal == 0) EatAgain(eat);
             }
             Next(eat.btnNext);
             Host.Step(Frame);

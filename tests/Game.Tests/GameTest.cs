@@ -61,6 +61,22 @@ namespace Game.Tests
             Click(button);
         }
 
+        /// <summary>A bite inside the eat view's collider, which is heard.</summary>
+        protected static void Bite(EatView eat, Vector3 world)
+        {
+            Assert.True(eat.GetComponent<BoxCollider2D>().OverlapPoint(world));
+            int heard = Count("sound Sounds/BITE");
+            Tap(world);
+            Assert.Equal(heard + 1, Count("sound Sounds/BITE"));
+        }
+
+        /// <summary>Waits for the eat-again button to grow to its full size, then taps it.</summary>
+        protected static void EatAgain(EatView eat)
+        {
+            Until(() => eat.btnEatAgain.transform.localScale.x >= 1);
+            Click(eat.btnEatAgain);
+        }
+
         /// <summary>The end of a recipe: the chooser is loaded with the recipe recorded as the previous
         /// scene, and nothing the game ran threw.</summary>
         protected static void AssertBackInTheChooserFrom(string recipe)

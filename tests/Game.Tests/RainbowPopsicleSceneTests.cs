@@ -104,7 +104,7 @@ namespace Game.Tests
         static void Eat(EatView eat)
         {
             for (int i = 0; i < 27 && !eat.isFinished; i++)
-                Tap(Treat + new Vector3(0.3f * (i % 3 - 1), 0.3f * (i / 3 % 3 - 1), 0));
+                Bite(eat, Treat + new Vector3(0.3f * (i % 3 - 1), 0.3f * (i / 3 % 3 - 1), 0));
             Assert.True(eat.isFinished);
         }
 
@@ -213,7 +213,7 @@ namespace Game.Tests
             Assert.Equal("mould/stick/1", eat.Model[0].GetComponent<SpriteRenderer>().sprite.name);
             Eat(eat);
             Assert.True(Heard("Sounds/BITE"));
-            Next(eat.btnEatAgain);
+            EatAgain(eat);
             Assert.False(eat.isFinished);
             Assert.False(eat.btnNext.gameObject.activeSelf);
             Eat(eat);

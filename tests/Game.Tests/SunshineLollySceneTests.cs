@@ -52,12 +52,12 @@ namespace Game.Tests
         }
 
         /// <summary>Bites all over the treat.</summary>
-        static void Eat()
+        static void Eat(EatView eat)
         {
-            Tap(Treat);
+            Bite(eat, Treat);
             for (float x = -0.8f; x < 0.9f; x += 0.4f)
-                for (float y = -0.8f; y < 0.9f; y += 0.4f)
-                    Tap(Treat + new Vector3(x, y, 0));
+                for (float y = -0.8f; y < 0.9f && !eat.isFinished; y += 0.4f)
+                    Bite(eat, Treat + new Vector3(x, y, 0));
         }
 
         [Fact]
@@ -215,15 +215,15 @@ namespace Game.Tests
             Assert.NotNull(eat.painterWithOutDecorate.sourceTexture);
             Assert.NotSame(eat.painter.sourceTexture, eat.painterWithOutDecorate.sourceTexture);
             Run(1.1f);
-            Eat();
+            Eat(eat);
             Assert.True(eat.isFinished);
 
             Click(menu);
             Assert.All(r.menu.Items, item => Assert.True(item.GetChild(0).gameObject.activeSelf));
-            Next(eat.btnEatAgain);
+            EatAgain(eat);
             Assert.False(eat.isFinished);
             Assert.False(eat.btnNext.gameObject.activeSelf);
-            Eat();
+            Eat(eat);
             Assert.True(eat.isFinished);
             Next(eat.btnNext);
             AssertBackInTheChooserFrom("SunshineLollyScene");

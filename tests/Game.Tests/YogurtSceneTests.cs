@@ -53,8 +53,7 @@ namespace Game.Tests
             Assert.Equal("dec_game/spoon/spoon1.png", eat.Model[2].GetComponent<DynamicAsset>().url);
             Eat(eat);
             Assert.True(Heard("Sounds/BITE"));
-            Run(0.6f);
-            Click(eat.btnEatAgain);
+            EatAgain(eat);
             Assert.False(eat.isFinished || eat.btnNext.gameObject.activeSelf);
             Eat(eat);
             Run(0.6f);
@@ -250,7 +249,7 @@ namespace Game.Tests
         /// <summary>Bites all over the treat, at most twice round, until the meal is eaten.</summary>
         static void Eat(EatView eat)
         {
-            for (int i = 0; i < 100 && !eat.isFinished; i++) Tap(new Vector3(-0.3f + 0.4f * (i % 5), 0.7f + 0.4f * (i / 5 % 10)));
+            for (int i = 0; i < 100 && !eat.isFinished; i++) Bite(eat, new Vector3(-0.3f + 0.4f * (i % 5), 0.7f + 0.4f * (i / 5 % 10)));
             Assert.True(eat.isFinished);
         }
 
