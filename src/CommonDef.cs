@@ -361,7 +361,7 @@ public class CommonDef
     public Texture2D CaptureCamera(Camera camera, Rect rect)
     {
         // 创建一个RenderTexture对象
-        RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);
+        RenderTexture rt = new RenderTexture((int)rect.xMax, (int)rect.yMax, 0);
         // 临时设置相关相机的targetTexture为rt, 并手动渲染相关相机
         camera.targetTexture = rt;
 

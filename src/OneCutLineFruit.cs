@@ -111,7 +111,7 @@ public class OneCutLineFruit : MonoBehaviour {
 
                         AudioManager.Instance.PlaySoundEffect("Sounds/Cut food");
 
-                        if (_sortingOrder != 0)
+                        if (type != 0 && _sortingOrder != 0)
                         {
                             knife.GetComponent<SpriteRenderer>().sortingOrder = _sortingOrder;
                         }

@@ -1,16 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// Stores the start position so Reset can put the object back. Calling Reset before Start moves it
-/// to the origin.
+/// Stores the start position so Reset can put the object back. Reset before Start, as when the
+/// editor calls it on adding the component, leaves the object where it is.
 /// </summary>
 public class RigidbodyReset : MonoBehaviour {
 
-    private Vector3 _pos;
+    private Vector3? _pos;
 
     public void Reset()
     {
-        transform.position = _pos;
+        if (_pos.HasValue)
+            transform.position = _pos.Value;
     }
 
 	private void Start () {

@@ -21,6 +21,7 @@ public class ThreeCutLineFruit : MonoBehaviour {
 
     int _step;
     bool _isPlaying;
+    bool _isReturning;
     public int type;
 
     public void Init(int useType)
@@ -43,6 +44,7 @@ public class ThreeCutLineFruit : MonoBehaviour {
 
         _step = 0;
         _isPlaying = false;
+        _isReturning = false;
 
         isFinished = false;
 
@@ -127,10 +129,12 @@ public class ThreeCutLineFruit : MonoBehaviour {
             }else
             {
                 // Running while _isPlaying without waiting for the animation; because order is set
-                // to 20 at once, this block starts the return only once per cut.
-                if (knife.GetComponent<SpriteRenderer>().sortingOrder < 20)
+                // to 20 (for type 0, _isReturning to true) at once, this block starts the return
+                // only once per cut.
+                if (type == 0 ? !_isReturning : knife.GetComponent<SpriteRenderer>().sortingOrder < 20)
                 {
                     int sortingOrder = 0;
+                    _isReturning = true;
                     if (type != 0)
                     {
                         sortingOrder = knife.GetComponent<SpriteRenderer>().sortingOrder;
@@ -157,6 +161,7 @@ public class ThreeCutLineFruit : MonoBehaviour {
                         }
 
                         _isPlaying = false;
+                        _isReturning = false;
 
                     });
                 }

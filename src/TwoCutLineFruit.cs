@@ -21,6 +21,7 @@ public class TwoCutLineFruit : MonoBehaviour {
 
     int _step;
     bool _isPlaying;
+    bool _isReturning;
 
     public int type;
 
@@ -46,6 +47,7 @@ public class TwoCutLineFruit : MonoBehaviour {
 
         _step = 0;
         _isPlaying = false;
+        _isReturning = false;
 
         isFinished = false;
 
@@ -139,12 +141,12 @@ public class TwoCutLineFruit : MonoBehaviour {
                 }
             }else
             {
-                // Order 20 is used as the mark that the knife is returning, so the return tween
-                // starts once; for type 0 the order is never changed, so this check does not hold
-                // it back.
-                if (knife.GetComponent<SpriteRenderer>().sortingOrder < 20)
+                // Order 20 (for type 0, whose order is never changed, _isReturning) is used as
+                // the mark that the knife is returning, so the return tween starts once.
+                if (type == 0 ? !_isReturning : knife.GetComponent<SpriteRenderer>().sortingOrder < 20)
                 {
                     int sortingOrder = 0;
+                    _isReturning = true;
                     if (type != 0)
                     {
                         sortingOrder = knife.GetComponent<SpriteRenderer>().sortingOrder;
@@ -172,6 +174,7 @@ public class TwoCutLineFruit : MonoBehaviour {
 
 
                         _isPlaying = false;
+                        _isReturning = false;
                     
 
                     });
