@@ -78,8 +78,8 @@ public class YogurtScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the saved progress and resets the ice cream choices. When no file is found, a fresh
-    /// record with ten unmade treats is created.
+    /// Reads the saved progress and resets the ice cream choices. When no file is found, or it is
+    /// empty, a fresh record with ten unmade treats is created.
     /// </summary>
     public void Load()
     {
@@ -96,13 +96,13 @@ public class YogurtScene : MonoBehaviour
             {
                 info += index;
             }
-            // An empty file leaves localinfo unchanged.
+            // An empty file gets the fresh record below.
             if (info.Length > 0)
             {
                 this.localinfo = JsonUtility.FromJson<LocalInfo>(info);
             }
         }
-        else
+        if (info.Length == 0)
         {
             this.localinfo = new LocalInfo();
             this.localinfo.isMade = new bool[10];
@@ -188,7 +188,6 @@ public class YogurtScene : MonoBehaviour
 
         this.ScreenShotDecorated(rect);
 
-        this.UI.SetActive(true);
         int spoonIndex = this.decorateView.getSpoonIndex();
 
 
@@ -201,6 +200,7 @@ public class YogurtScene : MonoBehaviour
             this.decorateView.ShotForSpoonOK();
         }
         
+        this.UI.SetActive(true);
         this.decorateView.btnNext.gameObject.SetActive(true);
         this.decorateView.ShowUIInfo();
         this.decorateView.hide();

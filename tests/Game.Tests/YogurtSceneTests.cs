@@ -35,6 +35,8 @@ namespace Game.Tests
             Run(0.6f);
             Assert.Equal("IceCream/cup_cream2.png", dec.iceCream[1].GetComponent<DynamicAsset>().url);
             Assert.False(dec.iceCream[2].gameObject.activeSelf);
+            // The decorations come back after the spoon-only shot, which the UI stays out of.
+            var back = dec.decorateParent.gameObject.AddComponent<UIOnAtEnable>();
             // Each tab in turn opens its bar, whose second item goes on a cream.
             var bars = new[] { dec.scrollSprinkles, dec.scrollCandies, dec.scrollFruits, dec.scrollSyrup, dec.scrollSpoon };
             for (int i = 0; i < bars.Length; i++)
@@ -46,6 +48,7 @@ namespace Game.Tests
                 Run(0.6f);
             }
             Click(dec.btnNext);
+            Assert.False(back.on);
 
             var eat = scene.eatView;
             Run(1.1f);
@@ -245,6 +248,13 @@ namespace Game.Tests
         }
 
         static Vector3 At(Component c) => c.transform.position;
+
+        /// <summary>Notes whether the scene's UI root was on when its object last came on.</summary>
+        class UIOnAtEnable : MonoBehaviour
+        {
+            public bool on;
+            void OnEnable() => on = Host.Find<YogurtScene>().UI.activeSelf;
+        }
 
         /// <summary>Bites all over the treat, at most twice round, until the meal is eaten.</summary>
         static void Eat(EatView eat)
