@@ -96,8 +96,8 @@ public class BlendView : MonoBehaviour
     /// </summary>
     public void OnRedClick()  //按下红色搅拌机按钮
     {
-        // After the finishing animation has run, clicks are ignored.
-        if (isFinished)
+        // Once the finishing animation has started, clicks are ignored.
+        if (_isPlayedAnim)
         {
             return;
         }
@@ -130,7 +130,7 @@ public class BlendView : MonoBehaviour
     /// </summary>
     public void OnPurpleClick()  //按下紫色搅拌机按钮
     {
-        if (isFinished)
+        if (_isPlayedAnim)
         {
             return;
         }

@@ -66,7 +66,7 @@ public class ChoppingBoardDrop : MonoBehaviour
         {
             GameObject aFruit = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
             GameObject bFruit = GameObject.Instantiate(aFruit);
-            bFruit.transform.SetParent(transform);
+            bFruit.transform.SetParent(transform, false);
             _fruitThree = bFruit.GetComponent<FruitIcon>();
             _fruitThree.Init(finfo);
         }

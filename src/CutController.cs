@@ -208,7 +208,8 @@ public class CutController : MonoBehaviour {
 					// for this type. Example: saved 7 gives 5 during the cut.
 					renderer.sortingOrder = renderer.sortingOrder-2;
 					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
-						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
+						// Saved with the +2 again, so every cut lowers from the same order.
+						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder+2;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						transform.DOMove(_pos.position, 1.0f).OnComplete(()=>{
 							_drag.enabled = true;
@@ -224,7 +225,7 @@ public class CutController : MonoBehaviour {
 					SpriteRenderer renderer = transform.gameObject.GetComponent<SpriteRenderer>();
 					renderer.sortingOrder = renderer.sortingOrder-2;
 					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
-						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
+						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder+2;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						transform.DOMove(_pos.position, 1.0f).OnComplete(()=>{
 							_drag.enabled = true;
@@ -240,7 +241,7 @@ public class CutController : MonoBehaviour {
 					SpriteRenderer renderer = transform.gameObject.GetComponent<SpriteRenderer>();
 					renderer.sortingOrder = renderer.sortingOrder-2;
 					transform.DOMoveY(transform.position.y-1.5f, 1.0f).OnComplete(()=>{						
-						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder;
+						_knifeSortingOrder = transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder+2;
 						transform.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 20;
 						transform.DOMoveX(10f, 1.0f).OnComplete(() =>{
 							_drag.enabled = true;

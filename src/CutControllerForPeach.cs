@@ -104,13 +104,14 @@ public class CutControllerForPeach : MonoBehaviour
             dragV.enabled = false;//把刀固定以后再它移动的过程中不能进行触摸
             dragV.GetComponent<SpriteRenderer>().sortingOrder = _sortingOrder;
             // Sorting goes back to the stored order minus 3 for the cut, then to 20 while the
-            // knife travels to the next position.
+            // knife travels to the next position; the order is stored with its +3 again, so every
+            // cut draws at the same order.
             dragV.GetComponent<SpriteRenderer>().sortingOrder -= 3;
             knifeV.DOMove(new Vector3(lines[_step - 1].position.x - 0.5f/*有一个误差值再修正一下*/, lines[_step - 1].position.y, lines[_step - 1].position.z), 0.5f).OnComplete(delegate
             {
                 knifeV.DOMoveY(knifeV.position.y - 2.5f, 0.5f).OnComplete(delegate
                 {
-                    _sortingOrder = dragV.GetComponent<SpriteRenderer>().sortingOrder;
+                    _sortingOrder = dragV.GetComponent<SpriteRenderer>().sortingOrder + 3;
                     dragV.GetComponent<SpriteRenderer>().sortingOrder = 20;
                     knifeV.DOMove(positions[_step].position, 0.5f).OnComplete(delegate
                     {
@@ -136,7 +137,7 @@ public class CutControllerForPeach : MonoBehaviour
             {
                 knifeV.DOMoveY(knifeV.position.y - 2.5f, 0.5f).OnComplete(delegate//将刀垂直插到砧板下方然后旋转
                 {
-                    _sortingOrder = dragV.GetComponent<SpriteRenderer>().sortingOrder;
+                    _sortingOrder = dragV.GetComponent<SpriteRenderer>().sortingOrder + 3;
                     dragV.GetComponent<SpriteRenderer>().sortingOrder = 20;
                     knifeV.DOMove(positions[_step].position, 0.5f).OnComplete(delegate
                     {

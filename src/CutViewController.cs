@@ -85,6 +85,7 @@ public class CutViewController : MonoBehaviour {
 	public void ShowFruit(Fruit.FruitIndex index)
 	{
 		_index = index;
+		_isShowed = true;
 		FruitInfo finfo = CommonDef.GetInstance().getFruitInfoByIndex((int)_index);
 		AudioManager.Instance.PlaySoundEffect("Sounds/Magic effect",1f );
 		// Picks one of 8 choice voice lines; Random.Range with ints excludes the upper bound.

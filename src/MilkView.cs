@@ -295,6 +295,7 @@ public class MilkView : MonoBehaviour {
 					creamInBowl.transform.position = upPos.position;
 				}
 				if(_isFinishVanilla){
+					vallinaInBowl.transform.localScale = Vector3.one;
 					vallinaInBowl.transform.position = upPos.position;
 				}
 				AudioManager.Instance.StopMusicByPath("Sounds/Pouring juice");

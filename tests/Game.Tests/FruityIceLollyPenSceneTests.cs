@@ -285,5 +285,28 @@ namespace Game.Tests
             Tap(new Vector3(-3, 2, 0));
             Assert.NotEqual(painter.penColor, PixelAt(painter, doodle.dragForEraser.triggerPos.position));
         }
+
+        [Fact]
+        public void EveryCutOfAThreeCutFruitDrawsTheKnifeAtTheSameOrder()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            var cut = root.CutView;
+            root.startCutfruit();
+            Run(2.7f);
+            Click(cut.fruitScroll.GetChild(0));
+            Run(0.6f);
+            Click(cut.btnNext);
+            Run(1.1f);
+            // The watermelon is cut three times; each drop draws the knife at its own order, and 20 in between.
+            var knife = cut.cutController;
+            var orders = new System.Collections.Generic.HashSet<int>();
+            foreach (var line in new[] { knife._lineThree1, knife._lineThree2, knife._lineThree3 })
+            {
+                Until(() => knife._drag.enabled && Shown(line));
+                Drag(knife.transform.position, line.position);
+                for (int i = 0; i < 60; i++, Host.Step(Frame)) orders.Add(knife.GetComponent<SpriteRenderer>().sortingOrder);
+            }
+            Assert.Equal(new[] { 0, 20 }, orders.OrderBy(o => o));
+        }
     }
 }

@@ -392,5 +392,47 @@ namespace Game.Tests
             Assert.Equal(cut.fruits[0].position.x, cut.fruits[1].position.x);
             Assert.Empty(Host.Errors);
         }
+
+        [Fact]
+        public void TapsWhileTheBlenderFinishesNeitherStopTheStepNorRestartTheMotor()
+        {
+            var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
+            Call(s.OnBlend);
+            var blend = s.blendView;
+            var button = blend.buttonPurple.GetComponent<Button>();
+            Click(button);
+            // Taps once the finishing animation plays are ignored: the step ends and the motor is heard once.
+            Until(() => blend.animPurple.isPlaying);
+            Click(button);
+            Click(button);
+            Until(() => blend.isFinished, 2);
+            Assert.Equal(1, Count("music Sounds/Food blender running"));
+        }
+
+        [Fact]
+        public void TheRaspberryShownAtOnceLeavesTheFruitListWhereItStarts()
+        {
+            var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
+            Call(s.OnCutResBerry);
+            // The raspberry is shown before the list arrives, so the list does not scroll back.
+            Run(1.6f);
+            Assert.Equal(1, s.cutViewForResBerry.fruitScroll.GetComponent<ScrollRect>().horizontalNormalizedPosition);
+        }
+
+        [Fact]
+        public void EveryPeachCutDrawsTheKnifeAtTheSameOrder()
+        {
+            var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
+            Call(s.OnCutStart);
+            var cut = s.cutView.controller;
+            var orders = new HashSet<int>();
+            for (int i = 0; i < 4; i++)
+            {
+                Until(() => cut.dragV.enabled);
+                Drag(cut.knifeV.position, cut.lines[i].position);
+                for (int f = 0; f < 30; f++, Host.Step(Frame)) orders.Add(cut.dragV.GetComponent<SpriteRenderer>().sortingOrder);
+            }
+            Assert.Equal(new[] { 0, 20 }, orders.OrderBy(o => o));
+        }
     }
 }
