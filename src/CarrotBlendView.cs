@@ -58,6 +58,7 @@ public class CarrotBlendView : MonoBehaviour
     IEnumerator PlayMixingSound() {
         AudioManager.Instance.PlaySoundEffect("Sounds/Liquid mixing");
         yield return new WaitForSeconds(3.0f);
+        isPlayingSound = false;
     }
     bool isPlayingSound = false;
 	void Update () 

@@ -107,12 +107,14 @@ public class DippingForSunshineView : MonoBehaviour {
 					// counts as a downward swipe.
 					if (Input.mousePosition.y - _mouseDownPos.y <= -50)
 					{
+						// Set at once, not in the tween callback, so a second swipe during the 1
+						// second slide cannot start another.
+						_isMouldRemoved = true;
 						AudioManager.Instance.PlaySoundEffect("Sounds/Soda cup");
 						AudioManager.Instance.PlaySoundEffect("VO/Wow! You are so talented");
 						// Dragging the treat is only enabled after the mould has slid off screen.
 						mouldDown.DOMoveY(-10, 1).OnComplete(() => 
 						{
-							_isMouldRemoved = true;
 							drag.enabled = true;
 							handDipping.ShowHand();
 						});

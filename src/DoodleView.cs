@@ -47,7 +47,7 @@ public class DoodleView : MonoBehaviour {
     private bool _isShowBackButton;
     /// <summary>
     /// Mode to return to when a pen or eraser stroke ends, captured at the start of each drag;
-    /// pen until the first drag.
+    /// none while no stroke is under way, so a click without a drag keeps the current mode.
     /// </summary>
     private DoodleView.DoingType _tempType;
     
@@ -103,13 +103,13 @@ public class DoodleView : MonoBehaviour {
     private void OntouchDownForEraser(UGUIDrag uguidrag, UnityEngine.EventSystems.PointerEventData pointer)
     {
         AudioManager.Instance.PlaySoundEffect("Sounds/Pouring sauce");
-        // The release ends erasing, so a stroke begun in eraser mode goes back to the pen.
-        _tempType = _type == DoodleView.DoingType.eraser ? DoodleView.DoingType.pen : _type;
+        // A stroke begun in eraser mode has no mode to return to, so eraser mode outlasts it.
+        _tempType = _type == DoodleView.DoingType.eraser ? DoodleView.DoingType.none : _type;
         setCurrentType(DoodleView.DoingType.eraser);
         btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser_h", typeof(Sprite)) as Sprite;
         painter.isErase = true;
         // While erasing, the pen drag is switched off so that a touch can't start a pen stroke at
-        // the same time; it is turned back on when the mouse button goes up or the eraser is
+        // the same time; it is turned back on when the eraser stroke ends or the eraser is
         // toggled off.
         drag.enabled = false;
     }
@@ -274,7 +274,7 @@ public class DoodleView : MonoBehaviour {
         _stikerIndex = -1;
         _paperIndex = -1;
         _type = DoodleView.DoingType.pen;
-        _tempType = DoodleView.DoingType.pen;
+        _tempType = DoodleView.DoingType.none;
 	}
     
     // Update is called once per frame
@@ -311,12 +311,15 @@ public class DoodleView : MonoBehaviour {
 
             if (Input.GetMouseButtonUp(0))
             {
-                // Releasing ends the eraser stroke and returns to the mode saved when the drag
-                // began, resetting the icon and the erase flag.
-                setCurrentType(_tempType);
-                btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser", typeof(Sprite)) as Sprite;
-                painter.isErase = false;
-                drag.enabled = true;
+                // Releasing an eraser stroke returns to the mode saved when the drag began,
+                // resetting the icon and the erase flag; eraser mode chosen by its button stays.
+                if (_tempType != DoodleView.DoingType.none) {
+                    setCurrentType(_tempType);
+                    _tempType = DoodleView.DoingType.none;
+                    btnEraser.gameObject.GetComponent<Image>().overrideSprite = Resources.Load("EraserButton/btn_eraser", typeof(Sprite)) as Sprite;
+                    painter.isErase = false;
+                    drag.enabled = true;
+                }
                 if (painter)
                 {
                     painter.EndDraw();
@@ -337,9 +340,12 @@ public class DoodleView : MonoBehaviour {
 
             if (Input.GetMouseButtonUp(0))
             {
-                // When the stroke ends, the mode goes back to the one saved at drag start, for
+                // When a stroke ends, the mode goes back to the one saved at drag start, for
                 // example the sticker mode if a stroke began while stickers were open.
-                setCurrentType(_tempType);
+                if (_tempType != DoodleView.DoingType.none) {
+                    setCurrentType(_tempType);
+                    _tempType = DoodleView.DoingType.none;
+                }
                 if (painter)
                 {
                     painter.EndDraw();

@@ -285,5 +285,38 @@ namespace Game.Tests
             Tap(new Vector3(-3, 2, 0));
             Assert.NotEqual(painter.penColor, PixelAt(painter, doodle.dragForEraser.triggerPos.position));
         }
+
+        [Fact]
+        public void ATapAfterTheListsKeepsThePenAndTheChosenEraserLasts()
+        {
+            var root = Load<FruityIceLollyPenScene>(Scene);
+            var doodle = root.doodleView;
+            root.setChocolateIndex(1);
+            root.startDraw();
+            Run(1.1f);
+            var painter = doodle.painter;
+
+            // A pen stroke begun with the stickers open goes back to them; after Back a tap keeps
+            // the pen, so sauce wiped off its tip by an eraser stroke comes back at the next tap.
+            Click(doodle.btnStiker);
+            Drag(doodle.pen.position, doodle.pen.position + new Vector3(0, 1, 0));
+            Click(doodle.btnBack);
+            Tap(new Vector3(-3, 2, 0));
+            var tip = doodle.pen.position;
+            var eraser = doodle.dragForEraser.transform.position;
+            Drag(eraser, tip + (tip - eraser) * 0.2f);
+            Assert.NotEqual(painter.penColor, PixelAt(painter, tip));
+            Tap(new Vector3(-3, 2, 0));
+            Assert.Equal(painter.penColor, PixelAt(painter, tip));
+
+            // The eraser chosen by its button stays through a tap and a stroke of its own.
+            Click(doodle.btnEraser);
+            Tap(new Vector3(-3, 2, 0));
+            Assert.True(painter.isErase);
+            eraser = doodle.dragForEraser.transform.position;
+            Drag(eraser, eraser + new Vector3(1, 0, 0));
+            Assert.True(painter.isErase);
+            Assert.Equal("EraserButton/btn_eraser_h", doodle.btnEraser.GetComponent<UnityEngine.UI.Image>().overrideSprite.name);
+        }
     }
 }
