@@ -62,13 +62,12 @@ public class BlendForStepTwoView : MonoBehaviour {
 	}
     private bool isPlayingSound=false;
     /// <summary>
-    /// The wait only delays the end of the coroutine; isPlayingSound is never reset, so the mixing
-    /// sound plays just once.
+    /// isPlayingSound is reset after the wait, so stirring on plays the mixing sound again.
     /// </summary>
     IEnumerator playMixSound() {
         AudioManager.Instance.PlaySoundEffect("Sounds/Liquid mixing"); 
         yield return new WaitForSeconds(3.0f);
-    
+        isPlayingSound = false;
     }
 	// Update is called once per frame
 	void Update () 
