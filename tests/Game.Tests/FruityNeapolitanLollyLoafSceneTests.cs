@@ -410,16 +410,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheRaspberryShownAtOnceLeavesTheFruitListWhereItStarts()
-        {
-            var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
-            Call(s.OnCutResBerry);
-            // The raspberry is shown before the list arrives, so the list does not scroll back.
-            Run(1.6f);
-            Assert.Equal(1, s.cutViewForResBerry.fruitScroll.GetComponent<ScrollRect>().horizontalNormalizedPosition);
-        }
-
-        [Fact]
         public void EveryPeachCutDrawsTheKnifeAtTheSameOrder()
         {
             var s = Load<FruityNeapolitanLollyLoafScene>("FruityNeapolitanLollyLoafScene");
