@@ -58,13 +58,13 @@ public class EatView : MonoBehaviour {
     public void SetModelImg(string[] modelImagePath){
 
         int i = 0;
-        foreach(Transform obj in Model){
+        foreach(Transform model in Model){
             // Any model beyond the supplied paths is hidden.
             if(modelImagePath.Length <= i){
-                obj.gameObject.SetActive(false);
+                model.gameObject.SetActive(false);
                 continue;
             }
-            obj.gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load(modelImagePath[i], typeof(Sprite)) as Sprite;
+            model.gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load(modelImagePath[i], typeof(Sprite)) as Sprite;
             i++;
         }
     }
@@ -74,11 +74,10 @@ public class EatView : MonoBehaviour {
         Model[2].gameObject.GetComponent<DynamicAsset>().url = str;
     }
 
-    public void Init(Texture2D texFood,Texture2D texFoodWithDecorate,PaintChecker checker){
+    public void Init(Texture2D texFood,Texture2D texFoodWithDecorate,PaintChecker decorateChecker){
         _step = 0;
         isFinished = false;
 
-        float screenWidth = Native2dScreenUtil.GetScreenWidth();
         // The canvas size is the screen size divided by the canvas scale, rounded up so that the
         // canvas never falls a pixel short. The factors of 100 cancel, so for example a width of
         // 1080 at scale 2 gives 540.
@@ -86,7 +85,7 @@ public class EatView : MonoBehaviour {
         painter.canvasHeight = Mathf.CeilToInt(100 * Native2dScreenUtil.GetScreenHeight() / (100 * can.transform.localScale.y));
         painter.sourceTexture = texFoodWithDecorate;
         painter.Init();
-        checker.Reset();
+        decorateChecker.Reset();
 
 
         painterWithOutDecorate.canvasWidth = Mathf.CeilToInt(100 * Native2dScreenUtil.GetScreenWidth() / (100 * can.transform.localScale.x));
@@ -97,7 +96,7 @@ public class EatView : MonoBehaviour {
 
         // This checker decides when step 0 ends, and its progress is what Update tests against
         // 0.7.
-        _checker = checker;
+        _checker = decorateChecker;
         _checker.Reset();
     }
 
@@ -158,10 +157,10 @@ public class EatView : MonoBehaviour {
                         // past the decorated layer.
                         _checker.OnClickDraw(Input.mousePosition, null);
                     }
-                    GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/eatParticle"));
-                    obj.transform.SetParent(transform);
-                    obj.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                    obj.GetComponent<ParticleSystem>().Play();
+                    GameObject particle = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/eatParticle"));
+                    particle.transform.SetParent(transform);
+                    particle.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    particle.GetComponent<ParticleSystem>().Play();
                 }
             }else if (_step == 1) {
                 if (painterWithOutDecorate)
@@ -179,10 +178,10 @@ public class EatView : MonoBehaviour {
                     }
                     
                 }
-                GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/eatParticle"));
-                obj.transform.SetParent(transform);
-                obj.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                obj.GetComponent<ParticleSystem>().Play();
+                GameObject particle = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/eatParticle"));
+                particle.transform.SetParent(transform);
+                particle.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                particle.GetComponent<ParticleSystem>().Play();
             }
         } 
 
