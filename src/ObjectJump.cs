@@ -10,42 +10,42 @@ public class ObjectJump : MonoBehaviour {
     public Sequence OnJump()
     {
         Sequence seq = DOTween.Sequence();
-        Vector3 v = transform.localScale;
+        Vector3 scale = transform.localScale;
 
         float speed = 1.5f;
-        float value = 0f;
+        float time = 0f;
 
-        // The X tween is inserted at value and the Y tween at 0; both are 0 at this point.
-        seq.Insert(value, transform.DOScaleX(v.x * 1f, 0.13f * speed))
-            .Insert(0f, transform.DOScaleY(v.y * 0.8f, 0.13f * speed));
+        // The X tween is inserted at time and the Y tween at 0; both are 0 at this point.
+        seq.Insert(time, transform.DOScaleX(scale.x * 1f, 0.13f * speed))
+            .Insert(0f, transform.DOScaleY(scale.y * 0.8f, 0.13f * speed));
 
-        value += 0.13f * speed;
+        time += 0.13f * speed;
 
-        seq.Insert(value, transform.DOScaleX(v.x * 0.82f, 0.11f * speed))
-            .Insert(value, transform.DOScaleY(v.y * 1f, 0.11f * speed));
+        seq.Insert(time, transform.DOScaleX(scale.x * 0.82f, 0.11f * speed))
+            .Insert(time, transform.DOScaleY(scale.y * 1f, 0.11f * speed));
 
-        // The offset advances 0.10 while the step before lasts 0.11, so this step overlaps the
+        // The time advances 0.10 while the step before lasts 0.11, so this step overlaps the
         // last one a little.
-        value += 0.10f * speed;
+        time += 0.10f * speed;
 
-        seq.Insert(value, transform.DOScaleX(v.x * 1f, 0.10f * speed))
-            .Insert(value, transform.DOScaleY(v.y * 0.86f, 0.10f * speed));
+        seq.Insert(time, transform.DOScaleX(scale.x * 1f, 0.10f * speed))
+            .Insert(time, transform.DOScaleY(scale.y * 0.86f, 0.10f * speed));
 
-        value += 0.10f * speed;
+        time += 0.10f * speed;
 
-        seq.Insert(value, transform.DOScaleX(v.x * 0.88f, 0.09f * speed))
-            .Insert(value, transform.DOScaleY(v.y * 1f, 0.09f * speed));
+        seq.Insert(time, transform.DOScaleX(scale.x * 0.88f, 0.09f * speed))
+            .Insert(time, transform.DOScaleY(scale.y * 1f, 0.09f * speed));
 
-        value += 0.09f * speed;
+        time += 0.09f * speed;
 
-        seq.Insert(value, transform.DOScaleX(v.x * 1f, 0.08f * speed))
-            .Insert(value, transform.DOScaleY(v.y * 0.89f, 0.08f * speed));
+        seq.Insert(time, transform.DOScaleX(scale.x * 1f, 0.08f * speed))
+            .Insert(time, transform.DOScaleY(scale.y * 0.89f, 0.08f * speed));
 
-        value += 0.08f * speed;
+        time += 0.08f * speed;
 
         // The last step returns to the starting scale. The whole bounce lasts about 0.73 s.
-        seq.Insert(value, transform.DOScaleX(v.x * 1f, 0.07f * speed))
-            .Insert(value, transform.DOScaleY(v.y * 1f, 0.07f * speed));
+        seq.Insert(time, transform.DOScaleX(scale.x * 1f, 0.07f * speed))
+            .Insert(time, transform.DOScaleY(scale.y * 1f, 0.07f * speed));
 
         return seq;
     }
