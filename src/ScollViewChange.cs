@@ -59,19 +59,19 @@ public class ScollViewChange : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             {               
                 changeAction();
             }
-            Vector2 v2 = centent.anchoredPosition;
+            Vector2 anchoredPos = centent.anchoredPosition;
             // Lerp eases toward the target. Within 1 unit it snaps there and reports the index.
-            v2.x = Mathf.Lerp(v2.x, cententPosX, Time.deltaTime * smooting);
-            if (Mathf.Abs(cententPosX - v2.x) < 1)
+            anchoredPos.x = Mathf.Lerp(anchoredPos.x, cententPosX, Time.deltaTime * smooting);
+            if (Mathf.Abs(cententPosX - anchoredPos.x) < 1)
             {
-                v2.x = cententPosX;
+                anchoredPos.x = cententPosX;
                 neeUpdate = false;
                 if(chengeEndAction != null)
                 {
                     chengeEndAction(currentIndex);
                 }
             }
-            centent.anchoredPosition = v2;
+            centent.anchoredPosition = anchoredPos;
         }
     }
 
@@ -156,9 +156,9 @@ public class ScollViewChange : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             }
             else
             {
-                Vector2 v2 = centent.anchoredPosition;                
-                v2.x = cententPosX;
-                centent.anchoredPosition = v2;
+                Vector2 anchoredPos = centent.anchoredPosition;                
+                anchoredPos.x = cententPosX;
+                centent.anchoredPosition = anchoredPos;
             }
         }        
     }
