@@ -46,8 +46,7 @@ public class ChocolateBowl : MonoBehaviour
         // Step 0 is ignored; any other step clears spawned chunks and reloads the mix sprite only
         // when the step changed.
         if(StepIndex != 0) {
-            int n = chocolates.childCount;
-            if(n > 0) {
+            if(chocolates.childCount > 0) {
                 DestoryAllChocolatePrefabs();
             }
             if(_curStep != StepIndex){
@@ -93,12 +92,12 @@ public class ChocolateBowl : MonoBehaviour
             chocolate.gameObject.SetActive(false);
         }
         // chocolateCount must not exceed the pos array length, since each drop uses pos[i].
-        GameObject[] goCChocolates = new GameObject[chocolateCount];
+        GameObject[] goChocolates = new GameObject[chocolateCount];
         for (int i = 0; i < chocolateCount; i++)
         {
-            goCChocolates[i] = CreateChocolate(i);
+            goChocolates[i] = CreateChocolate(i);
         }
-        StartCoroutine(OnChangeChocolate(goCChocolates));
+        StartCoroutine(OnChangeChocolate(goChocolates));
     }
 
     IEnumerator OnChangeChocolate(GameObject[] goChocolate)
@@ -123,8 +122,8 @@ public class ChocolateBowl : MonoBehaviour
     public void DestoryAllRigidBody()
     {
         // Removes only the physics bodies, leaving the chunk objects in place for the spoon step.
-        int n = chocolates.childCount;
-        for (int i = 0; i < n; i++)
+        int count = chocolates.childCount;
+        for (int i = 0; i < count; i++)
         {
             UnityEngine.Object.Destroy(chocolates.GetChild(i).gameObject.GetComponent<Rigidbody2D>());
         }
@@ -155,8 +154,7 @@ public class ChocolateBowl : MonoBehaviour
         // Resets the touch count so a newly chosen chocolate starts from chunk 1; the mix sprite
         // stays hidden until the first touch's texture loads.
         _touchedTime = 0;
-        SpriteRenderer sprCho = chocolates.gameObject.GetComponent<SpriteRenderer>();
-        sprCho.enabled = false;
+        chocolates.gameObject.GetComponent<SpriteRenderer>().enabled = false;
     }
     
 	void Update ()
