@@ -47,16 +47,16 @@ public class DecorateItemEx : MonoBehaviour
         {
             path = "spoon" + index.ToString();
         }
-        // This local variable hides the asset field, so the field is never set by Init.
-        DynamicAsset asset = this.gameObject.AddComponent<DynamicAsset>();
+        // Init loads through a DynamicAsset of its own, so the asset field is never set here.
+        DynamicAsset addedAsset = this.gameObject.AddComponent<DynamicAsset>();
         UnityEngine.Events.UnityAction act = delegate ()
         {
             img.SetNativeSize();
         };
-        asset.onInited = new UnityEngine.Events.UnityEvent();
-        asset.onInited.AddListener(act);
-        asset.autoLoad = true;
-        asset.url = filePath + "/" + path + ".png";
+        addedAsset.onInited = new UnityEngine.Events.UnityEvent();
+        addedAsset.onInited.AddListener(act);
+        addedAsset.autoLoad = true;
+        addedAsset.url = filePath + "/" + path + ".png";
         this.gameObject.SetActive(true);
         this.gameObject.transform.DOScale(Vector3.one, 0.3f);
         if (type == CommonScrollBar.DecorateType.sprinkles)
