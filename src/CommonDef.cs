@@ -391,9 +391,7 @@ public class CommonDef
 
     public string getSteamingAssetsPath()
     {
-        string resPath;
-        resPath = "jar:file://" + Application.dataPath + "!/assets/";
-        return resPath;
+        return "jar:file://" + Application.dataPath + "!/assets/";
     }
     /// <summary>
     /// 文件创建
@@ -404,9 +402,9 @@ public class CommonDef
     public void CreateFile(string path, string name, string info)
     {
         StreamWriter sw;
-        FileInfo t = new FileInfo(path + "//" + name);
+        FileInfo file = new FileInfo(path + "//" + name);
 
-        sw = t.CreateText();
+        sw = file.CreateText();
         sw.WriteLine(info);
         sw.Close();
         sw.Dispose();
