@@ -388,7 +388,7 @@ public class DecorateForSunshineView : MonoBehaviour
 							{///装饰是撒料时
 								AudioManager.Instance.PlaySoundEffect("Sounds/Shake sprinkles");
 								GameObject obj = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
-								GameObject new_obj = Instantiate(obj) as GameObject;
+								GameObject new_obj = Instantiate(obj);
 								Vector2 localPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 								new_obj.transform.position = new Vector3(localPos.x, localPos.y, 0);
 								new_obj.transform.SetParent(decorateParent);
@@ -400,7 +400,7 @@ public class DecorateForSunshineView : MonoBehaviour
                             else
                             {//除了撒料其他装饰时的情况
 								GameObject obj = Resources.Load("Prefabs/DecorateItemEx", typeof(GameObject)) as GameObject;
-								GameObject new_obj = Instantiate(obj) as GameObject;
+								GameObject new_obj = Instantiate(obj);
 								Vector2 localPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 								// Only non-sprinkle taps are recorded in the checker here; for
 								// sprinkles the checker is passed on to MoreDecorateItemsEx
@@ -433,7 +433,7 @@ public class DecorateForSunshineView : MonoBehaviour
 					{
 						AudioManager.Instance.PlaySoundEffect("Sounds/Shake sprinkles");
 						GameObject obj = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
-						GameObject new_obj = Instantiate(obj) as GameObject;
+						GameObject new_obj = Instantiate(obj);
 						Vector2 localPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 						new_obj.transform.position = new Vector3(localPos.x, localPos.y, 0);
 						new_obj.transform.SetParent(decorateParent);

@@ -55,21 +55,21 @@ public class DippingView : MonoBehaviour
 
         fruit.Init(fruitIndex);
         fruitForDipping.Init(fruitIndex);
-        SpriteRenderer sr = iceCreamAnim.gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+        SpriteRenderer sr = iceCreamAnim.gameObject.GetComponent<SpriteRenderer>();
         sr.sprite = Resources.Load("juiceice/"+_juiceIndex +".0", typeof( Sprite ))as Sprite ;
 
         
-        sr = chocolate.gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+        sr = chocolate.gameObject.GetComponent<SpriteRenderer>();
         sr.sprite = Resources.Load("chocolate/icecream/p"+chocolateIndex, typeof( Sprite ))as Sprite ;
         
         
-        sr = chocolateAnim.gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+        sr = chocolateAnim.gameObject.GetComponent<SpriteRenderer>();
         sr.sprite = Resources.Load("chocolate/icecream/p"+chocolateIndex, typeof( Sprite ))as Sprite ;
 
-        sr = chocolateInBowl.gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+        sr = chocolateInBowl.gameObject.GetComponent<SpriteRenderer>();
         sr.sprite = Resources.Load("chocolate/dipping/"+chocolateIndex, typeof( Sprite ))as Sprite ;
 
-        sr = littleChocolateAnim.gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+        sr = littleChocolateAnim.gameObject.GetComponent<SpriteRenderer>();
         sr.sprite = Resources.Load("chocolate/dipping/"+chocolateIndex+"_1", typeof( Sprite ))as Sprite ;
 
         AudioManager.Instance.PlaySoundEffect("Sounds/Tools slide in and out", 1, 0);

@@ -126,7 +126,7 @@ public class DoodleView : MonoBehaviour {
     public void createStiker(int index,Vector3 pos) {
         GameObject prefabStiker = Resources.Load("Prefabs/stiker", typeof(GameObject)) as GameObject;
 
-        GameObject stiker = GameObject.Instantiate(prefabStiker) as GameObject;
+        GameObject stiker = GameObject.Instantiate(prefabStiker);
         stiker.transform.SetParent(parent);
         stiker.transform.position = pos;
         // Sticker file names are one-based, so index 0 loads stiker1.png.
