@@ -380,47 +380,47 @@ public class DecorateForSunshineView : MonoBehaviour
 				{
 					// No break after sprinkles, so a sprinkle click spawns one item per matching
 					// collider; other types stop after the first one.
-					foreach (PolygonCollider2D tmp in _iceCreamCollider)
+					foreach (PolygonCollider2D iceCreamCollider in _iceCreamCollider)
 					{
-						if (hit.collider == tmp)
+						if (hit.collider == iceCreamCollider)
 						{
 							if (_type == CommonScrollBar.DecorateType.sprinkles)
 							{///装饰是撒料时
 								AudioManager.Instance.PlaySoundEffect("Sounds/Shake sprinkles");
-								GameObject obj = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
-								GameObject new_obj = Instantiate(obj);
+								GameObject prefab = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
+								GameObject decoration = Instantiate(prefab);
 								Vector2 localPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-								new_obj.transform.position = new Vector3(localPos.x, localPos.y, 0);
-								new_obj.transform.SetParent(decorateParent);
-								MoreDecorateItemsEx decorateItems = new_obj.GetComponent<MoreDecorateItemsEx>();
+								decoration.transform.position = new Vector3(localPos.x, localPos.y, 0);
+								decoration.transform.SetParent(decorateParent);
+								MoreDecorateItemsEx decorateItems = decoration.GetComponent<MoreDecorateItemsEx>();
 								decorateItems.Init(_index, _type, _iceCreamCollider, checker);
 								isFinished = true;
 
 							}
                             else
                             {//除了撒料其他装饰时的情况
-								GameObject obj = Resources.Load("Prefabs/DecorateItemEx", typeof(GameObject)) as GameObject;
-								GameObject new_obj = Instantiate(obj);
+								GameObject prefab = Resources.Load("Prefabs/DecorateItemEx", typeof(GameObject)) as GameObject;
+								GameObject decoration = Instantiate(prefab);
 								Vector2 localPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 								// Only non-sprinkle taps are recorded in the checker here; for
 								// sprinkles the checker is passed on to MoreDecorateItemsEx
 								// instead.
 								checker.OnDataAppend(Input.mousePosition);
-								new_obj.transform.position = new Vector3(localPos.x, localPos.y, 0);
+								decoration.transform.position = new Vector3(localPos.x, localPos.y, 0);
 								if (_type == CommonScrollBar.DecorateType.syrup)
 								{
-									new_obj.transform.SetParent(syrupParent);
+									decoration.transform.SetParent(syrupParent);
 								}
 								else if (_type == CommonScrollBar.DecorateType.spoon)
 								{
-									new_obj.transform.SetParent(spoonParent);
+									decoration.transform.SetParent(spoonParent);
 								}
 								else
 								{
-									new_obj.transform.SetParent(decorateParent);
+									decoration.transform.SetParent(decorateParent);
 
 								}
-								DecorateItemEx decorateItem = new_obj.GetComponent<DecorateItemEx>();
+								DecorateItemEx decorateItem = decoration.GetComponent<DecorateItemEx>();
 								decorateItem.Init(_index, _type, _iceCreamCollider, checker);
 								isFinished = true;
 								break;
@@ -432,12 +432,12 @@ public class DecorateForSunshineView : MonoBehaviour
 					if (col == hit.collider && _type == CommonScrollBar.DecorateType.sprinkles)
 					{
 						AudioManager.Instance.PlaySoundEffect("Sounds/Shake sprinkles");
-						GameObject obj = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
-						GameObject new_obj = Instantiate(obj);
+						GameObject prefab = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
+						GameObject decoration = Instantiate(prefab);
 						Vector2 localPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-						new_obj.transform.position = new Vector3(localPos.x, localPos.y, 0);
-						new_obj.transform.SetParent(decorateParent);
-						MoreDecorateItemsEx decorateItems = new_obj.GetComponent<MoreDecorateItemsEx>();
+						decoration.transform.position = new Vector3(localPos.x, localPos.y, 0);
+						decoration.transform.SetParent(decorateParent);
+						MoreDecorateItemsEx decorateItems = decoration.GetComponent<MoreDecorateItemsEx>();
 						decorateItems.Init(_index, _type, _iceCreamCollider, checker);
 						isFinished = true;
 					}
