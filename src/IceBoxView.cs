@@ -67,10 +67,10 @@ public class IceBoxView : MonoBehaviour
             AudioManager.Instance.PlaySoundEffect("VO/Sweet",1f,0);
         }
         AudioManager.Instance.PlaySoundEffect("Sounds/Press keyboard", 1f, 0);
-        DynamicAsset component = this.button.GetComponent<DynamicAsset>();
+        DynamicAsset asset = this.button.GetComponent<DynamicAsset>();
         // The button image is picked from the new state, so this runs after the state change
         // above.
-        component.url = "icebox/" + CommonDef.GetInstance().getIceBoxStateStringByState((int)this._state) + ".png";
+        asset.url = "icebox/" + CommonDef.GetInstance().getIceBoxStateStringByState((int)this._state) + ".png";
     }
 
     private void Reset()
@@ -297,8 +297,8 @@ public class IceBoxView : MonoBehaviour
             }
             // Frost alpha follows progress times 1.2, so it is fully opaque at about 0.83
             // progress.
-            float time = this.pb.getProccess() * 1.2f;
-            this.doo2.gameObject.GetComponent<Image>().color = new Color(this.doo2.gameObject.GetComponent<Image>().color.r, this.doo2.gameObject.GetComponent<Image>().color.g, this.doo2.gameObject.GetComponent<Image>().color.b, time);
+            float alpha = this.pb.getProccess() * 1.2f;
+            this.doo2.gameObject.GetComponent<Image>().color = new Color(this.doo2.gameObject.GetComponent<Image>().color.r, this.doo2.gameObject.GetComponent<Image>().color.g, this.doo2.gameObject.GetComponent<Image>().color.b, alpha);
         }
 	}
 }
