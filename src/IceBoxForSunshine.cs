@@ -73,8 +73,8 @@ public class IceBoxForSunshine : MonoBehaviour
 
     public void turnOnOrOff()
     {
-        // _state == 0 means ON, the first enum member, so a press while running turns it off.
-        if (_state == 0)
+        // A press while running turns it off.
+        if (_state == IceBoxState.ON)
         {
             turnOff();
             AudioManager.Instance.PlaySoundEffect("Sounds/Ding", 1, 0);
