@@ -56,7 +56,7 @@ public class CutCarrotView : MonoBehaviour
         drag.enabled = false;
         AudioManager.Instance.PlaySoundEffect("Sounds/Tools slide in and out");
         // Saves the knife's layer plus 2 before lifting it to 20 so it draws above everything
-        // while dragged; line 273 later subtracts the 2 again.
+        // while dragged; Update later subtracts the 2 again.
         _sortingOrder = drag.gameObject.transform.GetComponent<SpriteRenderer>().sortingOrder + 2;
         drag.gameObject.transform.GetComponent<SpriteRenderer>().sortingOrder = 20;
         drag.transform.DOMove(knifePos.position, 0.5f).OnComplete(() =>
