@@ -142,18 +142,18 @@ public class MixForSunshineView : MonoBehaviour
             goSugar.transform.DORotateQuaternion(position.rotation, 1f).OnComplete(() =>
             {
                 ps.Play();
-                Sequence tweener = DOTween.Sequence();
+                Sequence sequence = DOTween.Sequence();
                 float time = 0f;
                 AudioManager.Instance.PlaySoundEffect("Sounds/Shake");
                 // Each shake offset is worked out from the position when the sequence is built, so
                 // the jar goes up 0.5, back, up 0.5, back and ends where it started.
-                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y + 0.5f, goSugar.transform.position.z), 0.2f));
+                sequence.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y + 0.5f, goSugar.transform.position.z), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y - 0.5f, goSugar.transform.position.z), 0.2f));
+                sequence.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y - 0.5f, goSugar.transform.position.z), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y + 0.5f, goSugar.transform.position.z), 0.2f));
+                sequence.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y + 0.5f, goSugar.transform.position.z), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y - 0.5f, goSugar.transform.position.z), 0.2f)).OnComplete(() =>
+                sequence.Insert(time, goSugar.transform.DOMove(new Vector3(goSugar.transform.position.x, goSugar.transform.position.y - 0.5f, goSugar.transform.position.z), 0.2f)).OnComplete(() =>
                      {
                          mixInbowl[0].gameObject.GetComponent<Image>().DOColor(new Color(1, 1, 1, 1), 1f).OnComplete(() =>
                          {
@@ -181,17 +181,17 @@ public class MixForSunshineView : MonoBehaviour
         {
             goLemon.transform.DORotateQuaternion(position.rotation, 1f).OnComplete(() =>
             {
-                Sequence tweener = DOTween.Sequence();
+                Sequence sequence = DOTween.Sequence();
                 float time = 0f;
                 // The lemon squashes to 0.8 and then 0.6 in height, returning to 1 after each,
                 // which reads as two squeezes.
-                tweener.Insert(time, goLemon.transform.DOScale(new Vector3(1, 0.8f, 1), 0.2f));
+                sequence.Insert(time, goLemon.transform.DOScale(new Vector3(1, 0.8f, 1), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goLemon.transform.DOScale(new Vector3(1, 1f, 1), 0.2f));
+                sequence.Insert(time, goLemon.transform.DOScale(new Vector3(1, 1f, 1), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goLemon.transform.DOScale(new Vector3(1, 0.6f, 1), 0.2f));
+                sequence.Insert(time, goLemon.transform.DOScale(new Vector3(1, 0.6f, 1), 0.2f));
                 time += 0.2f;
-                tweener.Insert(time, goLemon.transform.DOScale(new Vector3(1, 1f, 1), 0.2f)).OnComplete(() =>
+                sequence.Insert(time, goLemon.transform.DOScale(new Vector3(1, 1f, 1), 0.2f)).OnComplete(() =>
                 {
                     // The drop's start position is kept so the second drop can begin from the same
                     // place after the first has moved 2 units down.
