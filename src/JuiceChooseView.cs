@@ -45,7 +45,7 @@ public class JuiceChooseView : MonoBehaviour
    public BoxCollider2D collider;
    ChooseStep _curStep;
    public Transform liquid;
-   int _fallTemp;
+   int _fallStep;
 
 
     
@@ -327,7 +327,7 @@ public class JuiceChooseView : MonoBehaviour
                     AudioManager.Instance.PlayMusic("Sounds/Pouring sauce",1,true);
                     _isDoingPeach=true;
                     _didTime=0;
-                    _fallTemp=0;
+                    _fallStep=0;
                     // The liquid is shown only after its first frame is loaded and sized, so no
                     // empty or wrongly sized image appears.
                     StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets,"fall/4.png",liquid.gameObject.GetComponent<Image>(),()=>{
@@ -387,13 +387,13 @@ public class JuiceChooseView : MonoBehaviour
     /// </summary>
     public void setStickInfo(int[] sticksTemp){
         sticks=sticksTemp;
-        int _temp=0;
+        int i=0;
         foreach(Image img in imgStick){
             // Each entry is part of a Resources path under mould/stick/.
-            img.overrideSprite=Resources.Load("mould/stick/"+sticks[_temp],typeof(Sprite)) as Sprite;
+            img.overrideSprite=Resources.Load("mould/stick/"+sticks[i],typeof(Sprite)) as Sprite;
             img.SetNativeSize();
              img.enabled=true;
-            _temp++;
+            i++;
         }
     }
 
@@ -428,9 +428,9 @@ public class JuiceChooseView : MonoBehaviour
         if(_curStep==ChooseStep.RaspBerry&&_isDoingRaspBerry){
             _didTime+=Time.deltaTime;
             // The stream frame switches every 0.3 s; each pour starts its count from zero.
-            if(_didTime>=0.3*_fallTemp){
-                _fallTemp++;
-                 if(_fallTemp%2!=0){
+            if(_didTime>=0.3*_fallStep){
+                _fallStep++;
+                 if(_fallStep%2!=0){
                      StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets,"fall/10.png",liquid.gameObject.GetComponent<Image>(),null));
                  }else{
                      StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets,"fall/10-1.png",liquid.gameObject.GetComponent<Image>(),null));
@@ -457,9 +457,9 @@ public class JuiceChooseView : MonoBehaviour
 
          if(_curStep==ChooseStep.Peach&&_isDoingPeach){
             _didTime+=Time.deltaTime;
-            if(_didTime>=0.3*_fallTemp){
-                _fallTemp++;
-                 if(_fallTemp%2!=0){
+            if(_didTime>=0.3*_fallStep){
+                _fallStep++;
+                 if(_fallStep%2!=0){
                      StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets,"fall/4.png",liquid.gameObject.GetComponent<Image>(),null));
                  }else{
                      StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets,"fall/4-1.png",liquid.gameObject.GetComponent<Image>(),null));
