@@ -218,14 +218,14 @@ public class DecorateView : MonoBehaviour
                     {
                         GameObject prefab = Resources.Load("Prefabs/DecorateItem", typeof(GameObject)) as GameObject;
    
-                        GameObject btn = Instantiate(prefab) as GameObject;
+                        GameObject decoration = Instantiate(prefab);
                         Vector2 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                         // Only candy and fruit placement records the raw screen position in the
                         // checker here; sprinkle items get the checker through Init instead.
                         checker.OnDataAppend(Input.mousePosition, true, null);
-                        btn.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
-                        btn.transform.SetParent(decorateParent);
-                        DecorateItem item = btn.GetComponent<DecorateItem>();
+                        decoration.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
+                        decoration.transform.SetParent(decorateParent);
+                        DecorateItem item = decoration.GetComponent<DecorateItem>();
                         // Final scale must be set before Init so the item can read it when it sets
                         // itself up.
                         item.finalScale = new Vector3(0.7f, 0.7f, 0.7f);
@@ -240,13 +240,13 @@ public class DecorateView : MonoBehaviour
                         AudioManager.Instance.PlaySoundEffect("Sounds/Shake sprinkles", 1, 0);
                         GameObject prefab = Resources.Load("Prefabs/MoreDecorate", typeof(GameObject)) as GameObject;
                         
-                        GameObject btn = Instantiate(prefab) as GameObject;
+                        GameObject decoration = Instantiate(prefab);
                         Vector2 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                         
-                        btn.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
+                        decoration.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
                         
-                        btn.transform.SetParent(decorateParent);
-                        MoreDecorateItems item = btn.GetComponent<MoreDecorateItems>();
+                        decoration.transform.SetParent(decorateParent);
+                        MoreDecorateItems item = decoration.GetComponent<MoreDecorateItems>();
                         
 
                         item.Init(_index, _type, collider,checker);
@@ -259,13 +259,13 @@ public class DecorateView : MonoBehaviour
                     AudioManager.Instance.PlaySoundEffect("Sounds/Shake sprinkles", 1, 0);
                     GameObject prefab = Resources.Load("Prefabs/MoreDecorate", typeof(GameObject)) as GameObject;
                     
-                    GameObject btn = Instantiate(prefab) as GameObject;
+                    GameObject decoration = Instantiate(prefab);
                     Vector2 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                     
-                    btn.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
+                    decoration.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
                     
-                    btn.transform.SetParent(decorateParent);
-                    MoreDecorateItems item = btn.GetComponent<MoreDecorateItems>();
+                    decoration.transform.SetParent(decorateParent);
+                    MoreDecorateItems item = decoration.GetComponent<MoreDecorateItems>();
                     
                     
                     item.Init(_index, _type, collider,checker);
