@@ -40,23 +40,23 @@ public class ChoppingBoardDrop : MonoBehaviour
         // spawn a single instance with its prefab's own local position.
         if (finfo._type == Fruit.FruitType.One)
         {
-            GameObject aFruit = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
-            GameObject bFruit = GameObject.Instantiate(aFruit);
-            bFruit.transform.parent = transform;
-            bFruit.transform.position = fruitOne1.transform.position;
-            _fruitOne1 = bFruit.GetComponent<FruitIcon>();
+            GameObject fruitPrefab1 = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
+            GameObject fruit1 = GameObject.Instantiate(fruitPrefab1);
+            fruit1.transform.parent = transform;
+            fruit1.transform.position = fruitOne1.transform.position;
+            _fruitOne1 = fruit1.GetComponent<FruitIcon>();
 
-            GameObject aFruit1 = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
-            GameObject bFruit1 = GameObject.Instantiate(aFruit1);
-            bFruit1.transform.parent = transform;
-            bFruit1.transform.position = fruitOne2.transform.position;
-            _fruitOne2 = bFruit1.GetComponent<FruitIcon>();
+            GameObject fruitPrefab2 = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
+            GameObject fruit2 = GameObject.Instantiate(fruitPrefab2);
+            fruit2.transform.parent = transform;
+            fruit2.transform.position = fruitOne2.transform.position;
+            _fruitOne2 = fruit2.GetComponent<FruitIcon>();
 
-            GameObject aFruit2 = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
-            GameObject bFruit2 = GameObject.Instantiate(aFruit2);
-            bFruit2.transform.parent = transform;
-            bFruit2.transform.position = fruitOne3.transform.position;
-            _fruitOne3 = bFruit2.GetComponent<FruitIcon>();
+            GameObject fruitPrefab3 = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
+            GameObject fruit3 = GameObject.Instantiate(fruitPrefab3);
+            fruit3.transform.parent = transform;
+            fruit3.transform.position = fruitOne3.transform.position;
+            _fruitOne3 = fruit3.GetComponent<FruitIcon>();
             
             _fruitOne1.Init(finfo);
             _fruitOne2.Init(finfo);
@@ -64,10 +64,10 @@ public class ChoppingBoardDrop : MonoBehaviour
         }
         else
         {
-            GameObject aFruit = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
-            GameObject bFruit = GameObject.Instantiate(aFruit);
-            bFruit.transform.SetParent(transform, false);
-            _fruitThree = bFruit.GetComponent<FruitIcon>();
+            GameObject fruitPrefab = (GameObject)Resources.Load("Prefabs/" + finfo._fruitName);
+            GameObject fruit = GameObject.Instantiate(fruitPrefab);
+            fruit.transform.SetParent(transform, false);
+            _fruitThree = fruit.GetComponent<FruitIcon>();
             _fruitThree.Init(finfo);
         }
     }
