@@ -102,10 +102,9 @@ public class IceBoxForMouldView : MonoBehaviour
             AudioManager.Instance.PlaySoundEffect("VO/Sweet", 1f, 0f);
         }
         AudioManager.Instance.PlaySoundEffect("Sounds/Press keyboard", 1f, 0f);
-        DynamicAsset dy = button.GetComponent<DynamicAsset>();
 
         // Button artwork follows _state, which turnOn or turnOff has just changed above.
-        dy.url = "icebox/" + CommonDef.GetInstance().getIceBoxStateStringByState((int)_state) + ".png";
+        button.GetComponent<DynamicAsset>().url = "icebox/" + CommonDef.GetInstance().getIceBoxStateStringByState((int)_state) + ".png";
     }
 
     /// <summary>

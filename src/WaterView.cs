@@ -171,8 +171,7 @@ public class WaterView : MonoBehaviour
     private string getWaterPicByIndex(int index)
     {
         int groupIndex = index + 1;
-        string path = "water"+ groupIndex;
-        return path;
+        return "water"+ groupIndex;
     }
 
     void Update()
