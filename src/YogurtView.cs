@@ -103,7 +103,7 @@ public class YogurtView : MonoBehaviour
 	{
 		_iceCreamIndex = index;
 		CommonDef.FruitTypeForYogurt fruitType = CommonDef.GetInstance ().getFruitTypeByindex (_iceCreamIndex);
-		string name = CommonDef.GetInstance ().getFruitNameByIndex(_iceCreamIndex);
+		string fruitName = CommonDef.GetInstance ().getFruitNameByIndex(_iceCreamIndex);
 
 		if (fruitType == CommonDef.FruitTypeForYogurt.One) {
 			fruitOnePlane.gameObject.SetActive (true);
@@ -120,7 +120,7 @@ public class YogurtView : MonoBehaviour
 				while (childIndex >= 0) {
 					if (item.GetChild (childIndex)) {
 						GameObject child = item.GetChild (childIndex).gameObject;
-						child.GetComponent<SpriteRenderer> ().sprite = Resources.Load ("fruit/fruitForYogurt/" + name + childIndex, typeof(Sprite)) as Sprite;
+						child.GetComponent<SpriteRenderer> ().sprite = Resources.Load ("fruit/fruitForYogurt/" + fruitName + childIndex, typeof(Sprite)) as Sprite;
 					}
 					childIndex--;
 					count++;
@@ -133,32 +133,32 @@ public class YogurtView : MonoBehaviour
 			fruitTwoPlane.gameObject.SetActive (true);
 			fruitThreePlane.gameObject.SetActive (false);
 
-			int cnt = 0;
+			int count = 0;
 			// Type Two fills children 2 down to 0, and type Three fills children 3 down to 0,
 			// using the same naming rule.
-			int childI  = 2;
-			while (childI >= 0) {
-				if (fruitTwo.GetChild (childI)) {
-					GameObject child = fruitTwo.GetChild (childI).gameObject;
-					child.GetComponent<SpriteRenderer> ().sprite = Resources.Load ("fruit/fruitForYogurt/" + name + childI, typeof(Sprite)) as Sprite;
+			int childIndex  = 2;
+			while (childIndex >= 0) {
+				if (fruitTwo.GetChild (childIndex)) {
+					GameObject child = fruitTwo.GetChild (childIndex).gameObject;
+					child.GetComponent<SpriteRenderer> ().sprite = Resources.Load ("fruit/fruitForYogurt/" + fruitName + childIndex, typeof(Sprite)) as Sprite;
 				}
-				childI--;
-				cnt++;
+				childIndex--;
+				count++;
 			}
 		} else if (fruitType == CommonDef.FruitTypeForYogurt.Three) {
 			fruitOnePlane.gameObject.SetActive (false);
 			fruitTwoPlane.gameObject.SetActive (false);
 			fruitThreePlane.gameObject.SetActive (true);
 
-			int cn = 0;
-			int childIn  = 3;
-			while (childIn >= 0) {
-				if (fruitThree.GetChild (childIn)) {
-					GameObject child = fruitThree.GetChild (childIn).gameObject;
-					child.GetComponent<SpriteRenderer> ().sprite = Resources.Load ("fruit/fruitForYogurt/" + name + childIn, typeof(Sprite)) as Sprite;
+			int count = 0;
+			int childIndex  = 3;
+			while (childIndex >= 0) {
+				if (fruitThree.GetChild (childIndex)) {
+					GameObject child = fruitThree.GetChild (childIndex).gameObject;
+					child.GetComponent<SpriteRenderer> ().sprite = Resources.Load ("fruit/fruitForYogurt/" + fruitName + childIndex, typeof(Sprite)) as Sprite;
 				}
-				childIn--;
-				cn++;
+				childIndex--;
+				count++;
 			}
 
 		}
@@ -475,8 +475,8 @@ public class YogurtView : MonoBehaviour
         btnNext.gameObject.SetActive(false);
         btnNext.transform.localScale = Vector3.zero;
 
-        GameObject newSpoon = dragForSpoon.gameObject;
-        Image img = newSpoon.GetComponentInChildren<Image>();
+        GameObject goSpoon = dragForSpoon.gameObject;
+        Image img = goSpoon.GetComponentInChildren<Image>();
         if (img)
         {
             img.color = new Color(1, 1, 1, 1);
@@ -596,8 +596,8 @@ public class YogurtView : MonoBehaviour
                     {
                         // The result is always 1 to 3, matching the three pouring sprites. Step 4
                         // wraps back to cream1_2.
-                        int _step = (fallStep % 3) + 1;
-                        string path = "milkForYogurt/cream1_" + _step;
+                        int frame = (fallStep % 3) + 1;
+                        string path = "milkForYogurt/cream1_" + frame;
                         liquidForCream.gameObject.GetComponent<Image>().overrideSprite = Resources.Load(path, typeof(Sprite)) as Sprite;
                         liquidForCream.gameObject.GetComponent<Image>().SetNativeSize();
                         fallStep++;
