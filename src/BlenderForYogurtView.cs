@@ -254,8 +254,8 @@ public class BlenderForYogurtView : MonoBehaviour {
         if (pb.getProccess() >= _blenderStep * 0.1f * 0.3f)
         {
             _blenderStep++;
-            int num = _blenderStep % 5 + 1;
-            blender.transform.GetChild(0).gameObject.GetComponent<Image>().overrideSprite = Resources.Load("mixforyogurt/blender/blender1_" + num, typeof(Sprite)) as Sprite;
+            int frame = _blenderStep % 5 + 1;
+            blender.transform.GetChild(0).gameObject.GetComponent<Image>().overrideSprite = Resources.Load("mixforyogurt/blender/blender1_" + frame, typeof(Sprite)) as Sprite;
         }
         pb.setProccess(pb.getProccess() + Time.deltaTime * 0.1f);
         

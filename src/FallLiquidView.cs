@@ -173,8 +173,8 @@ public class FallLiquidView : MonoBehaviour
                 if (_DoingTime >= _step * 0.3f)
                 {
                     _step++;
-                    int FallAnimStep = _step % 2;
-                    liquid.gameObject.GetComponent<DynamicAsset>().url = "mixforyogurt/fall/" + _IceCreamIndex + "_" + FallAnimStep + ".png";
+                    int frame = _step % 2;
+                    liquid.gameObject.GetComponent<DynamicAsset>().url = "mixforyogurt/fall/" + _IceCreamIndex + "_" + frame + ".png";
                 }
             }
             

@@ -92,9 +92,9 @@ public class YogurtScene : MonoBehaviour
         {
 
             // The file comes back as a list of strings, joined here into one JSON text.
-            foreach (string index in list)
+            foreach (string line in list)
             {
-                info += index;
+                info += line;
             }
             // An empty file gets the fresh record below.
             if (info.Length > 0)
