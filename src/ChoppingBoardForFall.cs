@@ -21,34 +21,34 @@ public class ChoppingBoardForFall : MonoBehaviour {
     public void Init(int iceCreamIndex)
     {
         CommonDef.FruitTypeForYogurt fruitType = CommonDef.GetInstance().getFruitTypeByindex(iceCreamIndex);
-        string prefabe = CommonDef.GetInstance().getPrefabeNameByIndex(iceCreamIndex);
-        GameObject prefab = Resources.Load("Prefabs/" + prefabe, typeof(GameObject)) as GameObject;
+        string prefabName = CommonDef.GetInstance().getPrefabeNameByIndex(iceCreamIndex);
+        GameObject prefab = Resources.Load("Prefabs/" + prefabName, typeof(GameObject)) as GameObject;
 
         // Blueberry spawns three pieces, which needs at least three entries in pos; every other
         // fruit spawns one piece at pos[0].
-        if (prefabe == "blueberry1")
+        if (prefabName == "blueberry1")
         {
             for (int i = 0; i < 3; i++)
             {
-                GameObject obj= GameObject.Instantiate<GameObject>(prefab);
-                obj.SetActive(true);
-                obj.GetComponent<OneFruitToFall>().Init(iceCreamIndex);
-                obj.transform.position = pos[i].position;
-                obj.transform.SetParent(parent);
-                obj.transform.localScale = new Vector3(1,1,1);
+                GameObject piece= GameObject.Instantiate<GameObject>(prefab);
+                piece.SetActive(true);
+                piece.GetComponent<OneFruitToFall>().Init(iceCreamIndex);
+                piece.transform.position = pos[i].position;
+                piece.transform.SetParent(parent);
+                piece.transform.localScale = new Vector3(1,1,1);
             
-                _fruitList.Add(obj);
+                _fruitList.Add(piece);
             }
         }
         else
         {
-            GameObject obj = GameObject.Instantiate<GameObject>(prefab);
-            obj.SetActive(true);
-            obj.GetComponent<OneFruitToFall>().Init(iceCreamIndex);
-            obj.transform.position = pos[0].position;
-            obj.transform.SetParent(parent);
-            obj.transform.localScale = new Vector3(1,1,1);
-            _fruitList.Add(obj);
+            GameObject piece = GameObject.Instantiate<GameObject>(prefab);
+            piece.SetActive(true);
+            piece.GetComponent<OneFruitToFall>().Init(iceCreamIndex);
+            piece.transform.position = pos[0].position;
+            piece.transform.SetParent(parent);
+            piece.transform.localScale = new Vector3(1,1,1);
+            _fruitList.Add(piece);
         }
         
     }
@@ -67,9 +67,9 @@ public class ChoppingBoardForFall : MonoBehaviour {
     public void DODisappear()
     {
         isDOingDisappear = true;    
-        foreach (GameObject obj in _fruitList)
+        foreach (GameObject piece in _fruitList)
         {
-            obj.GetComponent<OneFruitToFall>().DoDisappear();
+            piece.GetComponent<OneFruitToFall>().DoDisappear();
         }
     }
     // Update is called once per frame
@@ -80,9 +80,9 @@ public class ChoppingBoardForFall : MonoBehaviour {
             // Stops at the first piece still disappearing; isFinished keeps the last flag read, so
             // it is true only if every piece has finished.
             bool isFinished=false;
-            foreach (GameObject obj in _fruitList)
+            foreach (GameObject piece in _fruitList)
             {
-                isFinished=obj.GetComponent<OneFruitToFall>().isDisappearFinished;
+                isFinished=piece.GetComponent<OneFruitToFall>().isDisappearFinished;
                 if (isFinished == false)
                 {
                     break;
