@@ -88,7 +88,7 @@ public class ChooseIceCreamView : MonoBehaviour
 		}
 		// The hide pose of the maker is captured once here, so Update can return the maker to it
 		// after every pour.
-		Scrollpos = scroll.position;
+		_scrollStartPos = scroll.position;
 		_makerHidePos = maker.position;
 		_makerRotation = maker.rotation;
 	}
@@ -167,7 +167,7 @@ public class ChooseIceCreamView : MonoBehaviour
 
 	public UnlockItem[] locker;
 
-	private Vector3 Scrollpos;
+	private Vector3 _scrollStartPos;
 
 
 	public void OnMakerButtonClick(int index){
