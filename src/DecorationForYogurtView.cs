@@ -497,8 +497,8 @@ public class DecorationForYogurtView : MonoBehaviour
                             if (_type != CommonScrollBar.DecorateType.sprinkles && _type != CommonScrollBar.DecorateType.spoon)
                             {
 
-                                GameObject itempre = Resources.Load("Prefabs/DecorateItemEx", typeof(GameObject)) as GameObject;
-                                GameObject item = Instantiate(itempre) as GameObject;
+                                GameObject prefab = Resources.Load("Prefabs/DecorateItemEx", typeof(GameObject)) as GameObject;
+                                GameObject item = Instantiate(prefab);
                                 Vector2 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);//点击时射线点的世界坐标
                                 // Only single items report the click position to the checker here.
                                 // Sprinkle items get the checker through Init instead.
@@ -527,8 +527,8 @@ public class DecorationForYogurtView : MonoBehaviour
                             }
                             else if(_type == CommonScrollBar.DecorateType.sprinkles)
                             {
-                                GameObject itempre = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
-                                GameObject item = Instantiate(itempre) as GameObject;
+                                GameObject prefab = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
+                                GameObject item = Instantiate(prefab);
                                 Vector2 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);//点击时射线点的世界坐标
                                 item.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
                                 item.transform.SetParent(decorateParent);
@@ -543,8 +543,8 @@ public class DecorationForYogurtView : MonoBehaviour
                     // never matches a cream collider.
                     if (col == hit.collider && _type == CommonScrollBar.DecorateType.sprinkles)   //单击放到背景颜色上
                     {
-                        GameObject itempre = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
-                        GameObject item = Instantiate(itempre) as GameObject;
+                        GameObject prefab = Resources.Load("Prefabs/MoreDecorateEx", typeof(GameObject)) as GameObject;
+                        GameObject item = Instantiate(prefab);
                         Vector2 worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);//点击时射线点的世界坐标
                         item.transform.position = new Vector3(worldPos.x, worldPos.y, 0);
                         item.transform.SetParent(decorateParent);
