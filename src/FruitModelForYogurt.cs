@@ -14,25 +14,25 @@ public class FruitModelForYogurt : MonoBehaviour
     #region 公有方法
     #region 模型的出现动画
     /// <summary>
-    /// Size must match Init: Two shows 3 pieces, Three shows 4, and all other types show 6. Init
-    /// must run first, because _iceCreamIndex is set there.
+    /// The piece count must match Init: Two shows 3 pieces, Three shows 4, and all other types
+    /// show 6. Init must run first, because _iceCreamIndex is set there.
     /// </summary>
     public void DOAppear()
     {
         //按数量出现动画
-        int Size = 6;
-        CommonDef.FruitTypeForYogurt FruitType = CommonDef.GetInstance().getFruitTypeByindex(_iceCreamIndex);
-        if (FruitType == CommonDef.FruitTypeForYogurt.Two)
+        int pieceCount = 6;
+        CommonDef.FruitTypeForYogurt fruitType = CommonDef.GetInstance().getFruitTypeByindex(_iceCreamIndex);
+        if (fruitType == CommonDef.FruitTypeForYogurt.Two)
         {
-            Size = 3;
+            pieceCount = 3;
         }
-        else if(FruitType == CommonDef.FruitTypeForYogurt.Three)
+        else if(fruitType == CommonDef.FruitTypeForYogurt.Three)
         {
-            Size = 4;
+            pieceCount = 4;
         }
         for (int i = 0; i < bodies.Length; i++)
         {
-            if(i < Size)
+            if(i < pieceCount)
             {
                 bodies[i].gameObject.GetComponent<UnityEngine.UI.Image>().DOColor(new Color(1f, 1f, 1f, 1f), 2.0f);
             }
@@ -60,29 +60,29 @@ public class FruitModelForYogurt : MonoBehaviour
     {
         _iceCreamIndex = iceCreamIndex;
         //按数量显示
-		int Size = 6;
-		CommonDef.FruitTypeForYogurt FruitType = CommonDef.GetInstance().getFruitTypeByindex(iceCreamIndex);
-        string path = CommonDef.GetInstance().getFruitNameByIndex(iceCreamIndex);
-        if (FruitType == CommonDef.FruitTypeForYogurt.Two)
+		int pieceCount = 6;
+		CommonDef.FruitTypeForYogurt fruitType = CommonDef.GetInstance().getFruitTypeByindex(iceCreamIndex);
+        string fruitName = CommonDef.GetInstance().getFruitNameByIndex(iceCreamIndex);
+        if (fruitType == CommonDef.FruitTypeForYogurt.Two)
         {
-			Size = 3;
+			pieceCount = 3;
 		}
-		else if (FruitType == CommonDef.FruitTypeForYogurt.Three)
+		else if (fruitType == CommonDef.FruitTypeForYogurt.Three)
 		{
-			Size = 4;
+			pieceCount = 4;
 		}
 		for (int i = 0; i < bodies.Length; i++)
         {
-			int dataStep = i;
+			int spriteIndex = i;
 			// Type One has only two sprites, so the pieces alternate 0,1,0,1. Other types use one
 			// sprite per piece index.
-			if (FruitType == CommonDef.FruitTypeForYogurt.One)
+			if (fruitType == CommonDef.FruitTypeForYogurt.One)
 			{
-				dataStep = i % 2;
+				spriteIndex = i % 2;
 			}
-			if (i < Size)
+			if (i < pieceCount)
             {
-                bodies[i].gameObject.GetComponent<UnityEngine.UI.Image>().overrideSprite = Resources.Load("fruit/fruitForYogurt/" + path + dataStep, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+                bodies[i].gameObject.GetComponent<UnityEngine.UI.Image>().overrideSprite = Resources.Load("fruit/fruitForYogurt/" + fruitName + spriteIndex, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
             }
             else
             {
