@@ -96,7 +96,7 @@ public class ThreeCutLineFruit : MonoBehaviour {
                             }
                             // i is copied so the tween callback plays the animation for the line
                             // that was touched.
-                            int tmp = i;
+                            int lineIndex = i;
                             knife.DOMove(new Vector3(knife.position.x, knife.position.y - 2.5f, knife.position.z), 1.0f).OnComplete(delegate ()
                             {
                                 if (!_isPlaying)
@@ -104,15 +104,15 @@ public class ThreeCutLineFruit : MonoBehaviour {
                                     _isPlaying = true;
                                     if (type == 0)
                                     {
-                                        anim.Play("ThreeLineFruitCut" + (tmp + 1));
+                                        anim.Play("ThreeLineFruitCut" + (lineIndex + 1));
                                     }
                                     else
                                     {
-                                        anim.Play("ThreeLineFruitCutSprite" + (tmp + 1));
-                                        SpriteRenderer sp = knife.gameObject.GetComponent<SpriteRenderer>();
+                                        anim.Play("ThreeLineFruitCutSprite" + (lineIndex + 1));
+                                        SpriteRenderer knifeRenderer = knife.gameObject.GetComponent<SpriteRenderer>();
                                         // After each cut the knife's sorting order rises by 2 so
                                         // it stays above the newly cut pieces.
-                                        sp.sortingOrder = sp.sortingOrder + 2;
+                                        knifeRenderer.sortingOrder = knifeRenderer.sortingOrder + 2;
                                     }
                                     _step++;
                                 }

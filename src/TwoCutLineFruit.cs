@@ -106,7 +106,7 @@ public class TwoCutLineFruit : MonoBehaviour {
                             }
                             // i is copied so the callback uses the line that was touched to pick
                             // the animation.
-                            int tmp = i;
+                            int lineIndex = i;
 
                             AudioManager.Instance.PlaySoundEffect("Sounds/Cut food");
                             knife.DOMove(new Vector3(knife.position.x, knife.position.y - 2.5f, knife.position.z), 1.0f).OnComplete(delegate () {
@@ -117,16 +117,16 @@ public class TwoCutLineFruit : MonoBehaviour {
                                     _isPlaying = true;
                                     if (type == 0)
                                     {
-                                        anim.Play("TwoLineFruitCut" + (tmp + 1));
+                                        anim.Play("TwoLineFruitCut" + (lineIndex + 1));
                                     }
                                     else
                                     {
-                                        anim.Play("TwoLineFruitCutSprite" + (tmp + 1));
+                                        anim.Play("TwoLineFruitCutSprite" + (lineIndex + 1));
 
-                                        SpriteRenderer sp = knife.gameObject.GetComponent<SpriteRenderer>();
+                                        SpriteRenderer knifeRenderer = knife.gameObject.GetComponent<SpriteRenderer>();
                                         // Raising the order by 2 per cut keeps the knife drawn
                                         // above pieces the animation reveals.
-                                        sp.sortingOrder = sp.sortingOrder + 2;
+                                        knifeRenderer.sortingOrder = knifeRenderer.sortingOrder + 2;
                                     }
                                     _step++;
                                 }
