@@ -83,13 +83,13 @@ public class ChooseFruitView : MonoBehaviour
         
         AudioManager.Instance.PlaySoundEffect("Sounds/Selection bar move in",1f,1f);
         AudioManager.Instance.PlaySoundEffect("VO/Let's cut some fruits first",1f,1f);
-        Sequence s = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
 
-        s.Insert(0f, mould.DOMove(mouldPos.position, 1f));
-        s.Insert(1f, choppingBoard.DOMove(choppingBoardPos.position, 1f));
+        sequence.Insert(0f, mould.DOMove(mouldPos.position, 1f));
+        sequence.Insert(1f, choppingBoard.DOMove(choppingBoardPos.position, 1f));
         // OnComplete is attached to the sequence returned by Insert, so it runs after the whole
         // sequence ends.
-        s.Insert(1f, scroll.DOMoveY(-3f, 1f))
+        sequence.Insert(1f, scroll.DOMoveY(-3f, 1f))
         .OnComplete(delegate()
         {
             ScrollRect scrollRect = scroll.GetComponent<ScrollRect>();

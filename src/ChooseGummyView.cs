@@ -92,12 +92,12 @@ public class ChooseGummyView : MonoBehaviour
         _gummy.transform.localScale = Vector3.zero;
         _gummy.transform.localPosition = Vector3.zero;
 
-        gummy g = _gummy.GetComponent<gummy>();
-        g.parent = parent;
-        g.colForDrop = col;
+        gummy candy = _gummy.GetComponent<gummy>();
+        candy.parent = parent;
+        candy.colForDrop = col;
         // The drop position is recorded right after placing the gummy at the parent's origin,
         // before it grows.
-        g.dropPos = _gummy.transform.position;
+        candy.dropPos = _gummy.transform.position;
         _gummy.transform.DOScale(Vector3.one, 1f)
             .OnComplete(delegate()
             {
@@ -158,8 +158,8 @@ public class ChooseGummyView : MonoBehaviour
         {
             if (_gummy != null)
             {
-                gummy g = _gummy.GetComponent<gummy>();
-                if (g.isFinished)
+                gummy candy = _gummy.GetComponent<gummy>();
+                if (candy.isFinished)
                 {
                     isFinished = true;
                 }

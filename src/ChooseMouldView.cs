@@ -65,10 +65,10 @@ public class ChooseMouldView : MonoBehaviour
         btnNext.transform.localScale = Vector3.zero;
         for (int i = 0; i < 3; i++)
         {
-            Transform t = moulds[i];
+            Transform mould = moulds[i];
             if (i == mouldIndex)
             {
-                t.DOMove(mouldPos.position, 1f)
+                mould.DOMove(mouldPos.position, 1f)
                     .OnComplete(delegate()
                     {
                         ps.Play();
@@ -79,7 +79,7 @@ public class ChooseMouldView : MonoBehaviour
             }
             else
             {
-                t.DOMoveX(10, 1f);
+                mould.DOMoveX(10, 1f);
             }
         }
         

@@ -308,10 +308,10 @@ public class RainbowPopsicleScene : MonoBehaviour
 		// width with scale 0.01 gives 192000. Only localScale.x is used for both axes.
 		float width = Mathf.CeilToInt((100f*Native2dScreenUtil.GetScreenWidth())/(100f*(can.transform.localScale.x)));
 		float height = Mathf.CeilToInt((100f*Native2dScreenUtil.GetScreenHeight())/(100f*(can.transform.localScale.x)));
-		Rect r = new Rect (Vector2.zero, new Vector2 (width, height));
+		Rect rect = new Rect (Vector2.zero, new Vector2 (width, height));
 		// UI is hidden around the capture so only the lolly ends up in the image, then restored
 		// right afterwards.
-		ScreenShotUnDecorate(r);
+		ScreenShotUnDecorate(rect);
 		UI.SetActive (true);
 		decorateView.ShowUIInfo ();
 	}
@@ -326,21 +326,21 @@ public class RainbowPopsicleScene : MonoBehaviour
 
 		float width = Mathf.CeilToInt((100f*Native2dScreenUtil.GetScreenWidth())/(100f*(can.transform.localScale.x)));
 		float height = Mathf.CeilToInt((100f*Native2dScreenUtil.GetScreenHeight())/(100f*(can.transform.localScale.x)));
-		Rect r = new Rect (Vector2.zero, new Vector2 (width, height));
+		Rect rect = new Rect (Vector2.zero, new Vector2 (width, height));
 		// The next button is hidden during capture, in addition to the UI, so it does not appear
 		// in the decorated snapshot.
-		ScreenShotDecorated(r);
+		ScreenShotDecorated(rect);
 		UI.SetActive (true);
 		decorateView.btnNext.gameObject.SetActive (true);
 		decorateView.ShowUIInfo ();
 
 		decorateView.hide ();
 		eatView.Show ();
-        string[] str = new string[2];
-        str[0] = "mould/stick/" + stickIndex;
+        string[] modelImagePaths = new string[2];
+        modelImagePaths[0] = "mould/stick/" + stickIndex;
         // Random.Range on ints excludes the upper bound, so this picks word/1 to word/3.
-        str[1] = "word/" + Random.Range(1, 4);
-        eatView.SetModelImg(str);
+        modelImagePaths[1] = "word/" + Random.Range(1, 4);
+        eatView.SetModelImg(modelImagePaths);
 		// The eat view is only initialised when both snapshots exist; if OnTakePhoto never ran, it
 		// is shown without them.
 		if (rtUnDecorate != null && rtDecorated != null) {
