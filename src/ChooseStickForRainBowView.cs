@@ -97,12 +97,12 @@ public class ChooseStickForRainBowView : MonoBehaviour
 	{
 		// Screen size divided by the canvas scale gives the scroll size in canvas units; the 100f
 		// factors cancel out. Example: 1080 wide at scale 0.01 gives 108000.
-		int num = Mathf.CeilToInt(100f * Native2dScreenUtil.GetScreenWidth() / (100f * can.transform.localScale.x));
-		int num2 = Mathf.CeilToInt(100f * Native2dScreenUtil.GetScreenHeight() / (100f * can.transform.localScale.y));
-		RectTransform component = scroll.GetComponent<RectTransform>();
-		if ((bool)component)
+		int width = Mathf.CeilToInt(100f * Native2dScreenUtil.GetScreenWidth() / (100f * can.transform.localScale.x));
+		int height = Mathf.CeilToInt(100f * Native2dScreenUtil.GetScreenHeight() / (100f * can.transform.localScale.y));
+		RectTransform rectTransform = scroll.GetComponent<RectTransform>();
+		if (rectTransform)
 		{
-			component.sizeDelta = new Vector2(num, num2);
+			rectTransform.sizeDelta = new Vector2(width, height);
 		}
 		AudioManager.Instance.PlaySoundEffect("Sounds/Slide the sight", 1f, 0f);
 		scroll.DOMove(scrollPos.position, 1f);
