@@ -80,19 +80,18 @@ public class CutFruitForRainbowView : MonoBehaviour
 		sprMould.sprite = Resources.Load("mould/model" + mouldIndex, typeof(Sprite)) as Sprite;
 		if (_fruitType == 0)
 		{
-			OneCutLineFruit[] array = oneFruit;
-			foreach (OneCutLineFruit oneCutLineFruit in array)
+			foreach (OneCutLineFruit oneCutLineFruit in oneFruit)
 			{
 				oneCutLineFruit.Init(1);
 				string fruitForRainbowPath = CommonDef.GetInstance().getFruitForRainbowPath(_fruitIndex);
 				// Children are filled by index, and each sprite name ends in its child index, so
 				// child n shows sprite n.
-				for (int num = 1; num >= 0; num--)
+				for (int i = 1; i >= 0; i--)
 				{
-					if ((bool)oneCutLineFruit.transform.GetChild(num))
+					if (oneCutLineFruit.transform.GetChild(i))
 					{
-						GameObject gameObject = oneCutLineFruit.transform.GetChild(num).gameObject;
-						gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load("fruit/FruitForRainbow/" + fruitForRainbowPath + num, typeof(Sprite)) as Sprite;
+						GameObject piece = oneCutLineFruit.transform.GetChild(i).gameObject;
+						piece.GetComponent<SpriteRenderer>().sprite = Resources.Load("fruit/FruitForRainbow/" + fruitForRainbowPath + i, typeof(Sprite)) as Sprite;
 					}
 				}
 				oneCutLineFruit.gameObject.SetActive(true);
@@ -101,13 +100,13 @@ public class CutFruitForRainbowView : MonoBehaviour
 		else if (_fruitType == 1)
 		{
 			twoFruit.Init(1);
-			string fruitForRainbowPath2 = CommonDef.GetInstance().getFruitForRainbowPath(_fruitIndex);
-			for (int num2 = 2; num2 >= 0; num2--)
+			string fruitForRainbowPath = CommonDef.GetInstance().getFruitForRainbowPath(_fruitIndex);
+			for (int i = 2; i >= 0; i--)
 			{
-				if ((bool)twoFruit.transform.GetChild(num2))
+				if (twoFruit.transform.GetChild(i))
 				{
-					GameObject gameObject2 = twoFruit.transform.GetChild(num2).gameObject;
-					gameObject2.GetComponent<SpriteRenderer>().sprite = Resources.Load("fruit/FruitForRainbow/" + fruitForRainbowPath2 + num2, typeof(Sprite)) as Sprite;
+					GameObject piece = twoFruit.transform.GetChild(i).gameObject;
+					piece.GetComponent<SpriteRenderer>().sprite = Resources.Load("fruit/FruitForRainbow/" + fruitForRainbowPath + i, typeof(Sprite)) as Sprite;
 				}
 			}
 			twoFruit.gameObject.SetActive(true);
@@ -115,13 +114,13 @@ public class CutFruitForRainbowView : MonoBehaviour
 		else if (_fruitType == 2)
 		{
 			threeFruit.Init(1);
-			string fruitForRainbowPath3 = CommonDef.GetInstance().getFruitForRainbowPath(_fruitIndex);
-			for (int num3 = 3; num3 >= 0; num3--)
+			string fruitForRainbowPath = CommonDef.GetInstance().getFruitForRainbowPath(_fruitIndex);
+			for (int i = 3; i >= 0; i--)
 			{
-				if ((bool)threeFruit.transform.GetChild(num3))
+				if (threeFruit.transform.GetChild(i))
 				{
-					GameObject gameObject3 = threeFruit.transform.GetChild(num3).gameObject;
-					gameObject3.GetComponent<SpriteRenderer>().sprite = Resources.Load("fruit/FruitForRainbow/" + fruitForRainbowPath3 + num3, typeof(Sprite)) as Sprite;
+					GameObject piece = threeFruit.transform.GetChild(i).gameObject;
+					piece.GetComponent<SpriteRenderer>().sprite = Resources.Load("fruit/FruitForRainbow/" + fruitForRainbowPath + i, typeof(Sprite)) as Sprite;
 				}
 			}
 			threeFruit.gameObject.SetActive(true);
@@ -150,33 +149,32 @@ public class CutFruitForRainbowView : MonoBehaviour
 		{
 			if (_fruitType == 0)
 			{
-				OneCutLineFruit[] array = oneFruit;
-				foreach (OneCutLineFruit oneCutLineFruit in array)
+				foreach (OneCutLineFruit oneCutLineFruit in oneFruit)
 				{
-					for (int num = 0; num < 2; num++)
+					for (int i = 0; i < 2; i++)
 					{
-						GameObject gameObject = oneCutLineFruit.transform.GetChild(num).gameObject;
-						gameObject.AddComponent<Rigidbody2D>();
-						gameObject.GetComponent<SpriteRenderer>().DOColor(new Color(1f, 1f, 1f, 0f), 1f);
+						GameObject piece = oneCutLineFruit.transform.GetChild(i).gameObject;
+						piece.AddComponent<Rigidbody2D>();
+						piece.GetComponent<SpriteRenderer>().DOColor(new Color(1f, 1f, 1f, 0f), 1f);
 					}
 				}
 			}
 			else if (_fruitType == 1)
 			{
-				for (int j = 0; j < 3; j++)
+				for (int i = 0; i < 3; i++)
 				{
-					GameObject gameObject2 = twoFruit.transform.GetChild(j).gameObject;
-					gameObject2.AddComponent<Rigidbody2D>();
-					gameObject2.GetComponent<SpriteRenderer>().DOColor(new Color(1f, 1f, 1f, 0f), 1f);
+					GameObject piece = twoFruit.transform.GetChild(i).gameObject;
+					piece.AddComponent<Rigidbody2D>();
+					piece.GetComponent<SpriteRenderer>().DOColor(new Color(1f, 1f, 1f, 0f), 1f);
 				}
 			}
 			else if (_fruitType == 2)
 			{
-				for (int k = 0; k < 4; k++)
+				for (int i = 0; i < 4; i++)
 				{
-					GameObject gameObject3 = threeFruit.transform.GetChild(k).gameObject;
-					gameObject3.AddComponent<Rigidbody2D>();
-					gameObject3.GetComponent<SpriteRenderer>().DOColor(new Color(1f, 1f, 1f, 0f), 1f);
+					GameObject piece = threeFruit.transform.GetChild(i).gameObject;
+					piece.AddComponent<Rigidbody2D>();
+					piece.GetComponent<SpriteRenderer>().DOColor(new Color(1f, 1f, 1f, 0f), 1f);
 				}
 			}
 			AudioManager.Instance.PlaySoundEffect("Sounds/Pour Cereal", 1f, 0f);
@@ -194,10 +192,10 @@ public class CutFruitForRainbowView : MonoBehaviour
 		pos += 1f;
 		// This second sequence starts its own clock at zero, so pos 3 and 4 here mean 3 and 4
 		// seconds from now, in parallel with the first sequence.
-		Sequence sequence2 = DOTween.Sequence();
-		sequence2.Insert(pos, choppingBoard.transform.DORotateQuaternion(choppingBoardDropPos.rotation, 1f));
+		Sequence tipSequence = DOTween.Sequence();
+		tipSequence.Insert(pos, choppingBoard.transform.DORotateQuaternion(choppingBoardDropPos.rotation, 1f));
 		pos += 1f;
-		sequence2.Insert(pos, choppingBoard.transform.DOMoveX(10f, 1f));
+		tipSequence.Insert(pos, choppingBoard.transform.DOMoveX(10f, 1f));
 	}
 
 	private void Start()
