@@ -110,13 +110,13 @@ public class DippingForRainbowView : MonoBehaviour
 		}
 		chocolateInBowl.overrideSprite = Resources.Load<Sprite>("chocolate/dipping/" + chocolateIndex);
 		littleChocolate.overrideSprite = Resources.Load<Sprite>("chocolate/dipping/" + chocolateIndex + "_1");
-		int num = 0;
+		int layer = 0;
 		// juiceIndex needs at least as many entries as ices, and at least three for the masks
 		// below.
 		foreach (Image image in ices)
 		{
-			image.overrideSprite = Resources.Load<Sprite>("RainbowIce/p" + juiceIndex[num] + ".0");
-			num++;
+			image.overrideSprite = Resources.Load<Sprite>("RainbowIce/p" + juiceIndex[layer] + ".0");
+			layer++;
 		}
 		// The masks take layers 2 and 1, in that order.
 		iceMasks[0].overrideSprite = Resources.Load<Sprite>("RainbowIce/p" + juiceIndex[2] + ".1");

@@ -72,17 +72,17 @@ public class DropFlowerView : MonoBehaviour
 		}));
 		StartCoroutine(SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets, "mould/model" + mouldIndex + ".png", goMouldDown));
 		goStick.GetComponent<SpriteRenderer>().sprite = Resources.Load("mould/stick/" + stickIndex, typeof(Sprite)) as Sprite;
-		GameObject original = Resources.Load("Prefabs/flower" + flowerIndex, typeof(GameObject)) as GameObject;
+		GameObject prefab = Resources.Load("Prefabs/flower" + flowerIndex, typeof(GameObject)) as GameObject;
 		// The flower is placed at world zero, then eased to its parent's local zero before the cup
 		// and mould slide in.
-		GameObject gameObject = Object.Instantiate(original);
-		gameObject.transform.SetParent(parent);
-		flower = gameObject.GetComponent<Flower>();
+		GameObject flowerObject = Object.Instantiate(prefab);
+		flowerObject.transform.SetParent(parent);
+		flower = flowerObject.GetComponent<Flower>();
 		// The flower reparents falling pieces here so they stay in this scene after the flower
 		// moves off.
 		flower.Parent = parent;
-		gameObject.transform.position = Vector3.zero;
-		gameObject.transform.DOLocalMove(Vector3.zero, 1f).OnComplete(delegate
+		flowerObject.transform.position = Vector3.zero;
+		flowerObject.transform.DOLocalMove(Vector3.zero, 1f).OnComplete(delegate
 		{
 			goMask.transform.DOMove(juicePos.position, 1f);
 			AudioManager.Instance.PlaySoundEffect("Sounds/Tools slide in and out", 1f, 0f);
