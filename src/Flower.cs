@@ -33,7 +33,7 @@ public class Flower : MonoBehaviour
 			flowerChunk[flowerChunkLeft].GetComponent<PolygonCollider2D>().enabled = true;
 			flowerChunk[flowerChunkLeft].AddComponent<Rigidbody2D>();
 			flowerChunk[flowerChunkLeft].transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
-			if ((bool)Parent)
+			if (Parent)
 			{
 				flowerChunk[flowerChunkLeft].transform.SetParent(Parent);
 			}
@@ -44,12 +44,11 @@ public class Flower : MonoBehaviour
 	private void Start()
 	{
 		_canTouch = true;
-		GameObject[] array = flowerChunk;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject chunk in flowerChunk)
 		{
 			// Piece colliders stay off until a piece is released, so they don't block the raycast
 			// that hits the flower collider.
-			gameObject.GetComponent<PolygonCollider2D>().enabled = false;
+			chunk.GetComponent<PolygonCollider2D>().enabled = false;
 		}
 	}
 
@@ -57,8 +56,8 @@ public class Flower : MonoBehaviour
 	{
 		if (_canTouch && Input.GetMouseButtonDown(0))
 		{
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-			if ((bool)raycastHit2D.collider && raycastHit2D.collider == col)
+			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+			if (hit.collider && hit.collider == col)
 			{
 				OnTouchFlower();
 			}
