@@ -117,8 +117,8 @@ public class IceBoxForRainbow : MonoBehaviour {
         UI.gameObject.SetActive(false);
     }
 
-    public void setStickInfo(int sticksTemp) {
-        sticksIndex = sticksTemp;
+    public void setStickInfo(int stickIndex) {
+        sticksIndex = stickIndex;
         imgStick.overrideSprite = Resources.Load("mould/stick/" + sticksIndex.ToString(), typeof(Sprite)) as Sprite;
         imgStick.SetNativeSize();
         imgStick.enabled = true;
@@ -137,8 +137,8 @@ public class IceBoxForRainbow : MonoBehaviour {
         AudioManager.Instance.PlaySoundEffect("Sounds/Press keyboard", 1);
         AudioManager.Instance.PlaySoundEffect("VO/Sweet", 1);
 
-        DynamicAsset ass = this.button.GetComponent<DynamicAsset>();
-        ass.url = "icebox/" + CommonDef.GetInstance().getIceBoxStateStringByState((int)_state) + ".png";
+        DynamicAsset buttonAsset = this.button.GetComponent<DynamicAsset>();
+        buttonAsset.url = "icebox/" + CommonDef.GetInstance().getIceBoxStateStringByState((int)_state) + ".png";
     }
 
     /// <summary>
@@ -344,26 +344,26 @@ public class IceBoxForRainbow : MonoBehaviour {
         this._flowerIndex = flowerIndex;
 
 
-        IEnumerator e = SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets, "mould/model" + mouldIndex + ".png", this.mould, null);
-        StartCoroutine(e);
+        IEnumerator coroutine = SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets, "mould/model" + mouldIndex + ".png", this.mould, null);
+        StartCoroutine(coroutine);
 
 
         this.fruitModel.Init(fruitIndex);
 
         // The Mask is added only after the shadow sprite has loaded, so the mask clips to the
         // mould shape; both masks share the same shadow file.
-        e = SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets, "mould/model" + mouldIndex + "_shadow.png", this.goJuicemask.GetComponent<Image>(),
+        coroutine = SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets, "mould/model" + mouldIndex + "_shadow.png", this.goJuicemask.GetComponent<Image>(),
             ()=>{
                 this.goJuicemask.AddComponent<Mask>();
             });
-        StartCoroutine(e);
+        StartCoroutine(coroutine);
 
 
-        e = SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets, "mould/model" + mouldIndex + "_shadow.png", this.goJuiceUpmask.GetComponent<Image>(),
+        coroutine = SpriteLoader.LoadTexture(SpriteLoader.ResourceType.StreamingAssets, "mould/model" + mouldIndex + "_shadow.png", this.goJuiceUpmask.GetComponent<Image>(),
             () => {
                 this.goJuiceUpmask.AddComponent<Mask>();
             });
-        StartCoroutine(e);
+        StartCoroutine(coroutine);
 
 
 
@@ -540,12 +540,12 @@ public class IceBoxForRainbow : MonoBehaviour {
 
             // The frost alpha is progress times 1.2, so the overlay is fully opaque once progress
             // reaches about 0.83.
-            float dv = pb.getProccess() * 1.2f;
+            float frostAlpha = pb.getProccess() * 1.2f;
             this.doo2.gameObject.GetComponent<Image>().color = new Color(
             this.doo2.gameObject.GetComponent<Image>().color.r,
             this.doo2.gameObject.GetComponent<Image>().color.g,
             this.doo2.gameObject.GetComponent<Image>().color.b,
-            dv);
+            frostAlpha);
         }
 	}
 }
