@@ -1,4 +1,3 @@
-using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -130,8 +129,8 @@ public class DippingForRainbowView : MonoBehaviour
 
 	private void Awake()
 	{
-		// Delegate.Combine keeps any handlers already attached to the drag start.
-		drag.OnBeginDragAction = (Action<UGUIDrag, PointerEventData>)Delegate.Combine(drag.OnBeginDragAction, new Action<UGUIDrag, PointerEventData>(OntouchDown));
+		// Adding keeps any handlers already attached to the drag start.
+		drag.OnBeginDragAction += OntouchDown;
 	}
 
 	private void Start()
