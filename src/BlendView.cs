@@ -22,7 +22,7 @@ public class BlendView : MonoBehaviour
     public ProccessBar proccess;
     public Animation animPurple; 
     public Animation animRed;   
-    private float _deltaTime;      
+    private float _elapsedTime;      
     public float blendTime;         
     private bool _isPlayedAnim=false;  
 
@@ -167,13 +167,13 @@ public class BlendView : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Progress advances only while On; _deltaTime is not reset here, so turning it back on
+        // Progress advances only while On; _elapsedTime is not reset here, so turning it back on
         // resumes where it stopped.
         if (_state == BlenderState.On)
         {
-            _deltaTime += Time.deltaTime;
+            _elapsedTime += Time.deltaTime;
             //更新进度条
-            proccess.setProccess(_deltaTime / blendTime);
+            proccess.setProccess(_elapsedTime / blendTime);
             
             // Maps progress to a cup image 1..4 in quarters, e.g. 0.3 / 0.25 = 1.2, truncated to
             // 1, plus 1 gives image 2. At exactly 1.0 the level is 5 and the last image stays.

@@ -19,14 +19,14 @@ public class ChoppingBoardDrop : MonoBehaviour
     public Transform MovePos;
     
     private Vector3 _pos;
-    private Quaternion _rate;
+    private Quaternion _rotation;
     private Fruit.FruitType _type;
     
     void Start ()
     {
         // Remembers the start pose so Reset and the end of the drop return here.
         _pos = transform.position;
-        _rate = transform.rotation;
+        _rotation = transform.rotation;
     }
 
     public void InitData(FruitInfo finfo)
@@ -75,7 +75,7 @@ public class ChoppingBoardDrop : MonoBehaviour
     public void Reset()
     {
         transform.position = _pos;
-        transform.rotation = _rate;
+        transform.rotation = _rotation;
     }
 
     public void DoDrop()

@@ -35,7 +35,7 @@ public class MixView : MonoBehaviour {
 	FruitIcon _fruitOne3;
     FruitInfo _fruitInfo;
 
-    private float _deltaTime;
+    private float _elapsedTime;
     private bool _isShowCap;
     private bool _canShowCap;
     private bool _canDragCap;
@@ -50,7 +50,7 @@ public class MixView : MonoBehaviour {
         _canShowCap = false;
         _canDragCap = false;
         _isDropFruit = false;
-        _deltaTime = 0.0f;
+        _elapsedTime = 0.0f;
 	}
 
     public void Init(int juiceIndex, Fruit.FruitIndex fruitIndex)
@@ -110,12 +110,12 @@ public class MixView : MonoBehaviour {
         {
             if(_canShowCap)
             {
-                _deltaTime += Time.deltaTime;
+                _elapsedTime += Time.deltaTime;
             }
 
             // The cap shows once, about 1 second after the bowl finished tipping. _isShowCap stops
             // a restart on later frames.
-            if(_deltaTime > 1.0f && !_isShowCap)
+            if(_elapsedTime > 1.0f && !_isShowCap)
             {
                 _isShowCap = true;
                 AudioManager.Instance.PlaySoundEffect("Sounds/loading_1",1.0f,0.0f);

@@ -28,7 +28,7 @@ public class WaterView : MonoBehaviour
     public BoxCollider2D colliderRed;
     public BoxCollider2D colliderPurple;
     private bool _isWaterring;
-    private float _deltaTime;
+    private float _elapsedTime;
     private int _waterStep;
     public bool isFinished;
     
@@ -59,7 +59,7 @@ public class WaterView : MonoBehaviour
     void Start()
     {
         _isWaterring = false;
-        _deltaTime = 0f;
+        _elapsedTime = 0f;
         _waterStep = 0;
         // Dragging stays off until the cup has slid in from Init, so the player can't grab it in
         // mid-tween.
@@ -178,10 +178,10 @@ public class WaterView : MonoBehaviour
     {
         if (_isWaterring)
         {
-            _deltaTime += Time.deltaTime;
+            _elapsedTime += Time.deltaTime;
             // The pour animation frame advances about every 0.3 s. The step only goes up by one
             // per frame, so it can fall behind elapsed time on long frames.
-            if(_deltaTime  >= 0.3*_waterStep)
+            if(_elapsedTime  >= 0.3*_waterStep)
             {
                 _waterStep++;
             }
@@ -200,7 +200,7 @@ public class WaterView : MonoBehaviour
             }
 
             // Fill follows elapsed time, e.g. 2.5 s / 5 s = 0.5.
-            img.fillAmount = _deltaTime / _fillTime;
+            img.fillAmount = _elapsedTime / _fillTime;
             // Pouring ends at 80% full, not 100%. The flag is cleared first, so this block runs
             // only once.
             if (img.fillAmount >= .8f)
